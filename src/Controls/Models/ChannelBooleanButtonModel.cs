@@ -1,0 +1,190 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+
+using NationalInstruments.Controls;
+using NationalInstruments.Controls.Numerics.Editors;
+using NationalInstruments.Controls.SourceModel;
+
+using NationalInstruments.Core;
+
+using NationalInstruments.DataTypes.StringBuilder;
+
+using NationalInstruments.DynamicProperties;
+using NationalInstruments.Hmi.Core.Screen;
+using NationalInstruments.PanelCommon.SourceModel;
+
+using NationalInstruments.SourceModel;
+using NationalInstruments.SourceModel.Persistence;
+
+namespace NationalInstruments.Hmi.Core.Controls.Models
+{
+    /// <summary>
+    /// Attached properties come from the plain boolean channel implementation; the button has no
+    /// range or latch settings.
+    /// </summary>
+    [ExposeAttachedProperties(typeof(BooleanChannelControlModelImplementation<ChannelBooleanButtonModel>), "http://www.ni.com/ConfigurationBasedSoftware.Core")]
+    public class ChannelBooleanButtonModel : BooleanButtonModel, ICommonConfigurationPaneControl
+    {
+        /// <summary>
+        /// The name of the BooleanButtonElement in the UI namespace
+        /// </summary>
+        private const string ChannelButtonName = "ChannelButton";
+        /// <summary>
+        /// Holds the channel binding for this control; deletion, property types, defaults and
+        /// service queries are delegated to it.
+        /// </summary>
+        private readonly BooleanChannelControlModelImplementation<ChannelBooleanButtonModel> _channelControlModelImplementation;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ChannelBooleanButtonModel"/> class.
+        /// </summary>
+        protected ChannelBooleanButtonModel()
+        {
+            _channelControlModelImplementation = new BooleanChannelControlModelImplementation<ChannelBooleanButtonModel>(this);
+        }
+
+        #region ILVElement Members
+
+        /// <inherits/>
+        public override XName XmlElementName
+        {
+            get
+            {
+                return XName.Get(ChannelButtonName, "http://www.ni.com/ConfigurationBasedSoftware.Core");
+            }
+        }
+
+        /// <inherits/>
+        [XmlParserFactoryMethod(ChannelButtonName, "http://www.ni.com/ConfigurationBasedSoftware.Core")]
+        public new static ChannelBooleanButtonModel CreateChannelBooleanButtonModel(IElementCreateInfo info)
+        {
+            // Entry point used by the XML parser for the ChannelButton element in the
+            // ConfigurationBasedSoftware.Core namespace.
+            var element = new ChannelBooleanButtonModel();
+            element.Initialize(info);
+            return element;
+        }
+
+        /// <summary>
+        /// Gets the parsable namespaces and versions for this element. The default value is only schema version zero for this element's namespace. Expanded scenarios are for when the element is defined outside of its namespace.
+        /// </summary>
+        public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
+        {
+            get
+            {
+                // Adds schema version zero of the ConfigurationBasedSoftware.Core namespace to
+                // what the base class can already parse.
+                return base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility("http://www.ni.com/ConfigurationBasedSoftware.Core", NamespaceSchema.VersionZero).ToEnumerable());
+            }
+        }
+
+        /// <inheritdoc/>
+        protected override void OnDeleting()
+        {
+            // Lets the channel implementation release its channel binding. base.OnDeleting is not
+            // called here.
+            _channelControlModelImplementation.OnDeleting();
+        }
+        #endregion
+
+        #region IUIElement implementation
+
+        /// <inheritdoc />
+        public override System.Type GetPropertyType(NationalInstruments.DynamicProperties.PropertySymbol identifier)
+        {
+
+            // Return the correct type based on the property name
+            System.Type returnType;
+            // The channel implementation answers first; the base class is asked only for symbols
+            // it does not own.
+            if (!_channelControlModelImplementation.GetPropertyType(identifier, out returnType))
+            {
+                return base.GetPropertyType(identifier);
+            }
+
+            return returnType;
+        }
+
+        /// <inheritdoc />
+        public override object DefaultValue(NationalInstruments.DynamicProperties.PropertySymbol identifier)
+        {
+            // You can default properties by overriding DefaultValue. The default for a property defaults to the default for a Type (e.g. null for a reference type, 0 for an int).
+            // You can just write a case for every property which needs to be defaulted to something other than the normal default by returning that.
+            // When you wrap properties in C# properties, use the DefaultAttribute to specify a default value.
+            object returnValue;
+            // Channel-owned symbols take their defaults from the implementation before the base
+            // defaults are used.
+            if (!_channelControlModelImplementation.GetDefaultValue(identifier, out returnValue))
+            {
+                return base.DefaultValue(identifier);
+            }
+
+            return returnValue;
+        }
+
+        #region ToString
+
+        /// <inheritdoc/>
+        public override string ToString()
+        {
+            // Classes deriving from ChannelBooleanButtonModel may set the Label.Text to a more useful description
+            IPanelLabel label = this.ToPanelControl().Label;
+            // Falls back to the base text when the control has no label.
+            if (label != null)
+            {
+                return label.Text;
+            }
+
+            return base.ToString();
+        }
+        #endregion
+
+        #region Service Interfaces
+
+
+        /// <summary>
+        /// Returns a cast instance of the service or null if it is not implemented.
+        /// </summary>
+        /// <typeparam name="T">Type of service to query for.</typeparam>
+        /// <returns>Cast instance or null</returns>
+        public override QueryResult<T> QueryService<T>()
+        {
+            if (typeof(T) == typeof(NationalInstruments.SourceModel.ISearchable))
+            {
+                // Reuses the base searchable service when one exists, otherwise creates a default
+                // one, then adds the channel's search data to it.
+                var searchableService = base.QueryService<NationalInstruments.SourceModel.ISearchable>().FirstOrDefault() ?? new DefaultSearchableService(this);
+                var searchable = searchableService;
+                _channelControlModelImplementation.UpdateISearchable(searchable);
+                // Do NOT attempt to return new QueryResult<T>(this, baseResult) -- This would cause infinite recursion because the defToken is new and the base class returns its own token
+                return new QueryResult<T>(searchable as T);
+            }
+            // Any other service is first looked up on the channel implementation, then on the base
+            // class.
+            QueryResult<T> localResult = QueryResult<T>.FromPair(default(T), _channelControlModelImplementation);
+            if (localResult.Any())
+            {
+                return localResult;
+            }
+            else
+            {
+                return base.QueryService<T>();
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Gets whether the model may have text content.
+        /// </summary>
+        public virtual bool HasTextContent
+        {
+            get
+            {
+                return true;
+            }
+        }
+        #endregion
+
+    }
+}

@@ -1,0 +1,13 @@
+using NationalInstruments.Core;
+using NationalInstruments.RuntimeSerialization;
+
+namespace NationalInstruments.Hmi.Core.Controls.Models
+{
+    /// <summary>
+    /// A custom converter used in the serialization of NumericsModelUtils.
+    /// </summary>
+    [ExportTypeConverter(typeof(WindowType), "WindowType")]
+    public class FFTWindowTypeConverter : EnumSerializer<WindowType>
+    {
+    }
+}
