@@ -2,6 +2,7 @@ using NationalInstruments.Composition;
 using NationalInstruments.Hmi.Core.Services;
 using NationalInstruments.Core;
 using NationalInstruments.Shell;
+using System.ComponentModel.Composition;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -11,6 +12,7 @@ namespace NationalInstruments.Hmi.Core
     /// <summary>
     /// Preferences page that lists the runtime providers and lets the user switch the active one.
     /// </summary>
+    [Export(typeof(UserPreferencesPage))]
     public class RunTimeProviderPreferencesPage : UserPreferencesPage
     {
         readonly RunTimeProviderControl _visual;
@@ -23,6 +25,7 @@ namespace NationalInstruments.Hmi.Core
             }
         }
         
+        [ImportingConstructor]
         public RunTimeProviderPreferencesPage(ICompositionHost host)
         {
             // initialize the visual

@@ -12,6 +12,7 @@ using NationalInstruments.DynamicProperties;
 using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.Composition;
 using NationalInstruments.Core;
+using NationalInstruments.FuseControlsImplementation;
 using NationalInstruments.Hmi.Core.Controls.Models;
 using System.ComponentModel.Composition;
 using NationalInstruments.Hmi.Core.Services;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using NationalInstruments.DataValues;
+using NationalInstruments.Hmi.Core.Controls.Models;
 
 namespace NationalInstruments.Hmi.Core.Services
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using NationalInstruments.DataValues;
+using NationalInstruments.Hmi.Core.Controls.Models;
 
 namespace NationalInstruments.Hmi.Core.Services
 {

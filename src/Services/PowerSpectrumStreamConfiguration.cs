@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using NationalInstruments.DataValues;
 using NationalInstruments.Hmi.Core.Controls;
+using NationalInstruments.Hmi.Core.Controls.Models;
 using NationalInstruments.Hmi.Core.SystemReflection;
 
 namespace NationalInstruments.Hmi.Core.Services

@@ -43,7 +43,7 @@ namespace NationalInstruments.Hmi.Core.Services
             }
 
             // Status listeners move to the new provider so they keep getting data engine state
-            // after a switch. They are not removed from the old provider. Passing null here throws
+            // after a switch, and no longer hear from the old provider. Passing null here throws
             // when an old provider has listeners.
             if (ActiveProvider != null)
             {
@@ -51,6 +51,7 @@ namespace NationalInstruments.Hmi.Core.Services
                 {
                     // pass the data engine state listeners to new active associated layer
                     provider.RegisterStatusListener(listener);
+                    ActiveProvider.UnregisterStatusListener(listener);
                 }
             }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using NationalInstruments.Composition;
 using NationalInstruments.Core;
+using NationalInstruments.Hmi.Core.Screen;
 
 namespace NationalInstruments.FuseControlsImplementation
 {
@@ -50,6 +51,11 @@ namespace NationalInstruments.FuseControlsImplementation
             ProcessActionsPeriodically = processActionsPeriodically;
             PeriodicProcessingTimespan = periodicProcessingTimespan;
             Priority = priority;
+        }
+
+        public ActionCollator(ICompositionHost host, TimeSpan pushingChangesDelay, bool isSynchronous, bool isPrioritized, PlatformDispatcherPriority priorityValue)
+            : this(host, isSynchronous, pushingChangesDelay > TimeSpan.Zero, pushingChangesDelay, priorityValue)
+        {
         }
 
         #endregion

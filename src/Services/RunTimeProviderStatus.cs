@@ -1,0 +1,16 @@
+namespace NationalInstruments.Hmi.Core.Services
+{
+    /// <summary>
+    /// The connection state of an <see cref="IRunTimeServiceProvider"/>.
+    /// </summary>
+    public enum RunTimeProviderStatus
+    {
+        Disconnected,
+
+        Connecting,
+
+        Connected,
+
+        Disconnecting
+    }
+}

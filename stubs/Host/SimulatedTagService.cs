@@ -1,0 +1,121 @@
+// Stand-in for the real-time system's tag service: reads, writes and registrations on simulated channels.
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using NationalInstruments.DataTypes;
+using NationalInstruments.Hmi.Core.Services;
+using NationalInstruments.Hmi.Core.SystemReflection;
+
+namespace Host
+{
+    /// <summary>
+    /// Serves the channels of the active system reflector. A channel that was written keeps the written value; a
+    /// numeric channel that was not follows a sine over its expected range, a Boolean one toggles every five seconds.
+    /// </summary>
+    public class SimulatedTagService : ITagService
+    {
+        private readonly IRunTimeServiceProvider _provider;
+        private readonly Dictionary<string, ITagValue> _written = new Dictionary<string, ITagValue>();
+        private readonly Dictionary<string, List<Action<ITagValue>>> _callbacks = new Dictionary<string, List<Action<ITagValue>>>();
+
+        public SimulatedTagService(IRunTimeServiceProvider provider)
+        {
+            _provider = provider;
+        }
+
+        private ISystemReflector Reflector => ((BaseRunTimeServiceProvider)_provider).Host.ActiveSystemReflector();
+
+        public Task<ITagValue> GetTagValueAsync(string tagName) => Task.FromResult(Read(tagName));
+
+        public Task SetTagValueAsync(string tagName, ITagValue value)
+        {
+            CheckChannel(tagName);
+            if (!Reflector.IsWritable(tagName))
+            {
+                throw new InvalidOperationException($"Channel '{tagName}' is read-only.");
+            }
+
+            List<Action<ITagValue>> callbacks;
+            lock (_written)
+            {
+                _written[tagName] = value;
+                callbacks = _callbacks.TryGetValue(tagName, out var list) ? new List<Action<ITagValue>>(list) : new List<Action<ITagValue>>();
+            }
+
+            callbacks.ForEach(callback => callback(value));
+            return Task.CompletedTask;
+        }
+
+        public Task RegisterTagAsync(string tagName, Action<ITagValue> callback)
+        {
+            var value = Read(tagName);
+            lock (_written)
+            {
+                if (!_callbacks.TryGetValue(tagName, out var list))
+                {
+                    _callbacks[tagName] = list = new List<Action<ITagValue>>();
+                }
+
+                list.Add(callback);
+            }
+
+            callback(value);
+            return Task.CompletedTask;
+        }
+
+        public Task UnregisterTagAsync(string tagName, Action<ITagValue> callback)
+        {
+            lock (_written)
+            {
+                if (_callbacks.TryGetValue(tagName, out var list))
+                {
+                    list.Remove(callback);
+                }
+            }
+
+            return Task.CompletedTask;
+        }
+
+        private ITagValue Read(string tagName)
+        {
+            CheckChannel(tagName);
+            lock (_written)
+            {
+                if (_written.TryGetValue(tagName, out var value))
+                {
+                    return value;
+                }
+            }
+
+            var type = Reflector.GetDataType(tagName);
+            var seconds = DateTime.UtcNow.TimeOfDay.TotalSeconds;
+            if (type == NITypes.String)
+            {
+                return TagFactory.CreateUnsetTag(NITypes.String);
+            }
+
+            if (type == NITypes.Boolean)
+            {
+                return TagFactory.CreateTag((int)(seconds / 5) % 2);
+            }
+
+            var node = Reflector.GetNode(tagName);
+            var minimum = node.TryGetCapability(out IExpectedMinimumCapability min) ? min.Value : 0.0;
+            var maximum = node.TryGetCapability(out IExpectedMaximumCapability max) ? max.Value : 1.0;
+            return TagFactory.CreateTag(minimum + (maximum - minimum) * (0.5 + 0.5 * Math.Sin(2 * Math.PI * seconds / 10)));
+        }
+
+        private void CheckChannel(string tagName)
+        {
+            if (_provider.Status != RunTimeProviderStatus.Connected)
+            {
+                throw new InvalidOperationException("The real-time system is not connected.");
+            }
+
+            if (!Reflector.NodeExists(tagName))
+            {
+                throw new ArgumentException($"No channel '{tagName}'.", nameof(tagName));
+            }
+        }
+    }
+}

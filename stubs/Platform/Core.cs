@@ -1,0 +1,291 @@
+// Stand-in for the host platform's core library: scheduling, dispatching, logs and dialogs that the plug-in calls.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace NationalInstruments.Core
+{
+    public enum AsyncTaskPriority
+    {
+        ProtocolStatus = 10,
+        Screen = 20,
+        Panel_DataUpdate = 30,
+        Panel = 40,
+        High = 50,
+        DispatcherHighPriority = 60
+    }
+
+    public enum AsyncTaskPriorityToken
+    {
+        WorkerNormal
+    }
+
+    public enum ActivityResourceAffinities
+    {
+        None
+    }
+
+    public enum PlatformDispatcherPriority
+    {
+        SystemIdle,
+        Background,
+        Normal,
+        Input,
+        Render,
+        Send
+    }
+
+    /// <summary>Runs work for a thread; posted work runs at once, in the order it is posted.</summary>
+    public class PlatformDispatcher
+    {
+        public static readonly object AsyncOperationAlwaysValid = new object();
+
+        [ThreadStatic]
+        private static PlatformDispatcher _current;
+
+        public static PlatformDispatcher Current => _current ?? (_current = new PlatformDispatcher());
+
+        public static PlatformDispatcher UIDispatcher { get; } = new PlatformDispatcher();
+
+        public void BeginInvoke(object validity, Action action) => action();
+    }
+
+    /// <summary>Raises its handler every interval, through its dispatcher, while started.</summary>
+    public sealed class PlatformDispatcherTimer : IDisposable
+    {
+        private readonly EventHandler _handler;
+        private Timer _timer;
+        private TimeSpan _interval;
+
+        public PlatformDispatcherTimer(TimeSpan interval, PlatformDispatcher dispatcher, PlatformDispatcherPriority priority, EventHandler handler)
+        {
+            _interval = interval;
+            Dispatcher = dispatcher;
+            _handler = handler;
+        }
+
+        public PlatformDispatcher Dispatcher { get; }
+
+        public TimeSpan Interval
+        {
+            get => _interval;
+            set
+            {
+                _interval = value;
+                _timer?.Change(value, value);
+            }
+        }
+
+        public void Start() => _timer = _timer ?? new Timer(_ => Dispatcher.BeginInvoke(PlatformDispatcher.AsyncOperationAlwaysValid, () => _handler(this, EventArgs.Empty)), null, _interval, _interval);
+
+        public void Stop()
+        {
+            _timer?.Dispose();
+            _timer = null;
+        }
+
+        public void Dispose() => Stop();
+    }
+
+    /// <summary>Collects actions and runs them in batches.</summary>
+    public interface IActionCollator
+    {
+        void ProcessPendingDataChanges(bool forRender);
+
+        void AddAction(object owner, Action action);
+    }
+
+    /// <summary>A named event log; child logs hang below it.</summary>
+    [Export]
+    public class CoreEventLog
+    {
+        public CoreEventLog() : this("Core", true)
+        {
+        }
+
+        private CoreEventLog(string name, bool enabled)
+        {
+            Name = name;
+            Enabled = enabled;
+        }
+
+        public string Name { get; }
+
+        public bool Enabled { get; }
+
+        public CoreEventLog AddChildLog(string name, bool enabled) => new CoreEventLog(Name + "." + name, enabled);
+    }
+
+    /// <summary>A collection that holds its items weakly.</summary>
+    public class WeakCollection<T> : IEnumerable<T> where T : class
+    {
+        private readonly List<WeakReference<T>> _items = new List<WeakReference<T>>();
+
+        public void Add(T item) => _items.Add(new WeakReference<T>(item));
+
+        public void Remove(T item) => _items.RemoveAll(w => !w.TryGetTarget(out var target) || ReferenceEquals(target, item));
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            foreach (var reference in _items.ToList())
+            {
+                if (reference.TryGetTarget(out var target))
+                {
+                    yield return target;
+                }
+            }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>Work that the activity manager runs.</summary>
+    public class BasicAsyncActivity<T>
+    {
+        private readonly Func<Task<T>> _work;
+
+        public BasicAsyncActivity(ActivityResourceAffinities affinities, AsyncTaskPriorityToken priority, string name, Func<Task<T>> work)
+        {
+            Name = name;
+            _work = work;
+        }
+
+        public string Name { get; }
+
+        public Task<T> RunAsync() => _work();
+    }
+
+    /// <summary>Runs activities, one after another.</summary>
+    [Export]
+    public class ScheduledActivityManager
+    {
+        private readonly SemaphoreSlim _gate = new SemaphoreSlim(1, 1);
+
+        public async Task<T> RunActivityAsync<T>(BasicAsyncActivity<T> activity)
+        {
+            await _gate.WaitAsync().ConfigureAwait(false);
+            try
+            {
+                return await activity.RunAsync().ConfigureAwait(false);
+            }
+            finally
+            {
+                _gate.Release();
+            }
+        }
+
+        public Task RunUIActivityAsync(string name, Func<Task> work) => RunActivityAsync(new BasicAsyncActivity<bool>(ActivityResourceAffinities.None, AsyncTaskPriorityToken.WorkerNormal, name, async () =>
+        {
+            await work().ConfigureAwait(false);
+            return true;
+        }));
+    }
+
+    /// <summary>A lock on private members.</summary>
+    public sealed class PrivateMemberLock
+    {
+        private readonly object _lock = new object();
+
+        public PrivateMemberLock(string name)
+        {
+        }
+
+        public IDisposable Acquire()
+        {
+            Monitor.Enter(_lock);
+            return new Releaser(_lock);
+        }
+
+        private sealed class Releaser : IDisposable
+        {
+            private object _lock;
+
+            public Releaser(object lockObject)
+            {
+                _lock = lockObject;
+            }
+
+            public void Dispose()
+            {
+                if (_lock != null)
+                {
+                    Monitor.Exit(_lock);
+                    _lock = null;
+                }
+            }
+        }
+    }
+
+    public interface IExceptionMessageProvider
+    {
+    }
+
+    /// <summary>The features of the application, which serve services.</summary>
+    public interface IApplicationFeatureSet
+    {
+        IEnumerable<T> QueryService<T>() where T : class;
+    }
+
+    public static class Log
+    {
+        public static void Assert(uint tag, bool condition, string message)
+        {
+            if (!condition)
+            {
+                throw new InvalidOperationException($"Assert {tag}: {message}");
+            }
+        }
+    }
+
+    public enum NIMessageBoxButton
+    {
+        None
+    }
+
+    public enum NIMessageBoxImage
+    {
+        Exclamation
+    }
+
+    public enum NIMessageBoxResult
+    {
+        None
+    }
+
+    /// <summary>The editor's message box window; the stand-in keeps its texts and settings, it shows nothing.</summary>
+    public class NIMessageBoxWindow
+    {
+        public NIMessageBoxWindow(object owner, string messageBoxText, string caption, NIMessageBoxButton button, string button1Text, string button2Text, string button3Text, string helpText, NIMessageBoxImage image, object details, NIMessageBoxResult defaultResult, bool showDoNotShowAgain)
+        {
+            MessageBoxText = messageBoxText;
+            Caption = caption;
+        }
+
+        public string MessageBoxText { get; }
+
+        public string Caption { get; }
+
+        public bool CloseButtonVisible { get; set; } = true;
+
+        public bool ShowCloseButton { get; set; } = true;
+    }
+
+    /// <summary>What the editor shows for a page or pane: a WPF element.</summary>
+    public sealed class PlatformVisual
+    {
+        private readonly object _element;
+
+        private PlatformVisual(System.Windows.UIElement element)
+        {
+            _element = element;
+        }
+
+        public System.Windows.UIElement Element => (System.Windows.UIElement)_element;
+
+        public static implicit operator PlatformVisual(System.Windows.UIElement element) => element == null ? null : new PlatformVisual(element);
+    }
+}
