@@ -22,17 +22,17 @@ namespace NationalInstruments.Composition
     /// <summary>An <see cref="ICompositionHost"/> over a MEF container; posted work runs in order on the calling thread.</summary>
     public class CompositionHost : ICompositionHost
     {
+        private readonly CompositionContainer _container;
+
         public CompositionHost(ComposablePartCatalog catalog)
         {
-            Container = new CompositionContainer(catalog);
-            Container.ComposeExportedValue<ICompositionHost>(this);
+            _container = new CompositionContainer(catalog);
+            _container.ComposeExportedValue<ICompositionHost>(this);
         }
 
-        public CompositionContainer Container { get; }
+        public T GetSharedExportedValue<T>() => _container.GetExportedValueOrDefault<T>();
 
-        public T GetSharedExportedValue<T>() => Container.GetExportedValueOrDefault<T>();
-
-        public IEnumerable<T> GetSharedExportedValues<T>() => Container.GetExportedValues<T>().ToList();
+        public IEnumerable<T> GetSharedExportedValues<T>() => _container.GetExportedValues<T>().ToList();
 
         public void BeginInvoke(AsyncTaskPriority priority, Action action) => action();
     }

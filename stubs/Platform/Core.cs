@@ -256,18 +256,12 @@ namespace NationalInstruments.Core
         None
     }
 
-    /// <summary>The editor's message box window; the stand-in keeps its texts and settings, it shows nothing.</summary>
+    /// <summary>The editor's message box window; the stand-in shows nothing.</summary>
     public class NIMessageBoxWindow
     {
         public NIMessageBoxWindow(object owner, string messageBoxText, string caption, NIMessageBoxButton button, string button1Text, string button2Text, string button3Text, string helpText, NIMessageBoxImage image, object details, NIMessageBoxResult defaultResult, bool showDoNotShowAgain)
         {
-            MessageBoxText = messageBoxText;
-            Caption = caption;
         }
-
-        public string MessageBoxText { get; }
-
-        public string Caption { get; }
 
         public bool CloseButtonVisible { get; set; } = true;
 

@@ -4,7 +4,7 @@ using System;
 namespace NationalInstruments
 {
     /// <summary>A point in time, kept as UTC ticks.</summary>
-    public struct PrecisionDateTime : IComparable<PrecisionDateTime>
+    public struct PrecisionDateTime
     {
         private static readonly DateTime LabViewEpoch = new DateTime(1904, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
@@ -22,8 +22,6 @@ namespace NationalInstruments
             new PrecisionDateTime(LabViewEpoch.AddSeconds(seconds + fractions / Math.Pow(2, 64)));
 
         public DateTime ToLocalTime() => UtcTime.ToLocalTime();
-
-        public int CompareTo(PrecisionDateTime other) => UtcTime.CompareTo(other.UtcTime);
 
         public static PrecisionDateTime operator +(PrecisionDateTime time, PrecisionTimeSpan span) => new PrecisionDateTime(time.UtcTime + span.TimeSpan);
 

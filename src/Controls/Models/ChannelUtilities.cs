@@ -20,7 +20,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="channel">The channel string.</param>
         /// <returns>Whether the given channel is "set" (non-null and non-<see cref="UnsetChannel"/>.</returns>
-        public static bool IsSet(string channel)
+        public static bool IsSet(this string channel)
         {
             // Null, empty and the quoted Unset marker all count as unset; the compare is ordinal,
             // so case must match.
