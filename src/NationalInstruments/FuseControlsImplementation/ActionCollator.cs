@@ -53,6 +53,11 @@ namespace NationalInstruments.FuseControlsImplementation
             Priority = priority;
         }
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ActionCollator"/> class the way the screen models ask for it:
+        /// a synchronous collator runs its actions on render, one with a delay runs them periodically after that delay.
+        /// This collator has no priority ordering, so <paramref name="isPrioritized"/> changes nothing.
+        /// </summary>
         public ActionCollator(ICompositionHost host, TimeSpan pushingChangesDelay, bool isSynchronous, bool isPrioritized, PlatformDispatcherPriority priorityValue)
             : this(host, isSynchronous, pushingChangesDelay > TimeSpan.Zero, pushingChangesDelay, priorityValue)
         {
