@@ -67,17 +67,10 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
 
     public static class DescriptorUtility
     {
-        public static IBuffer CreateBuffer<T>(Primitives.ILockableDataStore<T> store, Unit unit) => new Buffer<T>(store);
+        public static IBuffer CreateBuffer<T>(Primitives.ILockableDataStore<T> store, Unit unit) => new Buffer();
 
-        private sealed class Buffer<T> : IBuffer
+        private sealed class Buffer : IBuffer
         {
-            public Buffer(Primitives.ILockableDataStore<T> store)
-            {
-                Store = store;
-            }
-
-            public Primitives.ILockableDataStore<T> Store { get; }
-
             public ICollection<Trait> Traits { get; } = new List<Trait>();
         }
     }
@@ -88,7 +81,6 @@ namespace NationalInstruments.DataInfrastructure.Primitives
     /// <summary>A store of samples of type <typeparamref name="T"/>.</summary>
     public interface ILockableDataStore<T>
     {
-        T[] ToArray();
     }
 
     /// <summary>Gives a data store the lockable data it reads.</summary>
@@ -117,8 +109,6 @@ namespace NationalInstruments.DataInfrastructure.Primitives
         public Trait CachedLifetimeProviderTrait { get; } = new Trait();
 
         protected abstract TElement[] GetArray();
-
-        public TElement[] ToArray() => GetArray().ToArray();
     }
 }
 
