@@ -177,7 +177,7 @@ namespace NationalInstruments.Hmi.Core.Screen
     {
       get
       {
-        return XName.Get(ElementName, Namespaces.Core);
+        return XName.Get(ElementName, CoreConstants.ConfigurationBasedSoftwareNamespace);
       }
     }
 
@@ -187,7 +187,7 @@ namespace NationalInstruments.Hmi.Core.Screen
       {
         // Adds the core namespace at schema version zero to the namespaces the base class can
         // parse.
-        return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(Namespaces.Core, NamespaceSchema.VersionZero)));
+        return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero)));
       }
     }
 

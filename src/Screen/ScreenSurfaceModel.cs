@@ -53,7 +53,7 @@ namespace NationalInstruments.Hmi.Core.Screen
         {
             get
             {
-                return XName.Get(ElementName, XmlConstants.ConfigurationBasedSoftwareCoreNamespace);
+                return XName.Get(ElementName, CoreConstants.ConfigurationBasedSoftwareNamespace);
             }
         }
 
@@ -65,7 +65,7 @@ namespace NationalInstruments.Hmi.Core.Screen
             get
             {
                 return base.ParsableNamespaceVersionCompatibility
-                    .Concat(new ParsableNamespaceVersionCompatibility(XmlConstants.ConfigurationBasedSoftwareCoreNamespace, NamespaceSchema.VersionZero).ToEnumerable());
+                    .Concat(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
             }
         }
 
@@ -146,7 +146,7 @@ namespace NationalInstruments.Hmi.Core.Screen
         /// </summary>
         /// <param name="info">The <see cref="IElementCreateInfo"/> to use for creation.</param>
         /// <returns>The new element housing this utility.</returns>
-        [XmlParserFactoryMethod(ScreenSurfaceModel.ElementName, XmlConstants.ConfigurationBasedSoftwareCoreNamespace)]
+        [XmlParserFactoryMethod(ScreenSurfaceModel.ElementName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static NationalInstruments.SourceModel.Element CreateScreenSurface(IElementCreateInfo info)
         {
             // Initialize must run before the element is returned so that the parser-supplied info

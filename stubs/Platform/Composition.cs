@@ -17,10 +17,17 @@ namespace NationalInstruments.Composition
         IEnumerable<T> GetSharedExportedValues<T>();
 
         void BeginInvoke(AsyncTaskPriority priority, Action action);
+
+        bool IsDisposed { get; }
+
+        bool CheckAccess();
+
+        T CreateInstance<T>();
     }
 
+
     /// <summary>An <see cref="ICompositionHost"/> over a MEF container; posted work runs in order on the calling thread.</summary>
-    public class CompositionHost : ICompositionHost
+    public class CompositionHost : ICompositionHost, IDisposable
     {
         private readonly CompositionContainer _container;
 
@@ -35,5 +42,23 @@ namespace NationalInstruments.Composition
         public IEnumerable<T> GetSharedExportedValues<T>() => _container.GetExportedValues<T>().ToList();
 
         public void BeginInvoke(AsyncTaskPriority priority, Action action) => action();
+
+        public bool IsDisposed { get; private set; }
+
+        public bool CheckAccess() => true;
+
+        /// <summary>Creates a part with its imports satisfied from the container.</summary>
+        public T CreateInstance<T>()
+        {
+            var instance = Activator.CreateInstance<T>();
+            _container.SatisfyImportsOnce(System.ComponentModel.Composition.AttributedModelServices.CreatePart(instance));
+            return instance;
+        }
+
+        public void Dispose()
+        {
+            IsDisposed = true;
+            _container.Dispose();
+        }
     }
 }

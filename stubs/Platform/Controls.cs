@@ -11,15 +11,48 @@ namespace NationalInstruments.Controls
     /// <summary>A closed range of values.</summary>
     public struct Range<T> where T : IComparable<T>
     {
-        public Range(T minimum, T maximum)
+        public Range(T start, T end)
         {
-            Minimum = minimum;
-            Maximum = maximum;
+            Minimum = start;
+            Maximum = end;
         }
 
         public T Minimum { get; }
 
         public T Maximum { get; }
+
+        /// <summary>Gets the value held within the range.</summary>
+        public T Clip(T value) => value.CompareTo(Minimum) < 0 ? Minimum : value.CompareTo(Maximum) > 0 ? Maximum : value;
+    }
+
+    public static class Range
+    {
+        public static Range<T> Create<T>(T start, T end) where T : IComparable<T> => new Range<T>(start, end);
+    }
+
+    /// <summary>The host's check box control; named by type in generated XAML.</summary>
+    public class LVCheckBox
+    {
+    }
+
+    /// <summary>The host's button with content; named by type in generated XAML.</summary>
+    public class BooleanContentButton
+    {
+    }
+
+    /// <summary>The host's panel that shows a document's controls.</summary>
+    public class GuidelinePanel : System.Windows.Controls.Canvas
+    {
+    }
+
+    public static class FocusExtensions
+    {
+        public static void SetFocusable(this System.Windows.UIElement element, bool focusable) => element.Focusable = focusable;
+    }
+
+    public static class KeyboardHelpers
+    {
+        public static System.Windows.DependencyObject FocusedElement => System.Windows.Input.Keyboard.FocusedElement as System.Windows.DependencyObject;
     }
 }
 

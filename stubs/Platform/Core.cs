@@ -160,8 +160,15 @@ namespace NationalInstruments.Core
     }
 
     /// <summary>Runs activities, one after another.</summary>
+    public interface IScheduledActivityManager
+    {
+        Task RunUIActivityAsync(AsyncTaskPriorityToken priority, string name, Action work);
+    }
+
+    /// <summary>Runs activities one at a time, in the order they come.</summary>
     [Export]
-    public class ScheduledActivityManager
+    [Export(typeof(IScheduledActivityManager))]
+    public class ScheduledActivityManager : IScheduledActivityManager
     {
         private readonly SemaphoreSlim _gate = new SemaphoreSlim(1, 1);
 
@@ -177,6 +184,12 @@ namespace NationalInstruments.Core
                 _gate.Release();
             }
         }
+
+        public Task RunUIActivityAsync(AsyncTaskPriorityToken priority, string name, Action work) => RunUIActivityAsync(name, () =>
+        {
+            work();
+            return Task.CompletedTask;
+        });
 
         public Task RunUIActivityAsync(string name, Func<Task> work) => RunActivityAsync(new BasicAsyncActivity<bool>(ActivityResourceAffinities.None, AsyncTaskPriorityToken.WorkerNormal, name, async () =>
         {
@@ -222,6 +235,7 @@ namespace NationalInstruments.Core
 
     public interface IExceptionMessageProvider
     {
+        string GetMessage(Exception exception);
     }
 
     /// <summary>The features of the application, which serve services.</summary>
@@ -232,6 +246,19 @@ namespace NationalInstruments.Core
 
     public static class Log
     {
+        public static void AssertAreEqual(object expected, object actual, string message)
+        {
+            if (!Equals(expected, actual))
+            {
+                throw new InvalidOperationException(message);
+            }
+        }
+
+        /// <summary>Writes an internal error to the error output.</summary>
+        public static void ReportErrorInternal(uint tag, string message) => Console.Error.WriteLine($"Internal error {tag}: {message}");
+
+        public static void Assert(bool condition, string message) => Assert(0, condition, message);
+
         public static void Assert(uint tag, bool condition, string message)
         {
             if (!condition)
@@ -281,5 +308,96 @@ namespace NationalInstruments.Core
         public System.Windows.UIElement Element => (System.Windows.UIElement)_element;
 
         public static implicit operator PlatformVisual(System.Windows.UIElement element) => element == null ? null : new PlatformVisual(element);
+    }
+
+    public static class AsyncHelpers
+    {
+        public static Task CompletedTask => Task.CompletedTask;
+
+        /// <summary>Lets a task run on; its failure is written to the error output.</summary>
+        public static void IgnoreAwait(this Task task, string name = null) =>
+            task?.ContinueWith(t => Console.Error.WriteLine($"{name}: {t.Exception?.GetBaseException().Message}"), TaskContinuationOptions.OnlyOnFaulted);
+    }
+
+    public static class ExceptionHelper
+    {
+        /// <summary>Tells whether a handler may catch the exception: all but those the process cannot go on after.</summary>
+        public static bool ShouldExceptionBeCaught(this Exception exception) =>
+            !(exception is OutOfMemoryException || exception is StackOverflowException || exception is ThreadAbortException || exception is AccessViolationException);
+    }
+
+    public static class CompositionHostExtensions
+    {
+        public static void BeginInvoke(this Composition.ICompositionHost host, AsyncTaskPriority priority, Action action, string name) => host.BeginInvoke(priority, action);
+    }
+
+    public static class EnumerableExtensions
+    {
+        public static IEnumerable<T> Append<T>(this IEnumerable<T> items, T item) => Enumerable.Concat(items, new[] { item });
+    }
+
+    /// <summary>A task completion source with a name.</summary>
+    public class NITaskCompletionSource<T> : TaskCompletionSource<T>
+    {
+        public NITaskCompletionSource(string name, TaskCreationOptions options) : base(options)
+        {
+        }
+    }
+
+    public static class PlatformSupport
+    {
+        public static bool IsNaN(double value) => double.IsNaN(value);
+    }
+
+    /// <summary>Hands the host the string tables of an assembly.</summary>
+    public interface IAssemblyResources
+    {
+        System.Resources.ResourceManager GetResources();
+    }
+}
+
+namespace NationalInstruments.RuntimeSerialization
+{
+    /// <summary>Writes an enum value as its name and reads it back.</summary>
+    public class EnumSerializer<T> where T : struct
+    {
+        public string Serialize(T value) => value.ToString();
+
+        public T Deserialize(string text) => (T)Enum.Parse(typeof(T), text);
+    }
+
+    /// <summary>Exports a serializer for the values of a type.</summary>
+    [MetadataAttribute]
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExportTypeConverterAttribute : ExportAttribute
+    {
+        public ExportTypeConverterAttribute(Type type, string name) : base("TypeConverter")
+        {
+            Type = type;
+            Name = name;
+        }
+
+        public Type Type { get; }
+
+        public string Name { get; }
+    }
+}
+
+namespace NationalInstruments
+{
+    public static class EnumerableHelper
+    {
+        public static IEnumerable<T> ToEnumerable<T>(this T item)
+        {
+            yield return item;
+        }
+    }
+}
+
+namespace NationalInstruments.Restricted
+{
+    public static class StringExtensions
+    {
+        public static bool OrdinalEqual(this string left, string right) => string.Equals(left, right, StringComparison.Ordinal);
     }
 }

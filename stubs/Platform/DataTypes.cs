@@ -100,6 +100,13 @@ namespace NationalInstruments.DataTypes
         public static NIType String { get; } = new NIType("String", typeof(string));
         public static NIType Timestamp { get; } = new NIType("Timestamp", typeof(PrecisionDateTime));
         public static NIType Variant { get; } = new NIType("Variant", typeof(object));
+        public static NIType Path { get; } = new NIType("Path", typeof(string));
+        internal static NIType Int8 { get; } = new NIType("Int8", typeof(sbyte));
+        internal static NIType UInt8 { get; } = new NIType("UInt8", typeof(byte));
+        internal static NIType Int16 { get; } = new NIType("Int16", typeof(short));
+        internal static NIType UInt16 { get; } = new NIType("UInt16", typeof(ushort));
+        internal static NIType UInt64 { get; } = new NIType("UInt64", typeof(ulong));
+        internal static NIType Single { get; } = new NIType("Single", typeof(float));
         public static NIType DoubleArray1D { get; } = Double.MakeArray();
         public static NIType DoubleArray2D { get; } = Double.MakeArray(2);
         public static NIType Int32Array1D { get; } = Int32.MakeArray();
@@ -107,7 +114,7 @@ namespace NationalInstruments.DataTypes
         public static NIType Int64Array1D { get; } = Int64.MakeArray();
         public static NIType Int64Array2D { get; } = Int64.MakeArray(2);
 
-        internal static readonly NIType[] Scalars = { Boolean, Int32, Int64, UInt32, Double, String, Timestamp };
+        internal static readonly NIType[] Scalars = { Boolean, Int32, Int64, UInt32, Double, String, Timestamp, Int8, UInt8, Int16, UInt16, UInt64, Single };
 
         internal static NIType MakeArray(this NIType element, int rank = 1) =>
             new NIType(element.Name + "[" + new string(',', rank - 1) + "]", element.ClrType.MakeArrayType(rank), element, rank);
@@ -124,6 +131,44 @@ namespace NationalInstruments.DataTypes
         public static bool IsScalar(this NIType type) => type.Rank == 0 && type.Fields.Count == 0;
 
         public static bool IsArray(this NIType type) => type.Rank > 0;
+
+        public static int GetRank(this NIType type) => type.Rank;
+
+        public static int GetRankIfArray(this NIType type) => type.Rank;
+
+        public static NIType GetElementType(this NIType type) => type.ElementType;
+
+        /// <summary>Arrays here have no fixed size.</summary>
+        public static bool IsFixedSizeArray(this NIType type) => false;
+
+        public static IEnumerable<int> GetRankSizes(this NIType type) => Enumerable.Repeat(0, type.Rank);
+
+        public static Type NITypeToRuntimeType(this NIType type) => type.ClrType;
+
+        /// <summary>Gets the kind of a scalar type from the values it holds.</summary>
+        public static NITypeKind GetKind(this NIType type)
+        {
+            if (type.IsArray())
+            {
+                return NITypeKind.Array;
+            }
+            switch (Type.GetTypeCode(type.ClrType))
+            {
+                case TypeCode.Boolean: return NITypeKind.Boolean;
+                case TypeCode.SByte: return NITypeKind.Int8;
+                case TypeCode.Byte: return NITypeKind.UInt8;
+                case TypeCode.Int16: return NITypeKind.Int16;
+                case TypeCode.UInt16: return NITypeKind.UInt16;
+                case TypeCode.Int32: return NITypeKind.Int32;
+                case TypeCode.UInt32: return NITypeKind.UInt32;
+                case TypeCode.Int64: return NITypeKind.Int64;
+                case TypeCode.UInt64: return NITypeKind.UInt64;
+                case TypeCode.Single: return NITypeKind.SglFloat;
+                case TypeCode.Double: return NITypeKind.DoubleFloat;
+                case TypeCode.String: return NITypeKind.String;
+            }
+            return type.ClrType == typeof(PrecisionDateTime) ? NITypeKind.Timestamp : NITypeKind.Other;
+        }
 
         /// <summary>Gets the type of a value, or Variant when the value is of no known type.</summary>
         public static NIType GetNIType(this object value)
@@ -182,6 +227,81 @@ namespace NationalInstruments.DataTypes
             }
 
             return Convert.ChangeType(value, type.ClrType, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    public enum NITypeKind
+    {
+        Other,
+        Boolean,
+        Int8,
+        UInt8,
+        Int16,
+        UInt16,
+        Int32,
+        UInt32,
+        Int64,
+        UInt64,
+        SglFloat,
+        DoubleFloat,
+        String,
+        Timestamp,
+        Array
+    }
+
+    public static class PFTypes
+    {
+        public static NIType TypeToNIType(Type type) => NITypes.Scalars.FirstOrDefault(t => t.ClrType == type) ?? NITypes.Variant;
+
+        public static Type NITypeToRuntimeType(NIType type) => type.ClrType;
+    }
+
+    public static class DataServices
+    {
+        /// <summary>Converts a value to a type; a value that does not convert raises <see cref="ConvertDataException"/>.</summary>
+        public static object ConvertData(object value, NIType type)
+        {
+            try
+            {
+                return value.ConvertData(type);
+            }
+            catch (Exception e) when (e is InvalidCastException || e is FormatException || e is OverflowException)
+            {
+                throw new Restricted.DataTypes.ConvertDataException($"Cannot convert {value} to {type}.", e);
+            }
+        }
+    }
+}
+
+namespace NationalInstruments
+{
+    public static class DateTimeExtensions
+    {
+        private static readonly DateTime LabViewEpoch = new DateTime(1904, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        public static double ToDoubleLabVIEWTime(this PrecisionDateTime time) => (time.UtcTime - LabViewEpoch).TotalSeconds;
+
+        public static double ToDoubleLabVIEWTime(this DateTime time) => (time.ToUniversalTime() - LabViewEpoch).TotalSeconds;
+
+        public static PrecisionDateTime FromLabVIEWTime(double seconds) => new PrecisionDateTime(LabViewEpoch.AddSeconds(seconds));
+    }
+}
+
+namespace NationalInstruments.DataValues
+{
+    public static class ListHelper
+    {
+        public static Type GetElementType(Array array) => array.GetType().GetElementType();
+    }
+}
+
+namespace NationalInstruments.Restricted.DataTypes
+{
+    /// <summary>A value that cannot be converted to a type.</summary>
+    public class ConvertDataException : Exception
+    {
+        public ConvertDataException(string message, Exception inner) : base(message, inner)
+        {
         }
     }
 }

@@ -9,12 +9,30 @@ namespace NationalInstruments.DynamicProperties
         public PropertySymbol(string name, object defaultValue)
         {
             Name = name;
-            DefaultValue = defaultValue;
+            _default = defaultValue;
         }
 
         public string Name { get; }
 
-        public object DefaultValue { get; }
+        public object DefaultValue => _default;
+
+        private readonly object _default;
+        private readonly System.Collections.Generic.Dictionary<Type, object> _defaults = new System.Collections.Generic.Dictionary<Type, object>();
+
+        /// <summary>Gets the default for elements of a type: the one overridden for it or its nearest base, else the symbol's own.</summary>
+        public object GetDefaultFor(Type elementType)
+        {
+            for (var type = elementType; type != null; type = type.BaseType)
+            {
+                if (_defaults.TryGetValue(type, out var value))
+                {
+                    return value;
+                }
+            }
+            return _default;
+        }
+
+        public void OverrideMetadata(SerializablePropertySymbolMetadata metadata, Type elementType) => _defaults[elementType] = metadata.DefaultValue;
 
         public override string ToString() => Name;
     }
@@ -50,5 +68,36 @@ namespace NationalInstruments.DynamicProperties
         }
 
         public string Text { get; }
+    }
+}
+
+namespace NationalInstruments.DynamicProperties
+{
+    /// <summary>An XML namespace and the schema version of it that a model reads.</summary>
+    public class ParsableNamespaceVersionCompatibility
+    {
+        public ParsableNamespaceVersionCompatibility(string namespaceName, Version version)
+        {
+            Namespace = namespaceName;
+            Version = version;
+        }
+
+        public string Namespace { get; }
+
+        public Version Version { get; }
+    }
+}
+
+namespace NationalInstruments.DynamicProperties
+{
+    /// <summary>The default of a property symbol for elements of one type.</summary>
+    public class SerializablePropertySymbolMetadata
+    {
+        public SerializablePropertySymbolMetadata(object defaultValue)
+        {
+            DefaultValue = defaultValue;
+        }
+
+        public object DefaultValue { get; }
     }
 }

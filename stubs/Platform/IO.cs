@@ -11,6 +11,10 @@ namespace NationalInstruments.Core.IO
 
         public static string GetDirectoryName(string path) => Path.GetDirectoryName(path);
 
+        public static string GetFileName(string path) => Path.GetFileName(path);
+
+        public static char[] GetInvalidPathChars() => Path.GetInvalidPathChars();
+
         public static string Combine(string path1, string path2) => Path.Combine(path1, path2);
 
         public static bool IsPathFullyQualified(string path) => Path.IsPathRooted(path);

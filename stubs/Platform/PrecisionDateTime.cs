@@ -15,6 +15,8 @@ namespace NationalInstruments
 
         public DateTime UtcTime { get; }
 
+        public static PrecisionDateTime MinValue => new PrecisionDateTime(DateTime.MinValue.ToUniversalTime());
+
         public static PrecisionDateTime Now => new PrecisionDateTime(DateTime.UtcNow);
 
         /// <summary>Gets the time that lies <paramref name="seconds"/> after 1904-01-01 UTC.</summary>

@@ -25,7 +25,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// The ExecutableType symbol
         /// </summary>
         public static readonly  Dynamic.PropertySymbol ActionRunTypeSymbol = 
-            UIModel.ExposePropertySymbol<TOwner>("ActionType", (int)ActionType.File);
+            UIModel.ExposePropertySymbol<TOwner>("ActionType", ActionType.Exe);
 
         /// <summary>
         /// The FilePath symbol of the file to be launched.
@@ -68,7 +68,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             get
             {
-                // The registered default is ActionType.File, so an unset value launches a file.
+                // The registered default is ActionType.Exe, so an unset value launches a program.
                 return OwningModel.ImmediateValueOrDefault<int>(ActionRunTypeSymbol);
             }
 
@@ -249,7 +249,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             switch (ActionRunType)
             {
-                case (int)ActionType.File:
+                case ActionType.Exe:
                     var fileName = file;
                     using (var p = new Process())
                     {
@@ -265,11 +265,11 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 
                     break;
 
-                case (int)ActionType.Url:
+                case ActionType.Bat:
                     if (!string.IsNullOrEmpty(Arguments))
                     {
-                        // For a URL the string is handed to the shell; arguments are only passed
-                        // when non-empty.
+                        // A batch file is handed to the shell; arguments are only passed when
+                        // non-empty.
                         Process.Start(file, Arguments);
                     }
                     else
@@ -291,8 +291,8 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             switch (identifier.Name)
             {
                 case "ActionType":
-                    // ActionType is exposed as the enum type even though it is stored as an int.
-                    propertyType = typeof(ActionType);
+                    // ActionType holds one of the ActionType constants.
+                    propertyType = typeof(int);
                     return true;
 
                 case "Action":
@@ -324,7 +324,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             switch (identifier.Name)
             {
                 case "ActionType":
-                    defaultValue = (int)ActionType.File;
+                    defaultValue = ActionType.Exe;
                     return true;
 
                 // Returning true with a null default makes string properties default to null,

@@ -31,7 +31,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 		/// Together with the factory below, this element name and namespace are what loads this
 		/// model from saved XML. Changing them stops existing files from parsing.
 		/// </summary>
-		public override System.Xml.Linq.XName XmlElementName => XName.Get(ChannelArrayNumericTextName, Namespaces.ConfigurationBasedCore);
+		public override System.Xml.Linq.XName XmlElementName => XName.Get(ChannelArrayNumericTextName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
 		public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
 		{
@@ -41,11 +41,11 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 				// version zero is added.
 				return
 					base.ParsableNamespaceVersionCompatibility.Concat(
-						new ParsableNamespaceVersionCompatibility(Namespaces.ConfigurationBasedCore, NamespaceSchema.VersionZero).ToEnumerable());
+						new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
 			}
 		}
 
-		[XmlParserFactoryMethod(ChannelArrayNumericTextName, Namespaces.ConfigurationBasedCore)]
+		[XmlParserFactoryMethod(ChannelArrayNumericTextName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
 		public static ChannelArrayNumericTextBoxModel CreateChannelArrayNumericTextBoxModel(IElementCreateInfo info)
 		{
 			var newModel = new ChannelArrayNumericTextBoxModel();

@@ -16,7 +16,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 	/// The model for an array viewer with attachable channel
 	/// </summary>
 
-	[ExposeAttachedProperties(typeof(ChannelControlModelImplementation<ChannelArrayViewerModel>), Namespaces.ConfigurationBasedCore)]
+	[ExposeAttachedProperties(typeof(ChannelControlModelImplementation<ChannelArrayViewerModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
 	//Need to be derived from array viewer so we can add our tag implementation there.
 	public class ChannelArrayViewerModel : ArrayViewerModel, ICommonConfigurationPaneControl
 	{
@@ -45,7 +45,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 
 		private const string ChannelArrayViewerName = "ChannelArrayViewer";
 
-		public override XName XmlElementName => XName.Get(ChannelArrayViewerName, Namespaces.ConfigurationBasedCore);
+		public override XName XmlElementName => XName.Get(ChannelArrayViewerName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
 		public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
 		{
@@ -53,11 +53,11 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 			{
 				return
 					base.ParsableNamespaceVersionCompatibility.Concat(
-						new ParsableNamespaceVersionCompatibility(Namespaces.ConfigurationBasedCore, NamespaceSchema.VersionZero).ToEnumerable());
+						new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
 			}
 		}
 
-		[XmlParserFactoryMethod(ChannelArrayViewerName, Namespaces.ConfigurationBasedCore)]
+		[XmlParserFactoryMethod(ChannelArrayViewerName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
 		public static ChannelArrayViewerModel CreateChannelArrayViewerModel(IElementCreateInfo info)
 		{
 			var model = new ChannelArrayViewerModel();

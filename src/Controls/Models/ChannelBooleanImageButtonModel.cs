@@ -10,7 +10,6 @@ using NationalInstruments.DataTypes;
 using NationalInstruments.Design;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.Hmi.Core.Screen;
-using NationalInstruments.Hmi.Core.ValueConversion;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.Persistence;
 using NationalInstruments.PlatformFramework;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
-using DataSymbols = NationalInstruments.Hmi.Core.PropertySymbols.DataSymbols;
 
 using NationalInstruments.Controls;
 using NationalInstruments.Controls.Numerics.Editors;

@@ -15,7 +15,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// A model for a channel bound fuel gauge.
     /// </summary>
-    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelFuelGaugeModel>), HmiCoreConstants.HmiCoreNamespace)]
+    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelFuelGaugeModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelFuelGaugeModel : FuelGaugeModel, ICommonConfigurationPaneControl
     {
         /// <summary>
@@ -42,19 +42,19 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>
         /// Gets the Xml element name which which represents this model.
         /// </summary>
-        public override XName XmlElementName => XName.Get(FuelGaugeName, HmiCoreConstants.HmiCoreNamespace);
+        public override XName XmlElementName => XName.Get(FuelGaugeName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// Gets the enumeration of supported <see cref="NationalInstruments.DynamicProperties.ParsableNamespaceVersionCompatibility "/>,
         /// which this model implements. 
         /// </summary>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility =>
-            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(HmiCoreConstants.HmiCoreNamespace, NamespaceSchema.VersionZero).ToEnumerable());
+            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
 
         /// <summary>
         /// Loading maps an element named FuelGaugeName in the HMI core namespace to this method.
         /// </summary>
-        [XmlParserFactoryMethod(FuelGaugeName, HmiCoreConstants.HmiCoreNamespace)]
+        [XmlParserFactoryMethod(FuelGaugeName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelFuelGaugeModel CreateChannelFuelGaugeModel(IElementCreateInfo info)
         {
             var element = new ChannelFuelGaugeModel();

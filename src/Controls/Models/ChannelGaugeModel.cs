@@ -15,7 +15,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// A model for a channel bound gauge.
     /// </summary>
-    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelGaugeModel>), HmiCoreConstants.HmiCoreNamespace)]
+    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelGaugeModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelGaugeModel : GaugeModel
     {
         /// <summary>
@@ -42,19 +42,19 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>
         /// Gets the Xml element name which which represents this model.
         /// </summary>
-        public override XName XmlElementName => XName.Get(GaugeName, HmiCoreConstants.HmiCoreNamespace);
+        public override XName XmlElementName => XName.Get(GaugeName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// Gets the enumeration of supported <see cref="NationalInstruments.DynamicProperties.ParsableNamespaceVersionCompatibility "/>,
         /// which this model implements. 
         /// </summary>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility =>
-            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(HmiCoreConstants.HmiCoreNamespace, NamespaceSchema.VersionZero).ToEnumerable());
+            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
 
         /// <summary>
         /// Loading maps an element named GaugeName in the HMI core namespace to this method.
         /// </summary>
-        [XmlParserFactoryMethod(GaugeName, HmiCoreConstants.HmiCoreNamespace)]
+        [XmlParserFactoryMethod(GaugeName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelGaugeModel CreateChannelGaugeModel(IElementCreateInfo info)
         {
             var element = new ChannelGaugeModel();

@@ -15,7 +15,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// A model for a channel bound knob.
     /// </summary>
-    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelKnobModel>), HmiCoreConstants.HmiCoreNamespace)]
+    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelKnobModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelKnobModel : KnobModel, ICommonConfigurationPaneControl
     {
         /// <summary>
@@ -42,19 +42,19 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>
         /// Gets the Xml element name which which represents this model.
         /// </summary>
-        public override XName XmlElementName => XName.Get(ChannelKnobName, HmiCoreConstants.HmiCoreNamespace);
+        public override XName XmlElementName => XName.Get(ChannelKnobName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// Gets the enumeration of supported <see cref="NationalInstruments.DynamicProperties.ParsableNamespaceVersionCompatibility "/>,
         /// which this model implements. 
         /// </summary>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility =>
-            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(HmiCoreConstants.HmiCoreNamespace, NamespaceSchema.VersionZero).ToEnumerable());
+            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
 
         /// <summary>
         /// Loading maps an element named ChannelKnobName in the HMI core namespace to this method.
         /// </summary>
-        [XmlParserFactoryMethod(ChannelKnobName, HmiCoreConstants.HmiCoreNamespace)]
+        [XmlParserFactoryMethod(ChannelKnobName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelKnobModel CreateChannelKnobModel(IElementCreateInfo info)
         {
             var element = new ChannelKnobModel();

@@ -15,7 +15,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// A model for a channel bound <see cref="LVLinearProgressBarModel"/>.
     /// </summary>
-    [ExposeAttachedProperties(typeof(ProgressBarChannelControlModelImplementation<ChannelLinearProgressBarModel>), HmiCoreConstants.HmiCoreNamespace)]
+    [ExposeAttachedProperties(typeof(ProgressBarChannelControlModelImplementation<ChannelLinearProgressBarModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelLinearProgressBarModel : LVLinearProgressBarModel, ICommonConfigurationPaneControl
     {
         /// <summary>
@@ -44,20 +44,20 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>
         /// Gets the Xml element name which which represents this model.
         /// </summary>
-        public override XName XmlElementName => XName.Get(ChannelLinearProgressBarName, HmiCoreConstants.HmiCoreNamespace);
+        public override XName XmlElementName => XName.Get(ChannelLinearProgressBarName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// Gets the enumeration of supported <see cref="NationalInstruments.DynamicProperties.ParsableNamespaceVersionCompatibility "/>,
         /// which this model implements. 
         /// </summary>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility =>
-            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(HmiCoreConstants.HmiCoreNamespace, NamespaceSchema.VersionZero).ToEnumerable());
+            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
 
         /// <summary>
         /// Loading maps an element named ChannelLinearProgressBarName in the HMI core namespace to
         /// this method.
         /// </summary>
-        [XmlParserFactoryMethod(ChannelLinearProgressBarName, HmiCoreConstants.HmiCoreNamespace)]
+        [XmlParserFactoryMethod(ChannelLinearProgressBarName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelLinearProgressBarModel CreateChannelLinearProgressBarModel(IElementCreateInfo info)
         {
             var element = new ChannelLinearProgressBarModel();

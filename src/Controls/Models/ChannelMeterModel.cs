@@ -15,7 +15,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// A model for a channel bound meter.
     /// </summary>
-    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelMeterModel>), HmiCoreConstants.HmiCoreNamespace)]
+    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelMeterModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelMeterModel : MeterModel, ICommonConfigurationPaneControl
     {
         /// <summary>
@@ -42,19 +42,19 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>
         /// Gets the Xml element name which which represents this model.
         /// </summary>
-        public override XName XmlElementName => XName.Get(MeterName, HmiCoreConstants.HmiCoreNamespace);
+        public override XName XmlElementName => XName.Get(MeterName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// Gets the enumeration of supported <see cref="NationalInstruments.DynamicProperties.ParsableNamespaceVersionCompatibility "/>,
         /// which this model implements. 
         /// </summary>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility =>
-            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(HmiCoreConstants.HmiCoreNamespace, NamespaceSchema.VersionZero).ToEnumerable());
+            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
 
         /// <summary>
         /// Loading maps an element named MeterName in the HMI core namespace to this method.
         /// </summary>
-        [XmlParserFactoryMethod(MeterName, HmiCoreConstants.HmiCoreNamespace)]
+        [XmlParserFactoryMethod(MeterName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelMeterModel CreateChannelMeterModel(IElementCreateInfo info)
         {
             var element = new ChannelMeterModel();

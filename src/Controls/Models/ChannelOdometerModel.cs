@@ -15,7 +15,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// A model for a channel bound odometer.
     /// </summary>
-    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelOdometerModel>), HmiCoreConstants.HmiCoreNamespace)]
+    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelOdometerModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelOdometerModel : OdometerModel, ICommonConfigurationPaneControl
     {
         /// <summary>
@@ -42,19 +42,19 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>
         /// Gets the Xml element name which which represents this model.
         /// </summary>
-        public override XName XmlElementName => XName.Get(OdometerName, HmiCoreConstants.HmiCoreNamespace);
+        public override XName XmlElementName => XName.Get(OdometerName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// Gets the enumeration of supported <see cref="NationalInstruments.DynamicProperties.ParsableNamespaceVersionCompatibility "/>,
         /// which this model implements. 
         /// </summary>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility =>
-            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(HmiCoreConstants.HmiCoreNamespace, NamespaceSchema.VersionZero).ToEnumerable());
+            base.ParsableNamespaceVersionCompatibility.Concat(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
 
         /// <summary>
         /// Loading maps an element named OdometerName in the HMI core namespace to this method.
         /// </summary>
-        [XmlParserFactoryMethod(OdometerName, HmiCoreConstants.HmiCoreNamespace)]
+        [XmlParserFactoryMethod(OdometerName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelOdometerModel CreateChannelOdometerModel(IElementCreateInfo info)
         {
             var element = new ChannelOdometerModel();

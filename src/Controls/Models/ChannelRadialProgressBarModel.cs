@@ -15,7 +15,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// Model of dynamic <see cref="NationalInstruments.Controls.SourceModel.RadialProgressBarModel"/>. The assigned channel determines the behaviors.
     /// </summary>
-    [ExposeAttachedProperties(typeof(ProgressBarChannelControlModelImplementation<ChannelRadialProgressBarModel>), HmiNameSpace.HmiCore)]
+    [ExposeAttachedProperties(typeof(ProgressBarChannelControlModelImplementation<ChannelRadialProgressBarModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelRadialProgressBarModel : LVRadialProgressBarModel, ICommonConfigurationPaneControl
     {
         /// <summary>
@@ -41,7 +41,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         #region Model Metadata
 
         /// <include file='DotNetDoc.xml' path='DotNetDoc/Member[@name="M:NationalInstruments.Controls.SourceModel.ModelHelpersBase.XmlElementName"]/*'/>
-        public override XName XmlElementName => XName.Get(ChannelRadialProgressBarModelName, HmiNameSpace.HmiCore);
+        public override XName XmlElementName => XName.Get(ChannelRadialProgressBarModelName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <include file='DotNetDoc.xml' path='DotNetDoc/Member[@name="M:NationalInstruments.Controls.SourceModel.ModelHelpersBase.ParsableNamespaceVersionCompatibility"]/*'/>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
@@ -51,7 +51,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                 // Adds the HMI core namespace to the base list so elements written in that
                 // namespace remain parsable.
                 return base.ParsableNamespaceVersionCompatibility.Concat(
-                    new ParsableNamespaceVersionCompatibility(HmiNameSpace.HmiCore, NamespaceSchema.VersionZero).ToEnumerable());
+                    new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
             }
         }
 
@@ -65,7 +65,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">The info required to construct and initialize the model.</param>
         /// <returns>An instance of <see cref="ChannelRadialProgressBarModel"/> initialized from an xml element.</returns>
-        [XmlParserFactoryMethod(ChannelRadialProgressBarModelName, HmiNameSpace.HmiCore)]
+        [XmlParserFactoryMethod(ChannelRadialProgressBarModelName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelRadialProgressBarModel CreateChannelRadialProgressBarModel(IElementCreateInfo info)
         {
             var channelRadialProgressBarModel = new ChannelRadialProgressBarModel();

@@ -18,7 +18,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// Model of dynamic <see cref="RingSelectorModel"/>. The assigned channel determines the values.
     /// </summary>
-    [ExposeAttachedProperties(typeof(ChannelControlModelImplementation<ChannelRingSelectorModel>), HmiNameSpace.HmiCore)]
+    [ExposeAttachedProperties(typeof(ChannelControlModelImplementation<ChannelRingSelectorModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelRingSelectorModel : RingSelectorModel, ICommonConfigurationPaneControl
     {
         /// <summary>
@@ -50,7 +50,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         #region Model Metadata
 
         /// <include file='DotNetDoc.xml' path='DotNetDoc/Member[@name="M:NationalInstruments.Controls.SourceModel.ModelHelpersBase.XmlElementName"]/*'/>
-        public override XName XmlElementName => XName.Get(RingName, HmiNameSpace.HmiCore);
+        public override XName XmlElementName => XName.Get(RingName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <include file='DotNetDoc.xml' path='DotNetDoc/Member[@name="M:NationalInstruments.Controls.SourceModel.ModelHelpersBase.ParsableNamespaceVersionCompatibility"]/*'/>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
@@ -60,7 +60,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                 // Adds the HMI core namespace to the base list so elements written in that
                 // namespace remain parsable.
                 return base.ParsableNamespaceVersionCompatibility.Concat(
-                    new ParsableNamespaceVersionCompatibility(HmiNameSpace.HmiCore, NamespaceSchema.VersionZero).ToEnumerable());
+                    new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
             }
         }
 
@@ -74,7 +74,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">The info required to construct and initialize the model.</param>
         /// <returns>An instance of <see cref="ChannelRingSelectorModel"/> initialized from an xml element.</returns>
-        [XmlParserFactoryMethod(RingName, HmiNameSpace.HmiCore)]
+        [XmlParserFactoryMethod(RingName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelRingSelectorModel CreateChannelRingSelectorModel(IElementCreateInfo info)
         {
             var channelRingSelectorModel = new ChannelRingSelectorModel();

@@ -15,7 +15,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// Model of dynamic <see cref="TankModel"/>. The assigned channel determines the behaviors.
     /// </summary>
-    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelTankModel>), HmiNameSpace.HmiCore)]
+    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelTankModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelTankModel : TankModel, ICommonConfigurationPaneControl
     {
         /// <summary>
@@ -41,7 +41,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         #region Model Metadata
 
         /// <include file='DotNetDoc.xml' path='DotNetDoc/Member[@name="M:NationalInstruments.Controls.SourceModel.ModelHelpersBase.XmlElementName"]/*'/>
-        public override XName XmlElementName => XName.Get(TankName, HmiNameSpace.HmiCore);
+        public override XName XmlElementName => XName.Get(TankName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <include file='DotNetDoc.xml' path='DotNetDoc/Member[@name="M:NationalInstruments.Controls.SourceModel.ModelHelpersBase.ParsableNamespaceVersionCompatibility"]/*'/>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
@@ -51,7 +51,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                 // Adds the HMI core namespace so elements written in that namespace remain
                 // parsable.
                 return base.ParsableNamespaceVersionCompatibility.Concat(
-                    new ParsableNamespaceVersionCompatibility(HmiNameSpace.HmiCore, NamespaceSchema.VersionZero).ToEnumerable());
+                    new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
             }
         }
 
@@ -65,7 +65,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">The info required to construct and initialize the model.</param>
         /// <returns>An instance of <see cref="ChannelTankModel"/> initialized from an xml element.</returns>
-        [XmlParserFactoryMethod(TankName, HmiNameSpace.HmiCore)]
+        [XmlParserFactoryMethod(TankName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelTankModel CreateChannelTankModel(IElementCreateInfo info)
         {
             var channelTankModel = new ChannelTankModel();

@@ -15,7 +15,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// <summary>
     /// Model of dynamic <see cref="TimeStampTextBoxModel"/>. The assigned channel determines the behaviors.
     /// </summary>
-    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelTimestampTextBoxModel>), HmiNameSpace.HmiCore)]
+    [ExposeAttachedProperties(typeof(NumericChannelControlModelImplementation<ChannelTimestampTextBoxModel>), CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelTimestampTextBoxModel : TimeStampTextBoxModel, ICommonConfigurationPaneControl
     {
         /// <summary>
@@ -50,7 +50,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         #region Model Metadata
 
         /// <include file='DotNetDoc.xml' path='DotNetDoc/Member[@name="M:NationalInstruments.Controls.SourceModel.ModelHelpersBase.XmlElementName"]/*'/>
-        public override XName XmlElementName => XName.Get(TimeStampTextBoxName, HmiNameSpace.HmiCore);
+        public override XName XmlElementName => XName.Get(TimeStampTextBoxName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <include file='DotNetDoc.xml' path='DotNetDoc/Member[@name="M:NationalInstruments.Controls.SourceModel.ModelHelpersBase.ParsableNamespaceVersionCompatibility"]/*'/>
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
@@ -60,7 +60,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                 // Adds the HMI core namespace so elements written in that namespace remain
                 // parsable.
                 return base.ParsableNamespaceVersionCompatibility.Concat(
-                    new ParsableNamespaceVersionCompatibility(HmiNameSpace.HmiCore, NamespaceSchema.VersionZero).ToEnumerable());
+                    new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero).ToEnumerable());
             }
         }
 
@@ -74,7 +74,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">The info required to construct and initialize the model.</param>
         /// <returns>An instance of <see cref="ChannelTimestampTextBoxModel"/> initialized from an xml element.</returns>
-        [XmlParserFactoryMethod(TimeStampTextBoxName, HmiNameSpace.HmiCore)]
+        [XmlParserFactoryMethod(TimeStampTextBoxName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelTimestampTextBoxModel CreateChannelTimestampTextBoxModel(IElementCreateInfo info)
         {
             var channelTimeStampTextBoxModel = new ChannelTimestampTextBoxModel();

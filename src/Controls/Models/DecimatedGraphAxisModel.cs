@@ -32,7 +32,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         public override XName XmlElementName
         {
-            get { return XName.Get(DecimatedGraphAxisName, HmiModel.HmiNamespaceString); }
+            get { return XName.Get(DecimatedGraphAxisName, CoreConstants.ConfigurationBasedSoftwareNamespace); }
         }
 
         #endregion
@@ -44,7 +44,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">IElementCreateInfo that will be used to initialize the model</param>
         /// <returns>DecimatedGraphAxisModel</returns>
-        [XmlParserFactoryMethod(DecimatedGraphAxisName, HmiModel.HmiNamespaceString)]
+        [XmlParserFactoryMethod(DecimatedGraphAxisName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public new static DecimatedGraphAxisModel Create(IElementCreateInfo info)
         {
             var decimatedGraphAxisModel = new DecimatedGraphAxisModel();

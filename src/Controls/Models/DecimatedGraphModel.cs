@@ -56,7 +56,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         public override XName XmlElementName
         {
-            get { return XName.Get(DecimatedGraphName, HmiModel.HmiNamespaceString); }
+            get { return XName.Get(DecimatedGraphName, CoreConstants.ConfigurationBasedSoftwareNamespace); }
         }
 
         #endregion // Public Properties
@@ -67,7 +67,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">The IElementCreateInfo used to initialize the model.</param>
         /// <returns>DecimatedGraphModel.</returns>
-        [XmlParserFactoryMethod(DecimatedGraphName, HmiModel.HmiNamespaceString)]
+        [XmlParserFactoryMethod(DecimatedGraphName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public new static DecimatedGraphModel Create(IElementCreateInfo info)
         {
             DecimatedGraphModel decimatedGraphModel = new DecimatedGraphModel();

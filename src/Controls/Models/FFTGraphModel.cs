@@ -118,7 +118,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">IElementCreateInfo that will be used to initialize the model</param>
         /// <returns>FFTGraphModel</returns>
-        [XmlParserFactoryMethod(FFTGraphName, HmiModel.HmiNamespaceString)]
+        [XmlParserFactoryMethod(FFTGraphName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static new FFTGraphModel Create(IElementCreateInfo info)
         {
             FFTGraphModel fftGraphModel = new FFTGraphModel();
@@ -190,7 +190,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         public override XName XmlElementName
         {
-            get { return XName.Get(FFTGraphName, HmiModel.HmiNamespaceString); }
+            get { return XName.Get(FFTGraphName, CoreConstants.ConfigurationBasedSoftwareNamespace); }
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>
         /// The XName used for serializing this model
         /// </summary>
-        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get(HmiChartAxisName, Namespaces.Namespace);
+        public override System.Xml.Linq.XName XmlElementName => System.Xml.Linq.XName.Get(HmiChartAxisName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// The namespace this model falls under in the panel xml
@@ -35,7 +35,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             {
                 return base.ParsableNamespaceVersionCompatibility.Concat(
                     EnumerableHelper.ToEnumerable(
-                        new ParsableNamespaceVersionCompatibility(Namespaces.Namespace, NamespaceSchema.VersionZero)));
+                        new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero)));
             }
         }
 
@@ -44,7 +44,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">IElementCreateInfo.</param>
         /// <returns>A new instance of this <see cref="UIComponentModel"/>.</returns>
-        [XmlParserFactoryMethod(HmiChartAxisName, Namespaces.Namespace)]
+        [XmlParserFactoryMethod(HmiChartAxisName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public new static HmiChartAxisModel Create(IElementCreateInfo info)
         {
             // The factory attribute and XmlElementName must share HmiChartAxisName, or a saved

@@ -86,7 +86,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>
         /// The XName used for serializing this model
         /// </summary>
-        public override XName XmlElementName => XName.Get(ChartName, Namespaces.Namespace);
+        public override XName XmlElementName => XName.Get(ChartName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// Sets record time when it has not been set yet. 
@@ -153,7 +153,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">IElementCreateInfo.</param>
         /// <returns>A new instance of this <see cref="UIComponentModel"/>.</returns>
-        [XmlParserFactoryMethod(ChartName, Namespaces.Namespace)]
+        [XmlParserFactoryMethod(ChartName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static new HmiChartModel Create(IElementCreateInfo info)
         {
             var hmiChart = new HmiChartModel();

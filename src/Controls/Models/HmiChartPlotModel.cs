@@ -45,7 +45,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>
         /// Gets the XmlName for this element.
         /// </summary>
-        public override XName XmlElementName => XName.Get(HmiChartPlotName, Namespaces.Namespace);
+        public override XName XmlElementName => XName.Get(HmiChartPlotName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// Gets the list of compatible namespace/version URIs this type accepts.
@@ -54,7 +54,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             // Plots written under the HMI namespace at version zero are accepted in addition to
             // the base namespaces.
-            get { return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(Namespaces.Namespace, NamespaceSchema.VersionZero))); }
+            get { return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero))); }
         }
         
         /// <summary>
@@ -62,7 +62,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">IElementCreateInfo.</param>
         /// <returns>A new instance of this <see cref="UIComponentModel"/>.</returns>
-        [XmlParserFactoryMethod(HmiChartPlotName, Namespaces.Namespace)]
+        [XmlParserFactoryMethod(HmiChartPlotName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static new HmiChartPlotModel Create(IElementCreateInfo info)
         {
             // The factory attribute and XmlElementName both use HmiChartPlotName, so saved plots

@@ -25,7 +25,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             // The element is written under the HMI namespace, so the parser factory attribute on
             // Create must use the same name and namespace or saved legends will not load back.
-            get { return System.Xml.Linq.XName.Get(HmiChartScaleLegendName, Namespaces.Namespace); }
+            get { return System.Xml.Linq.XName.Get(HmiChartScaleLegendName, CoreConstants.ConfigurationBasedSoftwareNamespace); }
         }
         /// <summary>
         /// Gets the list of compatible namespace/version URIs this type accepts.
@@ -34,14 +34,14 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             // Adds the HMI namespace at schema version zero to whatever the base type already
             // accepts, so files written by either can be parsed.
-            get { return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(Namespaces.Namespace, NamespaceSchema.VersionZero))); }
+            get { return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero))); }
         }
         /// <summary>
         /// Xml parser factory method for this <see cref="UIComponentModel"/>.
         /// </summary>
         /// <param name="info">IElementCreateInfo.</param>
         /// <returns>A new instance of this <see cref="UIComponentModel"/>.</returns>
-        [XmlParserFactoryMethod(HmiChartScaleLegendName, Namespaces.Namespace)]
+        [XmlParserFactoryMethod(HmiChartScaleLegendName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static HmiChartScaleLegendModel Create(IElementCreateInfo info)
         {
             // Construction alone is not enough; Initialize applies the create info, and the model

@@ -72,7 +72,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         public override XName XmlElementName
         {
-            get { return XName.Get(HmiGraphAxisName, HmiModel.HmiNamespaceString); }
+            get { return XName.Get(HmiGraphAxisName, CoreConstants.ConfigurationBasedSoftwareNamespace); }
         }
         #endregion // Public Properties
 
@@ -83,7 +83,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">IElementCreateInfo that will be used to initialize the model</param>
         /// <returns>HmiGraphAxisModel</returns>
-        [XmlParserFactoryMethod(HmiGraphAxisName, HmiModel.HmiNamespaceString)]
+        [XmlParserFactoryMethod(HmiGraphAxisName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public new static HmiGraphAxisModel Create(IElementCreateInfo info)
         {
             var axisModel = new HmiGraphAxisModel();

@@ -27,7 +27,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             // The XML name stays "HmiChartPlotLegend", so existing saved documents keep loading
             // through this type.
-            get { return System.Xml.Linq.XName.Get(HmiGraphPlotLegendModelName, Namespaces.Namespace); }
+            get { return System.Xml.Linq.XName.Get(HmiGraphPlotLegendModelName, CoreConstants.ConfigurationBasedSoftwareNamespace); }
         }
         /// <summary>
         /// Gets the list of compatible namespace/version URIs this type accepts.
@@ -35,7 +35,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         public override IEnumerable<ParsableNamespaceVersionCompatibility> ParsableNamespaceVersionCompatibility
         {
             // Accepts the base namespaces plus the HMI namespace at version zero.
-            get { return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(Namespaces.Namespace, NamespaceSchema.VersionZero))); }
+            get { return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace, NamespaceSchema.VersionZero))); }
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">IElementCreateInfo.</param>
         /// <returns>A new instance of this <see cref="UIComponentModel"/>.</returns>
-        [XmlParserFactoryMethod(HmiGraphPlotLegendModelName, Namespaces.Namespace)]
+        [XmlParserFactoryMethod(HmiGraphPlotLegendModelName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static new HmiGraphPlotLegendModel Create(IElementCreateInfo info)
         {
             // Construct then Initialize, the same pattern as the other parser factories.

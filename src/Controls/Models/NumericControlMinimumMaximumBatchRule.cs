@@ -84,7 +84,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 
 			double originalMinimum;
 			double originalMaximum;
-			numericModel.GetModelRangeAsDouble(out originalMinimum, out originalMaximum);
+			ScreenReflectionService.GetModelRangeAsDouble(numericModel, out originalMinimum, out originalMaximum);
 
 			// The width is kept where possible, so the range is shifted before it is clipped.
 			var previousRange = originalMaximum - originalMinimum;
@@ -113,7 +113,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 			{
 				originalMaximum = channelScaledRange.Maximum;
 			}
-			numericModel.SetModelRangeFromDouble(originalMinimum, originalMaximum);
+			ScreenReflectionService.SetModelRangeFromDouble(numericModel, originalMinimum, originalMaximum);
 		}
 	}
 }
