@@ -20,6 +20,8 @@ namespace NationalInstruments.Hmi.Core.SystemReflection
     /// Service implementation for <see cref="IScreenReflectionService" />.
     /// Sits next to a <see cref="BaseScreenModel"/> and provides hierarchical aliases.
     /// </summary>
+    [System.ComponentModel.Composition.Export(typeof(EnvoyService))]
+    [System.ComponentModel.Composition.PartCreationPolicy(System.ComponentModel.Composition.CreationPolicy.NonShared)]
     public class ScreenReflectionService : EnvoyService, IRenameSubscriber, IChannelPropertiesReflector, IDisposable, IModelObserver
     {
         /// <summary>

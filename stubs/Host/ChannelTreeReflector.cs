@@ -38,6 +38,7 @@ namespace Host
                     node.Add((double?)channel.Attribute("Minimum"), v => new ExpectedMinimumCapability { Value = v.Value });
                     node.Add((double?)channel.Attribute("Maximum"), v => new ExpectedMaximumCapability { Value = v.Value });
                     node.Add((double?)channel.Attribute("SampleRate"), v => new SampleRateCapability { Value = v.Value });
+                    node.EnumValues = channel.Elements("Value").Select(v => Tuple.Create((string)v.Attribute("Text"), (double)v.Attribute("Number"))).ToList();
                     parent.Children.Add(node);
                     _channels[node.Name] = node;
                 }
@@ -56,7 +57,7 @@ namespace Host
 
         public string GetDisplayLabel(string nodeName) => GetNode(nodeName)?.UserAlias ?? nodeName;
 
-        public IEnumerable<Tuple<string, double>> GetNodeEnumValues(string nodeName) => null;
+        public IEnumerable<Tuple<string, double>> GetNodeEnumValues(string nodeName) => ((ChannelNode)GetNode(nodeName))?.EnumValues is var values && values?.Count > 0 ? values : null;
 
         public IEnumerable<ISystemNode> GetNodesWithType(IReadOnlyList<NIType> types) => _channels.Values.Where(c => types.Contains(c.DataType));
 
@@ -97,6 +98,8 @@ namespace Host
             public NIType DataType { get; }
 
             public bool Writable { get; }
+
+            public IList<Tuple<string, double>> EnumValues { get; set; }
 
             public IReadOnlyList<ICapability> SupportedCapabilities => _capabilities;
 

@@ -1,22 +1,30 @@
 // Stand-in for the editor program: starts the plug-in as the editor does and prints what happens.
 using System;
+using System.IO;
 using System.ComponentModel.Composition;
 using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.DataTypes;
 using NationalInstruments.Hmi.Core.Services;
 using NationalInstruments.Hmi.Core.SystemReflection;
+using NationalInstruments.Composition;
+using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.Hmi.Core.Controls.Models;
+using NationalInstruments.Hmi.Core.Screen;
+using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.Shell;
+using NationalInstruments.SourceModel;
+using NationalInstruments.SourceModel.Envoys;
 
 namespace Host
 {
     public static class Program
     {
-        public static int Main()
+        public static int Main(string[] args)
         {
             try
             {
-                RunAsync().GetAwaiter().GetResult();
+                RunAsync(args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample.screen")).GetAwaiter().GetResult();
                 return 0;
             }
             catch (Exception e)
@@ -26,7 +34,7 @@ namespace Host
             }
         }
 
-        private static async Task RunAsync()
+        private static async Task RunAsync(string screenPath)
         {
             var pages = HostCatalog.Types(typeof(IRunTimeServiceProvider).Assembly)
                 .Where(t => t.GetCustomAttributes(typeof(ExportAttribute), false).Cast<ExportAttribute>().Any(e => e.ContractType == typeof(UserPreferencesPage)));
@@ -68,9 +76,49 @@ namespace Host
                 Console.WriteLine("Write refused: " + e.Message);
             }
 
+            await RunScreenAsync(host, provider, screenPath);
+
             await provider.DisconnectAsync();
             await provider.ShutdownAsync();
             Console.WriteLine($"Status: {provider.Status}");
+        }
+
+        /// <summary>
+        /// Opens a screen file as the editor opens a document: loads its model, attaches the envoy services, initializes the
+        /// screen. Then it lets the screen's collators run a few update cycles while connected, prints what each control
+        /// shows, and writes a value through a control.
+        /// </summary>
+        private static async Task RunScreenAsync(CompositionHost host, IRunTimeServiceProvider provider, string screenPath)
+        {
+            await provider.DisconnectAsync();
+            var document = await ScreenDocument.OpenAsync(screenPath, host);
+            var screen = document.Screen;
+            Console.WriteLine($"Screen {Path.GetFileName(screenPath)}: {screen.ScreenSurface.Components.Count()} controls");
+
+            // Picking the ring's channel again, as the user does in the editor, fills the ring from the channel.
+            var ringChannel = screen.ScreenSurface.Components.OfType<ChannelRingSelectorModel>().First().QueryService<IChannelBoundModel>().First();
+            ringChannel.Channel = ringChannel.Channel;
+            await provider.ConnectAsync();
+            await document.RenderAsync(3);
+            foreach (var control in screen.ScreenSurface.Components.OfType<UIModel>())
+            {
+                var channelControl = control.QueryService<IChannelControlModel>().FirstOrDefault();
+                var shown = channelControl?.ChannelValue is Array array ? "[" + string.Join(", ", array.Cast<object>().Select(v => $"{v:F1}")) + "]" : $"{channelControl?.ChannelValue}";
+                var extra = control is ChannelRingSelectorModel ring ? " items: " + string.Join("/", ring.SelectorInfos.Select(i => i.DisplayValue)) : string.Empty;
+                var range = control is NumericControlModel numeric ? $" range {numeric.Minimum}..{numeric.Maximum}" : string.Empty;
+                Console.WriteLine($"  {control.XmlElementName.LocalName} '{control.ToPanelControl().Label?.Text}' on {channelControl?.Channel}: {shown}{range}{extra}");
+            }
+
+            var slider = screen.ScreenSurface.Components.OfType<ChannelSliderModel>().First().QueryService<IChannelControlModel>().First();
+            slider.SetChannelValue(55.0);
+            await document.RenderAsync(2);
+            Console.WriteLine($"Slider wrote 55 to {slider.Channel}; the channel holds {(await host.GetRunTimeService<ITagService>().GetTagValueAsync(slider.Channel)).TagToDouble()}");
+            foreach (var message in screen.MessageScope.AllMessages)
+            {
+                Console.WriteLine($"  message: {message.Severity} {message.Category}: {message.FormattedText}");
+            }
+
+            await document.CloseAsync();
         }
 
         /// <summary>Prints the state changes of the data engine, where the editor would update its screens.</summary>

@@ -1,6 +1,8 @@
 // Stand-in for the real-time system's tag service: reads, writes and registrations on simulated channels.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using NationalInstruments;
 using System.Threading.Tasks;
 using NationalInstruments.DataTypes;
 using NationalInstruments.Hmi.Core.Services;
@@ -18,9 +20,33 @@ namespace Host
         private readonly Dictionary<string, ITagValue> _written = new Dictionary<string, ITagValue>();
         private readonly Dictionary<string, List<Action<ITagValue>>> _callbacks = new Dictionary<string, List<Action<ITagValue>>>();
 
+        private readonly System.Threading.Timer _timer;
+
         public SimulatedTagService(IRunTimeServiceProvider provider)
         {
             _provider = provider;
+            _timer = new System.Threading.Timer(_ => Publish(), null, 100, 100);
+        }
+
+        /// <summary>Sends each registered channel's current value to its callbacks, as the system does ten times a second.</summary>
+        private void Publish()
+        {
+            if (_provider.Status != RunTimeProviderStatus.Connected)
+            {
+                return;
+            }
+
+            List<KeyValuePair<string, List<Action<ITagValue>>>> registrations;
+            lock (_written)
+            {
+                registrations = _callbacks.Select(pair => new KeyValuePair<string, List<Action<ITagValue>>>(pair.Key, pair.Value.ToList())).ToList();
+            }
+
+            foreach (var registration in registrations.Where(r => r.Value.Count > 0 && Reflector.NodeExists(r.Key)))
+            {
+                var value = Read(registration.Key);
+                registration.Value.ForEach(callback => callback(value));
+            }
         }
 
         private ISystemReflector Reflector => ((BaseRunTimeServiceProvider)_provider).Host.ActiveSystemReflector();
@@ -99,10 +125,29 @@ namespace Host
                 return TagFactory.CreateTag((int)(seconds / 5) % 2);
             }
 
+            if (type == NITypes.Timestamp)
+            {
+                return TagFactory.CreateTag(DateTime.UtcNow.ToDoubleLabVIEWTime());
+            }
+
             var node = Reflector.GetNode(tagName);
             var minimum = node.TryGetCapability(out IExpectedMinimumCapability min) ? min.Value : 0.0;
             var maximum = node.TryGetCapability(out IExpectedMaximumCapability max) ? max.Value : 1.0;
-            return TagFactory.CreateTag(minimum + (maximum - minimum) * (0.5 + 0.5 * Math.Sin(2 * Math.PI * seconds / 10)));
+            if (Reflector.GetNodeEnumValues(tagName) is IEnumerable<Tuple<string, double>> values)
+            {
+                // An enumerated channel steps through its values, one a second.
+                var all = values.ToList();
+                return TagFactory.CreateTag(all[(int)seconds % all.Count].Item2);
+            }
+
+            Func<double, double> wave = phase => minimum + (maximum - minimum) * (0.5 + 0.5 * Math.Sin(2 * Math.PI * seconds / 10 + phase));
+            if (type.IsArray())
+            {
+                // An array channel holds one value a cylinder, each a quarter period behind the one before.
+                return TagFactory.CreateTag(Enumerable.Range(0, 4).Select(i => wave(-i * Math.PI / 2)).ToArray());
+            }
+
+            return TagFactory.CreateTag(wave(0));
         }
 
         private void CheckChannel(string tagName)

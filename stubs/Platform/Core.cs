@@ -316,7 +316,7 @@ namespace NationalInstruments.Core
 
         /// <summary>Lets a task run on; its failure is written to the error output.</summary>
         public static void IgnoreAwait(this Task task, string name = null) =>
-            task?.ContinueWith(t => Console.Error.WriteLine($"{name}: {t.Exception?.GetBaseException().Message}"), TaskContinuationOptions.OnlyOnFaulted);
+            task?.ContinueWith(t => Console.Error.WriteLine($"Background work{(name == null ? string.Empty : " " + name)} failed: {t.Exception?.GetBaseException().Message}"), TaskContinuationOptions.OnlyOnFaulted);
     }
 
     public static class ExceptionHelper

@@ -28,7 +28,17 @@ namespace NationalInstruments.PanelCommon.SourceModel
     /// <summary>The label of a control: a component of it.</summary>
     public class LabelModel : VisualModel, IPanelLabel
     {
+        public const string PanelNamespace = "http://www.ni.com/PanelCommon";
+
         public static readonly PropertySymbol TextSymbol = ExposePropertySymbol<LabelModel>("Text", string.Empty);
+
+        [XmlParserFactoryMethod("Label", PanelNamespace)]
+        public static LabelModel Create(IElementCreateInfo info)
+        {
+            var label = new LabelModel();
+            label.Initialize(info);
+            return label;
+        }
 
         public string Text { get => ImmediateValueOrDefault<string>(TextSymbol); set => SetOrReplaceImmediateValue(TextSymbol, value); }
     }

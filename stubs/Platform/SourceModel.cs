@@ -108,7 +108,7 @@ namespace NationalInstruments.SourceModel
 
         public virtual object DefaultValue(PropertySymbol identifier) => identifier.GetDefaultFor(GetType());
 
-        public virtual Type GetPropertyType(PropertySymbol identifier) => DefaultValue(identifier)?.GetType() ?? typeof(object);
+        public virtual Type GetPropertyType(PropertySymbol identifier) => identifier.GetDefaultFor(GetType())?.GetType() ?? typeof(object);
 
         public virtual QueryResult<T> QueryService<T>() where T : class => new QueryResult<T>(this as T);
 
@@ -184,7 +184,7 @@ namespace NationalInstruments.SourceModel
         {
             if (info?.Host != null)
             {
-                _host = info.Host;
+                Host = info.Host;
             }
         }
 
@@ -432,7 +432,14 @@ namespace NationalInstruments.SourceModel
 
         public object Content { get; set; }
 
-        public System.Windows.Controls.ClickMode ClickMode { get; set; }
+        private int _clickMode;
+
+        /// <summary>Gets or sets when the button clicks; kept as a number, so that the model loads where WPF does not.</summary>
+        public System.Windows.Controls.ClickMode ClickMode
+        {
+            get => (System.Windows.Controls.ClickMode)_clickMode;
+            set => _clickMode = (int)value;
+        }
     }
 
     /// <summary>An image shown as content.</summary>
@@ -1200,9 +1207,19 @@ namespace NationalInstruments.SourceModel.Envoys
         {
             _definition = definition;
             definition.ReferencingEnvoy = this;
-            foreach (var service in Services.OfType<EnvoyService>())
+            foreach (var service in Services.OfType<EnvoyService>().ToList())
             {
-                service.ModelLoaded();
+                try
+                {
+                    service.ModelLoaded();
+                }
+                catch (Exception e) when ((e is TypeLoadException || e is System.IO.FileNotFoundException) && (e.Message.Contains("WindowsBase") || e.Message.Contains("Presentation")))
+                {
+                    // WPF does not run here (Mono): a service that needs it is closed and detached, as a failed service is.
+                    Console.Error.WriteLine($"{service.GetType().Name} needs WPF, which does not run here; it is detached: {e.Message}");
+                    service.ModelClosing();
+                    Services.Remove(service);
+                }
             }
         }
 
