@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using NationalInstruments.Composition;
 using NationalInstruments.Hmi.Core.Screen;
 using NationalInstruments.Hmi.Core.Services;
+using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Envoys;
 
@@ -35,6 +36,7 @@ namespace Host
             var envoy = new Envoy(host);
             envoy.AttachServices();
             envoy.Load(screen);
+            host.GetSharedExportedValue<IDocumentManager>().ActiveProject.ActiveTargetEnvoy.Envoys.Add(envoy);
             try
             {
                 await screen.InitializeScreenAsync();
@@ -76,6 +78,7 @@ namespace Host
             }
 
             provider.UnregisterStatusListener(Screen);
+            Screen.Host.GetSharedExportedValue<IDocumentManager>().ActiveProject.ActiveTargetEnvoy.Envoys.Remove(Envoy);
             Envoy.Close();
         }
     }

@@ -115,11 +115,11 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             string name = identifier.Name;
 
-            // DisplayFormat is handled first because this model declares it; its type is reported
-            // as string, not as the enum type.
+            // DisplayFormat is handled first because this model declares it; its type is the enum
+            // that its exported serializer reads.
             if (name == DisplayFormatName)
             {
-                return typeof(string);
+                return typeof(TimestampDisplayFormat);
             }
 
             // Properties the channel implementation does not know fall through to the base text
