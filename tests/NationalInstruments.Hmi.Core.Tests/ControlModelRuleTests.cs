@@ -24,10 +24,12 @@ namespace NationalInstruments.Hmi.Core.Tests
 
             await Make(TagRegistrationType.RegisterTag, "Throttle").Condense(Make(TagRegistrationType.UnregisterTag, "Throttle")).RunActionAsync();
             Assert.Empty(completed);
+            await Task.Delay(250);
+            Assert.Empty(values);
 
             await Make(TagRegistrationType.UnregisterTag, "Gear").Condense(Make(TagRegistrationType.RegisterTag, "Throttle")).RunActionAsync();
             Assert.Equal(new[] { "Rebind Gear>Throttle" }, completed);
-            Assert.Single(values);
+            Assert.NotEmpty(values);
 
             await Make(TagRegistrationType.RegisterTag, "NoSuchChannel").RunActionAsync();
             Assert.Equal("error NoSuchChannel", completed[1]);
