@@ -48,7 +48,7 @@ namespace NationalInstruments.Hmi.Core.Controls
             // Only a horizontal axis Range change matters, since the horizontal maximum is the
             // visible span compared against the stored history.
             if (!(item.TargetElement is DecimatedGraphAxisModel graphAxisModel) ||
-                graphAxisModel.Orientation != Orientation.Horizontal || 
+                graphAxisModel.Orientation != SMOrientation.Horizontal || 
                 item.PropertyName != nameof(DecimatedGraphAxisModel.Range))
             {
                 return;

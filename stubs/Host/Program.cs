@@ -115,7 +115,7 @@ namespace Host
             Console.WriteLine($"Slider wrote 55 to {slider.Channel}; the channel holds {(await host.GetRunTimeService<ITagService>().GetTagValueAsync(slider.Channel)).TagToDouble()}");
             foreach (var message in screen.MessageScope.AllMessages)
             {
-                Console.WriteLine($"  message: {message.Severity} {message.Category}: {message.FormattedText}");
+                Console.WriteLine($"  message: {message.Message.Severity} {message.Message.Category}: {message.Message.FormattedText}");
             }
 
             await document.CloseAsync();

@@ -9,8 +9,12 @@ using NationalInstruments.SourceModel;
 namespace NationalInstruments.Controls
 {
     /// <summary>A closed range of values.</summary>
-    public struct Range<T> where T : IComparable<T>
+    public struct Range<T> : Primitives.IRange where T : IComparable<T>
     {
+        object Primitives.IRange.GetMinimum() => Minimum;
+
+        object Primitives.IRange.GetMaximum() => Maximum;
+
         public Range(T start, T end)
         {
             Minimum = start;

@@ -191,6 +191,16 @@ namespace NationalInstruments.Core
             return Task.CompletedTask;
         });
 
+        public Task RunUIActivityAsync(AsyncTaskPriorityToken priority, string name, Func<Task> work) => RunUIActivityAsync(name, work);
+
+        public Task RunUIActivityAsync(string name, Action work) => RunUIActivityAsync(AsyncTaskPriorityToken.WorkerNormal, name, work);
+
+        public Task RunUIActivityIfNecessaryAsync(string name, Action work) => RunUIActivityAsync(AsyncTaskPriorityToken.WorkerNormal, name, work);
+
+        public Task RunUIActivityIfNecessaryAsync(AsyncTaskPriorityToken priority, string name, Action work) => RunUIActivityAsync(priority, name, work);
+
+        public Task RunUIActivityIfNecessaryAsync(AsyncTaskPriorityToken priority, string name, Func<Task> work) => RunUIActivityAsync(name, work);
+
         public Task RunUIActivityAsync(string name, Func<Task> work) => RunActivityAsync(new BasicAsyncActivity<bool>(ActivityResourceAffinities.None, AsyncTaskPriorityToken.WorkerNormal, name, async () =>
         {
             await work().ConfigureAwait(false);
@@ -256,6 +266,8 @@ namespace NationalInstruments.Core
 
         /// <summary>Writes an internal error to the error output.</summary>
         public static void ReportErrorInternal(uint tag, string message) => Console.Error.WriteLine($"Internal error {tag}: {message}");
+
+        public static void ReportErrorInternal(uint tag, Exception exception, string message = null) => ReportErrorInternal(tag, $"{message} {exception.Message}");
 
         public static void Assert(bool condition, string message) => Assert(0, condition, message);
 
@@ -334,6 +346,39 @@ namespace NationalInstruments.Core
     public static class EnumerableExtensions
     {
         public static IEnumerable<T> Append<T>(this IEnumerable<T> items, T item) => Enumerable.Concat(items, new[] { item });
+
+        public static void AddNew<T>(this IList<T> list) => list.Add(default(T));
+
+        public static int FindIndex<T>(this IList<T> list, Func<T, bool> predicate) => DataValues.ListHelper.FindIndex(list, predicate);
+
+        public static double MinOrDefault(this IEnumerable<double> values, double defaultValue) => values.DefaultIfEmpty(defaultValue).Min();
+
+        public static double MaxOrDefault(this IEnumerable<double> values, double defaultValue) => values.DefaultIfEmpty(defaultValue).Max();
+
+        public static bool HasExactly<T>(this IEnumerable<T> items, int count) => items.Take(count + 1).Count() == count;
+
+    }
+
+    /// <summary>Keeps preferences in memory, by the type and name that own them.</summary>
+    public static class PreferencesHelper
+    {
+        private static readonly Dictionary<string, object> _preferences = new Dictionary<string, object>();
+
+        public static T GetPreference<T>(Type owner, string name, T defaultValue)
+        {
+            lock (_preferences)
+            {
+                return _preferences.TryGetValue(owner.FullName + "." + name, out var value) ? (T)value : defaultValue;
+            }
+        }
+
+        public static void SetPreference<T>(Type owner, string name, T value)
+        {
+            lock (_preferences)
+            {
+                _preferences[owner.FullName + "." + name] = value;
+            }
+        }
     }
 
     /// <summary>A task completion source with a name.</summary>
@@ -396,8 +441,41 @@ namespace NationalInstruments
 
 namespace NationalInstruments.Restricted
 {
+    public static class DisposableExtensions
+    {
+        public static void DisposeAll<T>(this IEnumerable<T> items) where T : IDisposable
+        {
+            foreach (var item in items)
+            {
+                item.Dispose();
+            }
+        }
+    }
+
     public static class StringExtensions
     {
         public static bool OrdinalEqual(this string left, string right) => string.Equals(left, right, StringComparison.Ordinal);
+    }
+}
+
+namespace NationalInstruments.Core
+{
+    /// <summary>A read-only view of a list whose items are of a derived type.</summary>
+    public class DerivedList<TBase, TDerived> : IReadOnlyList<TDerived> where TDerived : TBase
+    {
+        private readonly IList<TBase> _items;
+
+        public DerivedList(IList<TBase> items)
+        {
+            _items = items;
+        }
+
+        public TDerived this[int index] => (TDerived)_items[index];
+
+        public int Count => _items.Count;
+
+        public IEnumerator<TDerived> GetEnumerator() => _items.OfType<TDerived>().GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

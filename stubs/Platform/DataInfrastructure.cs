@@ -19,9 +19,45 @@ namespace NationalInstruments.DataInfrastructure
     }
 
     /// <summary>A buffer of samples with its traits.</summary>
-    public interface IBuffer
+    /// <summary>Values of one dimension of a data set.</summary>
+    public interface IBuffer : IDisposable
     {
         ICollection<Trait> Traits { get; }
+
+        int Size { get; }
+
+        IBuffer Slice(int start, int count);
+    }
+
+    public static class BufferPool
+    {
+        public static IBuffer GetEmptyBuffer<T>() => new ArrayBuffer(new T[0]);
+    }
+
+    /// <summary>A buffer over an array.</summary>
+    public sealed class ArrayBuffer : IBuffer
+    {
+        public ArrayBuffer(Array values)
+        {
+            Values = values;
+        }
+
+        public Array Values { get; }
+
+        public ICollection<Trait> Traits { get; } = new List<Trait>();
+
+        public int Size => Values.Length;
+
+        public IBuffer Slice(int start, int count)
+        {
+            var slice = Array.CreateInstance(Values.GetType().GetElementType(), count);
+            Array.Copy(Values, start, slice, 0, count);
+            return new ArrayBuffer(slice);
+        }
+
+        public void Dispose()
+        {
+        }
     }
 
     /// <summary>Data that is held under a write lock until the view is disposed.</summary>
@@ -67,12 +103,7 @@ namespace NationalInstruments.DataInfrastructure.Descriptors
 
     public static class DescriptorUtility
     {
-        public static IBuffer CreateBuffer<T>(Primitives.ILockableDataStore<T> store, Unit unit) => new Buffer();
-
-        private sealed class Buffer : IBuffer
-        {
-            public ICollection<Trait> Traits { get; } = new List<Trait>();
-        }
+        public static IBuffer CreateBuffer<T>(Primitives.ILockableDataStore<T> store, Unit unit) => new ArrayBuffer(new T[0]);
     }
 }
 

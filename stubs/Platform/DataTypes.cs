@@ -292,6 +292,18 @@ namespace NationalInstruments.DataValues
     public static class ListHelper
     {
         public static Type GetElementType(Array array) => array.GetType().GetElementType();
+
+        public static int FindIndex<T>(IList<T> list, Func<T, bool> predicate)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (predicate(list[i]))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
     }
 }
 

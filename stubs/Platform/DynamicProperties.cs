@@ -35,6 +35,9 @@ namespace NationalInstruments.DynamicProperties
         public void OverrideMetadata(SerializablePropertySymbolMetadata metadata, Type elementType) => _defaults[elementType] = metadata.DefaultValue;
 
         public override string ToString() => Name;
+
+        /// <summary>Gets the default of the property on an element.</summary>
+        public object GetDefaultValue(object element) => element is SourceModel.Element e ? e.DefaultValue(this) : DefaultValue;
     }
 
     /// <summary>A property symbol whose value is saved with the element.</summary>
@@ -45,14 +48,16 @@ namespace NationalInstruments.DynamicProperties
         }
 
         public PropertySerializer GetSerializer(object element) => PropertySerializer.Default;
-
-        public object GetDefaultValue(object element) => DefaultValue;
     }
 
     /// <summary>Reads and writes a property value.</summary>
     public class PropertySerializer
     {
         internal static readonly PropertySerializer Default = new PropertySerializer();
+
+        public PropertySerializer()
+        {
+        }
 
         /// <summary>A bound property is set when it has an expression; otherwise when its value differs from the default.</summary>
         public bool IsSet(PropertySymbol symbol, object element, object value, object defaultValue) =>
@@ -99,5 +104,23 @@ namespace NationalInstruments.DynamicProperties
         }
 
         public object DefaultValue { get; }
+    }
+}
+
+namespace NationalInstruments.DynamicProperties
+{
+    [Flags]
+    public enum PropertySymbolAttributes
+    {
+        None = 0,
+        AffectsMeasure = 1
+    }
+}
+
+namespace NationalInstruments.SourceModel.Persistence
+{
+    public static class PropertySerializers
+    {
+        public static readonly DynamicProperties.PropertySerializer DoubleSerializer = new DynamicProperties.PropertySerializer();
     }
 }

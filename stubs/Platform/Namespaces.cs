@@ -40,3 +40,73 @@ namespace NationalInstruments.ComponentModel
     {
     }
 }
+
+namespace NationalInstruments.Controls.Primitives
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.MocCommon.Services
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.Common
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.Controls.Design
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.Core.Diagnostics
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.PropertyGridModel
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.SourceModel.Extensions
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.Validation.SourceModel
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.Services
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace NationalInstruments.MocCommon.MS.DataflowEngineAccess
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

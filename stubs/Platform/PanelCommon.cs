@@ -22,7 +22,7 @@ namespace NationalInstruments.PanelCommon.SourceModel
 
         string Name { get; }
 
-        string BaseName { get; }
+        string BaseName { get; set; }
     }
 
     /// <summary>The label of a control: a component of it.</summary>
@@ -61,7 +61,11 @@ namespace NationalInstruments.PanelCommon.SourceModel
 
             public string Name => Label?.Text ?? BaseName;
 
-            public string BaseName => _control.XmlElementName.LocalName;
+            public string BaseName
+            {
+                get => _control.GetPropertyValue(UIModel.BaseNameSymbol) is string name && name.Length > 0 ? name : _control.XmlElementName.LocalName;
+                set => _control.SetOrReplaceImmediateValue(UIModel.BaseNameSymbol, value);
+            }
         }
     }
 

@@ -49,5 +49,9 @@ namespace NationalInstruments
         public TimeSpan TimeSpan => TimeSpan.FromTicks((long)Math.Round(TotalSeconds * TimeSpan.TicksPerSecond));
 
         public static PrecisionTimeSpan FromSeconds(double seconds) => new PrecisionTimeSpan(seconds);
+
+        public static bool operator >=(PrecisionTimeSpan left, PrecisionTimeSpan right) => left.TotalSeconds >= right.TotalSeconds;
+
+        public static bool operator <=(PrecisionTimeSpan left, PrecisionTimeSpan right) => left.TotalSeconds <= right.TotalSeconds;
     }
 }

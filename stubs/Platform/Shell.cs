@@ -17,7 +17,8 @@ namespace NationalInstruments.Shell
 
     /// <summary>The editor's document manager; the project is whatever was set as active.</summary>
     [Export(typeof(IDocumentManager))]
-    public class DocumentManager : IDocumentManager
+    [Export(typeof(IActiveProjectProvider))]
+    public class DocumentManager : IDocumentManager, IActiveProjectProvider
     {
         public Project ActiveProject { get; set; } = new Project { IsRooted = true, TransactionManager = new TransactionManager() };
     }

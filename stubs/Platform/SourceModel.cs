@@ -25,12 +25,24 @@ namespace NationalInstruments.SourceModel
         private TransactionManager _transactionManager;
         private MessageScope _messageScope;
         private ModelNotificationManager _notificationManager;
+        private readonly List<IModelObserver> _observers = new List<IModelObserver>();
 
         public event EventHandler<PropertySymbol> PropertyChanged;
 
         public static PropertySymbol ExposePropertySymbol<T>(string name, object defaultValue) => Expose(typeof(T), new SerializablePropertySymbol(name, defaultValue));
 
         public static PropertySymbol ExposeNonPersistedPropertySymbol<T>(string name, object defaultValue) => Expose(typeof(T), new PropertySymbol(name, defaultValue));
+
+        /// <summary>Exposes a property that any element may hold, such as a project setting.</summary>
+        public static PropertySymbol ExposeEnlistedAttachedProperty(XName name, PropertySerializer serializer, object unused, object defaultValue, Type type, PropertySymbolAttributes attributes) =>
+            Expose(typeof(Element), new SerializablePropertySymbol(name.LocalName, defaultValue));
+
+        public TransactionRecruiter TransactionRecruiter { get; } = new TransactionRecruiter();
+
+        /// <summary>Adds an observer of this element's own property changes.</summary>
+        public void AddObserver(IModelObserver observer) => _observers.Add(observer);
+
+        public void RemoveObserver(IModelObserver observer) => _observers.Remove(observer);
 
         private static PropertySymbol Expose(Type owner, PropertySymbol symbol)
         {
@@ -96,9 +108,10 @@ namespace NationalInstruments.SourceModel
         /// <summary>Records the change in the current transaction and tells the observers of the root.</summary>
         private void OnPropertyChanged(PropertySymbol symbol, object oldValue, object newValue)
         {
-            var item = new PropertyExpressionTransactionItem(this, symbol.Name, oldValue, newValue);
+            var item = new PropertyExpressionTransactionItem(this, symbol, oldValue, newValue);
             TransactionManager?.Record(item);
             OnPropertyTransacted(item);
+            _observers.ToList().ForEach(o => o.ModelPropertyChanged(this, symbol.Name, item));
             GetModelNotificationManager()?.NotifyPropertyChanged(this, symbol.Name, item);
         }
 
@@ -130,7 +143,7 @@ namespace NationalInstruments.SourceModel
 
         public IEnumerable<Element> Components => _components.ToList();
 
-        public IList<Element> ComponentsForModify => _components;
+        public ComponentCollection ComponentsForModify => new ComponentCollection(this);
 
         /// <summary>Gets whether the element hangs in a tree whose root has a host.</summary>
         public bool Rooted => Root.Host != null && !Root.Host.IsDisposed;
@@ -234,6 +247,18 @@ namespace NationalInstruments.SourceModel
 
         public object CreateModelReferenceIdentifier() => this;
 
+        /// <summary>Reports a message of this element in its root's message scope.</summary>
+        public Message ReportMessage(MessageSeverity severity, string category, object originatingSource, MessageDescriptor descriptor, string text)
+        {
+            var message = new Message(this, severity, category, text) { OriginatingSource = originatingSource, Descriptor = descriptor };
+            MessageScope.AllMessages.Add((IMessage)message);
+            return message;
+        }
+
+        public T ModelValueOrDefault<T>(PropertySymbol symbol) => ImmediateValueOrDefault<T>(symbol);
+
+        public void SetModelValue(PropertySymbol symbol, object value) => SetOrReplaceImmediateValue(symbol, value);
+
         /// <summary>Gets the name its label gives the element.</summary>
         public string GetName() => PanelCommon.SourceModel.IPanelControlModelExtensions.ToPanelControl(this).Label?.Text ?? string.Empty;
 
@@ -243,6 +268,33 @@ namespace NationalInstruments.SourceModel
             if (label != null)
             {
                 label.Text = name;
+            }
+        }
+    }
+
+    /// <summary>The components of an element, changed through the element so that changes are told.</summary>
+    public sealed class ComponentCollection
+    {
+        private readonly Element _owner;
+
+        public ComponentCollection(Element owner)
+        {
+            _owner = owner;
+        }
+
+        public void AddRange(IEnumerable<Element> components)
+        {
+            foreach (var component in components.ToList())
+            {
+                _owner.AddComponent(component);
+            }
+        }
+
+        public void RemoveWhere(Func<object, bool> predicate)
+        {
+            foreach (var component in _owner.Components.Where(c => predicate(c)).ToList())
+            {
+                _owner.RemoveComponent(component);
             }
         }
     }
@@ -303,6 +355,8 @@ namespace NationalInstruments.SourceModel
 
         public virtual IMergeTarget FindMergeTarget() => null;
 
+        public virtual Controls.SourceModel.ViewAlignment ViewAlignment => Controls.SourceModel.ViewAlignment.TopLeft;
+
         protected virtual IDocumentation CreateDocumentation() => null;
 
         /// <summary>Collapses the property changes of a transaction: one item for each element and property, from the first old value to the last new value.</summary>
@@ -327,6 +381,18 @@ namespace NationalInstruments.SourceModel
 
         public void OnComponentsTransferredForReplace(UIModel replacement)
         {
+        }
+    }
+
+    /// <summary>A model with a label text of its own.</summary>
+    public class UIComponentModel : UIModel
+    {
+        public static readonly PropertySymbol LabelSymbol = ExposePropertySymbol<UIComponentModel>("Label", string.Empty);
+
+        public string Label
+        {
+            get => ImmediateValueOrDefault<string>(LabelSymbol);
+            set => SetOrReplaceImmediateValue(LabelSymbol, value);
         }
     }
 
@@ -376,7 +442,7 @@ namespace NationalInstruments.SourceModel
     }
 
     /// <summary>A control with bounds and visibility.</summary>
-    public class VisualModel : UIModel, IViewElement
+    public class VisualModel : UIComponentModel, IViewElement
     {
         public static readonly PropertySymbol LeftSymbol = ExposePropertySymbol<VisualModel>("Left", 0f);
         public static readonly PropertySymbol TopSymbol = ExposePropertySymbol<VisualModel>("Top", 0f);
@@ -385,7 +451,7 @@ namespace NationalInstruments.SourceModel
         public static readonly PropertySymbol VisibleSymbol = ExposePropertySymbol<VisualModel>("Visible", true);
         public static readonly PropertySymbol MinWidthSymbol = ExposePropertySymbol<VisualModel>("MinWidth", 0f);
         public static readonly PropertySymbol MinHeightSymbol = ExposePropertySymbol<VisualModel>("MinHeight", 0f);
-        public static readonly PropertySymbol LabelSymbol = ExposePropertySymbol<VisualModel>("Label", string.Empty);
+
 
         public float Left { get => ImmediateValueOrDefault<float>(LeftSymbol); set => SetOrReplaceImmediateValue(LeftSymbol, value); }
 
@@ -435,6 +501,18 @@ namespace NationalInstruments.SourceModel
         private int _clickMode;
 
         /// <summary>Gets or sets when the button clicks; kept as a number, so that the model loads where WPF does not.</summary>
+        public bool Value
+        {
+            get => ImmediateValueOrDefault<bool>(ValueSymbol);
+            set => SetOrReplaceImmediateValue(ValueSymbol, value);
+        }
+
+        public bool Enabled { get; set; } = true;
+
+        public SMBrush FalseBackground { get; set; }
+
+        public SMBrush BorderBrush { get; set; }
+
         public System.Windows.Controls.ClickMode ClickMode
         {
             get => (System.Windows.Controls.ClickMode)_clickMode;
@@ -450,7 +528,28 @@ namespace NationalInstruments.SourceModel
     /// <summary>The root of a document's model.</summary>
     public class Definition : Element
     {
+        private readonly List<Action> _loadCompleteCallbacks = new List<Action>();
+
         public Envoys.Envoy ReferencingEnvoy { get; set; }
+
+        /// <summary>Runs the callback once the definition's file has loaded; a loaded one runs it at once.</summary>
+        public void AddSourceFileBackgroundLoadCompleteCallback(Action callback)
+        {
+            if (ReferencingEnvoy != null)
+            {
+                callback();
+            }
+            else
+            {
+                _loadCompleteCallbacks.Add(callback);
+            }
+        }
+
+        public void OnSourceFileLoaded()
+        {
+            _loadCompleteCallbacks.ForEach(c => c());
+            _loadCompleteCallbacks.Clear();
+        }
 
         public XName Name { get; set; } = XName.Get("Untitled");
 
@@ -569,37 +668,64 @@ namespace NationalInstruments.SourceModel
         bool IsRootElementForEditor { get; set; }
     }
 
+    /// <summary>Knows the project the user has open.</summary>
+    public interface IActiveProjectProvider
+    {
+        Shell.Project ActiveProject { get; }
+    }
+
     /// <summary>Where messages of a model are kept.</summary>
     public class MessageScope
     {
         public MessageCollection AllMessages { get; } = new MessageCollection();
     }
 
-    public class MessageCollection : List<IMessage>
+    /// <summary>The messages of a model.</summary>
+    public interface IMessageCollection : IEnumerable<MessageEntry>
     {
-        public void ClearByReportingElement(object reportingElement) => RemoveAll(m => Equals(m.ReportingElement, reportingElement));
+        void ClearBy(Func<IMessage, bool> predicate);
+
+        void ClearByReportingElement(object reportingElement);
+    }
+
+    /// <summary>A message as the message collection holds it.</summary>
+    public sealed class MessageEntry
+    {
+        public MessageEntry(IMessage message)
+        {
+            Message = message;
+        }
+
+        public IMessage Message { get; }
+    }
+
+    public class MessageCollection : List<MessageEntry>, IMessageCollection
+    {
+        public void Add(IMessage message) => Add(new MessageEntry(message));
+
+        public void ClearBy(Func<IMessage, bool> predicate) => RemoveAll(m => predicate(m.Message));
+
+        public void ClearByReportingElement(object reportingElement) => ClearBy(m => Equals(m.ReportingElement, reportingElement));
+
+        public void Remove(Element reportingElement, IMessage message) => RemoveAll(m => ReferenceEquals(m.Message, message));
+
+        public void ClearByCategory(string category, Element reportingElement) => ClearBy(m => m.Category == category && Equals(m.ReportingElement, reportingElement));
     }
 
     public static class MessageExtensions
     {
-        public static void ClearMessageByCategoryAndReportingElement(this MessageCollection messages, string category, Element reportingElement) =>
-            messages.RemoveAll(m => m.Category == category && Equals(m.ReportingElement, reportingElement));
-
-        public static Message ReportMessage(this Element element, MessageSeverity severity, string category, object originatingSource, MessageDescriptor descriptor, string text)
-        {
-            var message = new Message(element, severity, category, text) { OriginatingSource = originatingSource };
-            element.MessageScope.AllMessages.Add(message);
-            return message;
-        }
-
         public static Message ReportError(this Element element, string category, object originatingSource, MessageDescriptor descriptor, string text) =>
             element.ReportMessage(MessageSeverity.Error, category, originatingSource, descriptor, text);
 
         public static Message ReportWarning(this Element element, string category, object originatingSource, MessageDescriptor descriptor, string text) =>
             element.ReportMessage(MessageSeverity.Warning, category, originatingSource, descriptor, text);
 
+        public static void ReportMessage(this Element element, Message message) => element.MessageScope.AllMessages.Add(message);
+
         /// <summary>Gets the messages the element reported.</summary>
-        public static IEnumerable<IMessage> GetMessages(this Element element) => element.MessageScope.AllMessages.Where(m => Equals(m.ReportingElement, element)).ToList();
+        public static IEnumerable<IMessage> GetMessages(this Element element) => element.MessageScope.AllMessages.Select(m => m.Message).Where(m => Equals(m.ReportingElement, element)).ToList();
+
+        public static bool IsRootElementUnsetOrMatches<T>(this IRuleInitializeContext context) => true;
     }
 
     public interface IMessage
@@ -613,11 +739,26 @@ namespace NationalInstruments.SourceModel
         string Category { get; }
 
         string FormattedText { get; }
+
+        MessageDescriptor Descriptor { get; }
     }
 
     /// <summary>A message that an element reports.</summary>
     public class Message : IMessage
     {
+        public Message(Element reportingElement, MessageSeverity severity, string category, MessageDescriptor descriptor, string formattedText)
+            : this(reportingElement, severity, category, formattedText)
+        {
+            Descriptor = descriptor;
+        }
+
+        public Message(Element reportingElement, Element originatingSource, MessageSeverity severity, string category, MessageDescriptor descriptor)
+            : this(reportingElement, severity, category, category)
+        {
+            OriginatingSource = originatingSource;
+            Descriptor = descriptor;
+        }
+
         public Message(object reportingElement, MessageSeverity severity, string category, string formattedText)
         {
             ReportingElement = reportingElement;
@@ -635,6 +776,8 @@ namespace NationalInstruments.SourceModel
         public string Category { get; }
 
         public string FormattedText { get; }
+
+        public MessageDescriptor Descriptor { get; set; }
     }
 
     // ---- Parsing ----
@@ -642,7 +785,9 @@ namespace NationalInstruments.SourceModel
     public enum ParseReason
     {
         None,
-        LoadFile
+        Normal,
+        LoadFile,
+        MergeAndLoad
     }
 
     public interface IElementServices
@@ -651,7 +796,9 @@ namespace NationalInstruments.SourceModel
 
     public interface IFixupRegistrar
     {
-        void RegisterPostParseFixup(Element element, Action<Element, object> fixup);
+        void RegisterPostParseFixup(Element element, Action<Element, IElementServices> fixup);
+
+        void RegisterParseCompleteFixup(Element element, Action<Element, IElementServices> fixup);
     }
 
     public interface IElementCreateInfo
@@ -668,7 +815,9 @@ namespace NationalInstruments.SourceModel
     /// <summary>What a loader or the editor hands a model factory; post-parse fixups run when the loader asks.</summary>
     public class ElementCreateInfo : IElementCreateInfo, IFixupRegistrar
     {
-        private readonly List<(Element Element, Action<Element, object> Fixup)> _fixups = new List<(Element, Action<Element, object>)>();
+        private readonly List<(Element Element, Action<Element, IElementServices> Fixup)> _fixups = new List<(Element, Action<Element, IElementServices>)>();
+
+        public static ElementCreateInfo ForNew { get; } = new ElementCreateInfo(null);
 
         public ElementCreateInfo(ICompositionHost host, bool forParse = false)
         {
@@ -685,7 +834,9 @@ namespace NationalInstruments.SourceModel
 
         public IFixupRegistrar FixupRegistrar => this;
 
-        public void RegisterPostParseFixup(Element element, Action<Element, object> fixup) => _fixups.Add((element, fixup));
+        public void RegisterPostParseFixup(Element element, Action<Element, IElementServices> fixup) => _fixups.Add((element, fixup));
+
+        public void RegisterParseCompleteFixup(Element element, Action<Element, IElementServices> fixup) => _fixups.Add((element, fixup));
 
         public void RunPostParseFixups()
         {
@@ -782,8 +933,35 @@ namespace NationalInstruments.SourceModel
     {
         NonUser,
         User,
+        UserChange,
         UndoableInteractive,
-        Programmatic
+        Programmatic,
+        DataChange,
+        DataOnly,
+        Default,
+        CommitAlways,
+        CommitIfModelChanges,
+        FastPersistent,
+        FixCorruption,
+        InteractiveUpdate,
+        ModelSynchronization,
+        Preview,
+        SynchronizeActions
+    }
+
+    public enum TransactionHints
+    {
+        None,
+        Semantic,
+        Visual
+    }
+
+    public enum TransactionItemCallbackReason
+    {
+        Undone,
+        Redone,
+        Undo,
+        Redo
     }
 
     public enum BeginTransactionState
@@ -791,6 +969,76 @@ namespace NationalInstruments.SourceModel
         Begin,
         RecruitCurrent,
         Shortcut
+    }
+
+    public enum ListChangeType
+    {
+        Add,
+        Remove
+    }
+
+    /// <summary>A tag that marks a transaction.</summary>
+    public interface ITransactionTag
+    {
+        string TagName { get; }
+    }
+
+    public class BasicTag : ITransactionTag
+    {
+        public BasicTag(string tagName)
+        {
+            TagName = tagName;
+        }
+
+        public string TagName { get; }
+    }
+
+    /// <summary>Marks a transaction in which the user resizes a control.</summary>
+    public class UserResizeTransactionTag : ITransactionTag
+    {
+        public UserResizeTransactionTag(Element resizedItem = null)
+        {
+            ResizedItem = resizedItem;
+        }
+
+        public Element ResizedItem { get; }
+
+        public string TagName => nameof(UserResizeTransactionTag);
+    }
+
+    public static class ElementsAddedViaMergeScriptTag
+    {
+        public const string ElementsAddedViaMergeScriptTagName = "ElementsAddedViaMergeScript";
+    }
+
+    public class TransactionTagCollection : List<ITransactionTag>
+    {
+        public T GetFirstTag<T>() where T : class => this.OfType<T>().FirstOrDefault();
+    }
+
+    public interface ITagCollectionOwner
+    {
+        TransactionTagCollection Tags { get; }
+    }
+
+    /// <summary>A transaction: its name, purpose and tags.</summary>
+    public class Transaction : ITagCollectionOwner
+    {
+        public Transaction(string name, TransactionPurpose purpose)
+        {
+            Name = name;
+            Purpose = purpose;
+        }
+
+        public string Name { get; }
+
+        public TransactionPurpose Purpose { get; }
+
+        public TransactionTagCollection Tags { get; } = new TransactionTagCollection();
+
+        public bool HasTag(string tagName) => Tags.Any(t => t.TagName == tagName);
+
+        public void AddTag(ITransactionTag tag) => Tags.Add(tag);
     }
 
     /// <summary>A change to a model.</summary>
@@ -811,17 +1059,22 @@ namespace NationalInstruments.SourceModel
         public TransactionState State { get; set; }
 
         public object InitiatingRule { get; set; }
+
+        public Transaction ParentTransaction { get; set; } = new Transaction(string.Empty, TransactionPurpose.NonUser);
     }
 
     /// <summary>A change of a property value.</summary>
     public class PropertyExpressionTransactionItem : TransactionItem
     {
-        public PropertyExpressionTransactionItem(Element targetElement, string propertyName, object oldValue, object newValue)
-            : base(targetElement, propertyName)
+        public PropertyExpressionTransactionItem(Element targetElement, PropertySymbol property, object oldValue, object newValue)
+            : base(targetElement, property.Name)
         {
+            Property = property;
             OldValue = oldValue;
             NewValue = newValue;
         }
+
+        public PropertySymbol Property { get; }
 
         public object OldValue { get; }
 
@@ -832,9 +1085,10 @@ namespace NationalInstruments.SourceModel
     public class CollapsedPropertyExpressionTransactionItem : PropertyExpressionTransactionItem
     {
         public CollapsedPropertyExpressionTransactionItem(PropertyExpressionTransactionItem first, PropertyExpressionTransactionItem last)
-            : base(first.TargetElement, first.PropertyName, first.OldValue, last.NewValue)
+            : base(first.TargetElement, first.Property, first.OldValue, last.NewValue)
         {
             InitiatingRule = last.InitiatingRule;
+            ParentTransaction = last.ParentTransaction;
         }
     }
 
@@ -848,15 +1102,20 @@ namespace NationalInstruments.SourceModel
     public class OwnerComponentTransactionItem : TransactionItem
     {
         public OwnerComponentTransactionItem(Element owner, Element component, OwnerComponentChangeType changeType)
-            : base(owner, null)
+            : base(component, null)
         {
-            Component = component;
             ChangeType = changeType;
+            OldOwner = changeType == OwnerComponentChangeType.Remove ? owner : null;
+            NewOwner = changeType == OwnerComponentChangeType.Add ? owner : null;
         }
 
-        public Element Component { get; }
+        public Element Component => TargetElement;
 
         public OwnerComponentChangeType ChangeType { get; }
+
+        public Element OldOwner { get; }
+
+        public Element NewOwner { get; }
     }
 
     public class TransactionItemCollection : List<TransactionItem>
@@ -866,41 +1125,47 @@ namespace NationalInstruments.SourceModel
         }
     }
 
-    /// <summary>Marks a transaction in which the user resizes a control.</summary>
-    public class UserResizeTransactionTag
-    {
-    }
-
     public interface IActiveTransaction : IDisposable
     {
         void Commit();
+
+        void CommitAndDiscardUnsafely();
     }
 
     /// <summary>Groups changes to a model into transactions.</summary>
     public interface ITransactionManager
     {
-        IActiveTransaction BeginTransaction(string name, TransactionPurpose purpose, params object[] tags);
+        IActiveTransaction BeginTransaction(string name, TransactionPurpose purpose, params ITransactionTag[] tags);
+
+        void TransactTopLevel(string name, TransactionPurpose purpose, Action action);
 
         void TransactTopLevelAndDiscard(string name, Action action);
 
         void TransactTopLevelAndDiscardMarkingDirty(string name, Action action);
+
+        void TransactWhenPossibleAndRecommitIfNecessary(string name, TransactionPurpose purpose, Action action);
+
+        void AttachNamedPostTransactionSideEffect(object owner, string name, Action sideEffect);
 
         void Record(TransactionItem item);
 
         BeginTransactionState ShouldBeginTransaction();
 
         object InteractiveTransactionOwner { get; }
+
+        Transaction ActiveCompositeTransaction { get; }
     }
 
     /// <summary>
     /// The editor's transaction manager: changes apply at once; when the outermost transaction commits, the batch rules of the
-    /// root run over its changes, first the intermediate pass, then the final one.
+    /// root run over its changes (first the intermediate pass, then the final one), then the side effects and idle work
+    /// queued during it run.
     /// </summary>
     public class TransactionManager : ITransactionManager
     {
         private readonly Element _root;
+        private readonly List<(object Owner, string Name, Action Action)> _sideEffects = new List<(object, string, Action)>();
         private List<TransactionItem> _items;
-        private List<object> _tags;
         private int _depth;
         private BatchRule _runningRule;
 
@@ -913,38 +1178,64 @@ namespace NationalInstruments.SourceModel
             _root = root;
         }
 
-        public IActiveTransaction BeginTransaction(string name, TransactionPurpose purpose, params object[] tags)
+        public Transaction ActiveCompositeTransaction { get; private set; }
+
+        public object InteractiveTransactionOwner => null;
+
+        public IActiveTransaction BeginTransaction(string name, TransactionPurpose purpose, params ITransactionTag[] tags)
         {
             if (_depth++ == 0)
             {
                 _items = new List<TransactionItem>();
-                _tags = new List<object>();
+                ActiveCompositeTransaction = new Transaction(name, purpose);
             }
-            _tags.AddRange(tags);
+            ActiveCompositeTransaction.Tags.AddRange(tags);
             return new ActiveTransaction(this);
         }
 
-        public void TransactTopLevelAndDiscard(string name, Action action)
+        public void TransactTopLevel(string name, TransactionPurpose purpose, Action action)
         {
-            using (var transaction = BeginTransaction(name, TransactionPurpose.NonUser))
+            using (var transaction = BeginTransaction(name, purpose))
             {
                 action();
                 transaction.Commit();
             }
         }
 
-        public void TransactTopLevelAndDiscardMarkingDirty(string name, Action action) => TransactTopLevelAndDiscard(name, action);
+        public void TransactTopLevelAndDiscard(string name, Action action) => TransactTopLevel(name, TransactionPurpose.NonUser, action);
+
+        public void TransactTopLevelAndDiscardMarkingDirty(string name, Action action) => TransactTopLevel(name, TransactionPurpose.NonUser, action);
+
+        public void TransactWhenPossibleAndRecommitIfNecessary(string name, TransactionPurpose purpose, Action action) => TransactTopLevel(name, purpose, action);
+
+        /// <summary>Runs the side effect when the open transaction ends (once a name), or at once when none is open.</summary>
+        public void AttachNamedPostTransactionSideEffect(object owner, string name, Action sideEffect)
+        {
+            if (_depth == 0)
+            {
+                sideEffect();
+                return;
+            }
+            _sideEffects.RemoveAll(e => ReferenceEquals(e.Owner, owner) && e.Name == name);
+            _sideEffects.Add((owner, name, sideEffect));
+        }
+
+        /// <summary>Runs the work when no transaction is open.</summary>
+        public System.Threading.Tasks.Task ExecuteWhenIdleAsync(Action work)
+        {
+            AttachNamedPostTransactionSideEffect(work, "idle", work);
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
 
         /// <summary>Tells a caller to join the open transaction, or to begin one.</summary>
         public BeginTransactionState ShouldBeginTransaction() => _depth > 0 ? BeginTransactionState.RecruitCurrent : BeginTransactionState.Begin;
-
-        public object InteractiveTransactionOwner => null;
 
         public void Record(TransactionItem item)
         {
             if (_items != null)
             {
                 item.InitiatingRule = _runningRule;
+                item.ParentTransaction = ActiveCompositeTransaction;
                 _items.Add(item);
             }
         }
@@ -956,16 +1247,19 @@ namespace NationalInstruments.SourceModel
                 return;
             }
             var items = _items;
-            var tags = _tags;
+            var transaction = ActiveCompositeTransaction;
             _items = null;
-            _tags = null;
             if (commit && items.Count > 0)
             {
-                RunRules(items, tags);
+                RunRules(items, transaction);
             }
+            ActiveCompositeTransaction = null;
+            var sideEffects = _sideEffects.ToList();
+            _sideEffects.Clear();
+            sideEffects.ForEach(e => e.Action());
         }
 
-        private void RunRules(List<TransactionItem> items, List<object> tags)
+        private void RunRules(List<TransactionItem> items, Transaction transaction)
         {
             var host = _root?.Host;
             if (host == null)
@@ -977,21 +1271,20 @@ namespace NationalInstruments.SourceModel
                 .Select(factory => factory.CreateRule())
                 .ToList();
             var collection = new TransactionItemCollection(items);
-            var context = new RuleContext(tags);
             foreach (var rule in rules)
             {
-                var levels = rule.InitializeForTransaction(context);
+                var levels = rule.InitializeForTransaction(new RuleContext(transaction));
                 _items = items;
                 _runningRule = rule;
                 try
                 {
                     if ((levels & ModelBatchRuleExecuteLevels.Intermediate) != 0)
                     {
-                        rule.Run(collection, new RuleContext(tags) { ShouldRunIntermediateRules = true });
+                        rule.Run(collection, new RuleContext(transaction) { ShouldRunIntermediateRules = true });
                     }
                     if ((levels & ~ModelBatchRuleExecuteLevels.Intermediate) != 0)
                     {
-                        rule.Run(collection, new RuleContext(tags) { ShouldRunFinalRules = true });
+                        rule.Run(collection, new RuleContext(transaction) { ShouldRunFinalRules = true });
                     }
                 }
                 finally
@@ -1014,11 +1307,29 @@ namespace NationalInstruments.SourceModel
 
             public void Commit() => _committed = true;
 
+            public void CommitAndDiscardUnsafely() => _committed = true;
+
             public void Dispose()
             {
                 _manager?.End(_committed);
                 _manager = null;
             }
+        }
+    }
+
+    /// <summary>Enlists changes for undo and redo; the stand-in editor keeps no undo history, so nothing is kept.</summary>
+    public class TransactionRecruiter
+    {
+        public void EnlistListItem<T>(Element owner, string name, Func<Element, IList<T>> list, ListChangeType changeType, T oldItem, T newItem, int index, TransactionHints hints)
+        {
+        }
+
+        public void EnlistNonPersistedEditorChange<T>(string name, T oldValue, T newValue, Action<T, TransactionItemCallbackReason> callback, TransactionHints hints = TransactionHints.Semantic)
+        {
+        }
+
+        public void EnlistPropertyItem(Element owner, string name, object oldValue, object newValue, object expression, TransactionHints hints)
+        {
         }
     }
 
@@ -1031,7 +1342,10 @@ namespace NationalInstruments.SourceModel
         Intermediate = 1,
         Final = 2,
         PostExecuteOnTopLevelTargetElement = 4,
-        PostExecuteOnInlineElement = 8
+        PostExecuteOnInlineElement = 8,
+        AfterSchemaChangeHandlers = 16,
+        Inner = 32,
+        Outer = 64
     }
 
     public interface IRuleInitializeContext
@@ -1050,18 +1364,18 @@ namespace NationalInstruments.SourceModel
 
     internal sealed class RuleContext : IRuleInitializeContext, IRuleExecuteContext
     {
-        private readonly List<object> _tags;
+        private readonly Transaction _transaction;
 
-        public RuleContext(List<object> tags)
+        public RuleContext(Transaction transaction)
         {
-            _tags = tags;
+            _transaction = transaction;
         }
 
         public bool ShouldRunFinalRules { get; set; }
 
         public bool ShouldRunIntermediateRules { get; set; }
 
-        public bool HasTag(Type tagType) => _tags.Any(tagType.IsInstanceOfType);
+        public bool HasTag(Type tagType) => _transaction.Tags.Any(tagType.IsInstanceOfType);
     }
 
     /// <summary>A rule that the editor runs over the changes of a transaction.</summary>

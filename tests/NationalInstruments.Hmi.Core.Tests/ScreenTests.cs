@@ -38,7 +38,7 @@ namespace NationalInstruments.Hmi.Core.Tests
             host.GetRunTimeService<ITagService>().SetTagValueAsync(channel, TagFactory.CreateTag(value));
 
         private static string[] Categories(ScreenDocument document, Element control) =>
-            document.Screen.MessageScope.AllMessages.Where(m => m.ReportingElement == control).Select(m => m.Category).ToArray();
+            document.Screen.MessageScope.AllMessages.Where(m => m.Message.ReportingElement == control).Select(m => m.Message.Category).ToArray();
 
         [Fact]
         public async Task NumericControlShowsItsChannelValueOnceConnected()

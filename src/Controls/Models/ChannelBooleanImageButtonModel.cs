@@ -23,7 +23,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// the ValueChanged event
     /// </summary>
     [ExposeAttachedProperties(typeof(BooleanRangeChannelControlModelImplementation<ChannelBooleanImageButtonModel>),
-        "http://www.vendor.example/ConfigurationBasedSoftware.Core")]
+        CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ChannelBooleanImageButtonModel : BooleanImageButtonBaseModel, ICommonConfigurationPaneControl, IBooleanRangeBehavior
     {
         private const string ChannelImageButtonName = "ChannelImageButton";
@@ -48,7 +48,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             get
             {
-                return XName.Get(ChannelImageButtonName, "http://www.vendor.example/ConfigurationBasedSoftware.Core");
+                return XName.Get(ChannelImageButtonName, CoreConstants.ConfigurationBasedSoftwareNamespace);
             }
         }
 
@@ -59,7 +59,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             {
                 // Adds the core namespace at VersionZero so files that use this element are
                 // accepted by the parser.
-                return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility("http://www.vendor.example/ConfigurationBasedSoftware.Core",
+                return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace,
                     NamespaceSchema.VersionZero)));
             }
         }
@@ -70,7 +70,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info"></param>
         /// <returns></returns>
-        [XmlParserFactoryMethod(ChannelImageButtonName, "http://www.vendor.example/ConfigurationBasedSoftware.Core")]
+        [XmlParserFactoryMethod(ChannelImageButtonName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ChannelBooleanImageButtonModel CreateChannelBooleanImageButtonModel(IElementCreateInfo info)
         {
             ChannelBooleanImageButtonModel model = new ChannelBooleanImageButtonModel();

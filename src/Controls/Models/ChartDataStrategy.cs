@@ -10,13 +10,9 @@ using NationalInstruments.CommonModel;
 using NationalInstruments.Controls;
 using NationalInstruments.Core;
 using NationalInstruments.DataValues;
-using NationalInstruments.Hmi.Core.ConfigurationModel;
-using NationalInstruments.Hmi.Core.HelpModel;
 using NationalInstruments.Hmi.Core.Resources;
 using NationalInstruments.Hmi.Core.Services;
 using NationalInstruments.Hmi.Core.SystemReflection;
-using NationalInstruments.Hmi.Core.UpdateModel;
-using NationalInstruments.Hmi.Core.Utilities;
 using NationalInstruments.SourceModel;
 using NationalInstruments.Validation.SourceModel;
 
@@ -614,7 +610,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             //if these properties are changed during runtime, we need to restart streaming to take into account the changes
             if (propertyName == nameof(HmiChartPlotModel.HistoryLength) ||
-                propertyName == nameof(HmiGraphModel.HistoryLength) ||
+                propertyName == nameof(HmiChartModel.HistoryLength) ||
                 propertyName == nameof(HmiChartPlotModel.Channel) ||
                 propertyName == nameof(HmiChartPlotModel.HistoryLengthMatchesChart) ||
                 propertyName == nameof(HmiChartPlotModel.LabelPresenter))

@@ -20,7 +20,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     /// core namespace.
     /// </summary>
     [ExposeAttachedProperties(typeof(ComposableControlModelImplementation<ComposableBooleanButtonModel>),
-        "http://www.vendor.example/ConfigurationBasedSoftware.Core")]
+        CoreConstants.ConfigurationBasedSoftwareNamespace)]
     public class ComposableBooleanButtonModel : BooleanButtonModel, IComposableControlModel, IControlLabelVisibility
     {
         private const string ComposableButtonName = "ComposableButton";
@@ -83,7 +83,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             get
             {
-                return XName.Get(ComposableButtonName, "http://www.vendor.example/ConfigurationBasedSoftware.Core");
+                return XName.Get(ComposableButtonName, CoreConstants.ConfigurationBasedSoftwareNamespace);
             }
         }
 
@@ -94,7 +94,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             {
                 // Adds the core namespace at VersionZero so files that use this element are
                 // accepted by the parser.
-                return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility("http://www.vendor.example/ConfigurationBasedSoftware.Core",
+                return base.ParsableNamespaceVersionCompatibility.Concat(EnumerableHelper.ToEnumerable(new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace,
                     NamespaceSchema.VersionZero)));
             }
         }
@@ -105,7 +105,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info"></param>
         /// <returns></returns>
-        [XmlParserFactoryMethod(ComposableButtonName, "http://www.vendor.example/ConfigurationBasedSoftware.Core")]
+        [XmlParserFactoryMethod(ComposableButtonName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static ComposableBooleanButtonModel Create(IElementCreateInfo info)
         {
             ComposableBooleanButtonModel model = new ComposableBooleanButtonModel();

@@ -24,7 +24,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             get
             {
-                return XName.Get(GraphToolsName, "http://www.vendor.example/ConfigurationBasedSoftware.Core");
+                return XName.Get(GraphToolsName, CoreConstants.ConfigurationBasedSoftwareNamespace);
             }
         }
 
@@ -34,7 +34,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info"></param>
         /// <returns></returns>
-        [XmlParserFactoryMethod(CompositeGraphToolsModel.GraphToolsName, "http://www.vendor.example/ConfigurationBasedSoftware.Core")]
+        [XmlParserFactoryMethod(CompositeGraphToolsModel.GraphToolsName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static CompositeGraphToolsModel Create(IElementCreateInfo info)
         {
             CompositeGraphToolsModel model = new CompositeGraphToolsModel();

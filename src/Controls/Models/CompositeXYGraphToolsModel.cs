@@ -29,7 +29,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             get
             {
-                return XName.Get(GraphToolsName, "http://www.vendor.example/ConfigurationBasedSoftware.Core");
+                return XName.Get(GraphToolsName, CoreConstants.ConfigurationBasedSoftwareNamespace);
             }
         }
 
@@ -39,7 +39,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info"></param>
         /// <returns></returns>
-        [XmlParserFactoryMethod(CompositeXYGraphToolsModel.GraphToolsName, "http://www.vendor.example/ConfigurationBasedSoftware.Core")]
+        [XmlParserFactoryMethod(CompositeXYGraphToolsModel.GraphToolsName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static CompositeXYGraphToolsModel Create(IElementCreateInfo info)
         {
             CompositeXYGraphToolsModel model = new CompositeXYGraphToolsModel();

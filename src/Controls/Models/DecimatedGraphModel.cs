@@ -7,7 +7,6 @@ using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
 using NationalInstruments.Controls;
 using NationalInstruments.DynamicProperties;
-using NationalInstruments.Hmi.Core.Common;
 using NationalInstruments.Hmi.Core.Resources;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;

@@ -5,10 +5,8 @@ using System.Windows;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
 using NationalInstruments.Hmi.Core.Services;
-using NationalInstruments.Hmi.Core.SourceModel;
 using System;
 
-using NationalInstruments.Hmi.Core.Common;
 
 #endregion
 

@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.Hmi.Core.Resources;
 using NationalInstruments.Hmi.Core.Services;
-using NationalInstruments.Hmi.Core.SourceModel;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Persistence;
 using NationalInstruments.PanelCommon.SourceModel;

@@ -32,7 +32,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 
         public override double MaximumTimeAxisRange
         {
-            get { return this.Host.GetFullResolutionBufferLength(); }
+            get { return EngineHistoryApplicationSettings.GetFullResolutionBufferLength(this.Host); }
         }
     }
 }

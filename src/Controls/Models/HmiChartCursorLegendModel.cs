@@ -26,7 +26,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             // The element name and namespace must match the factory attribute below so saved files
             // parse back into this type.
-            get { return XName.Get(HmiChartCursorLegendName, "http://www.vendor.example/ConfigurationBasedSoftware.Core"); }
+            get { return XName.Get(HmiChartCursorLegendName, CoreConstants.ConfigurationBasedSoftwareNamespace); }
         }
 
         /// <inheritdoc />
@@ -37,12 +37,12 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                 // Adds this namespace to the base list so files saved at version zero of it are
                 // still accepted.
                 return base.ParsableNamespaceVersionCompatibility.Concat(
-                    new ParsableNamespaceVersionCompatibility("http://www.vendor.example/ConfigurationBasedSoftware.Core",
+                    new ParsableNamespaceVersionCompatibility(CoreConstants.ConfigurationBasedSoftwareNamespace,
                         NamespaceSchema.VersionZero).ToEnumerable());
             }
         }
 
-        [XmlParserFactoryMethod(HmiChartCursorLegendModel.HmiChartCursorLegendName, "http://www.vendor.example/ConfigurationBasedSoftware.Core")]
+        [XmlParserFactoryMethod(HmiChartCursorLegendModel.HmiChartCursorLegendName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         #pragma warning disable 109
         new public static HmiChartCursorLegendModel Create(IElementCreateInfo info )
         {

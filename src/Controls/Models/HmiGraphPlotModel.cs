@@ -106,7 +106,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         }
 
         /// <inheritdoc/>
-        public override XName XmlElementName => XName.Get(HmiGraphPlotName, "http://www.vendor.example/ConfigurationBasedSoftware.Core");
+        public override XName XmlElementName => XName.Get(HmiGraphPlotName, CoreConstants.ConfigurationBasedSoftwareNamespace);
 
         /// <summary>
         /// Creates an instance of the <see cref="HmiGraphPlotModel"/> class. Called by the
@@ -114,7 +114,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="info">The <see cref="IElementCreateInfo"/> used to get construction
         /// information.</param>
-        [XmlParserFactoryMethod(HmiGraphPlotName, "http://www.vendor.example/ConfigurationBasedSoftware.Core")]
+        [XmlParserFactoryMethod(HmiGraphPlotName, CoreConstants.ConfigurationBasedSoftwareNamespace)]
         public static HmiGraphPlotModel Create(IElementCreateInfo info)
         {
             var plot = new HmiGraphPlotModel();

@@ -33,7 +33,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 
         public override double MaximumTimeAxisRange
         {
-            get { return this.Host.GetLongTermHistoryLength(); }
+            get { return EngineHistoryApplicationSettings.GetLongTermHistoryLength(this.Host); }
         }
     }
 }

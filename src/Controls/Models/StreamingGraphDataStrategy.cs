@@ -86,6 +86,12 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// for example because it isn't fast enough to keep up with the data source.</summary>
         public void ClearDrift() => Graph.ClearMessageCategory(DriftMessageCategory);
 
+        /// <summary>Reports a message of the stream service on the graph.</summary>
+        public void ReportMessage(Message messageToReport) => Graph.ReportMessage(messageToReport);
+
+        /// <summary>Clears the stream service's messages of a category from the graph.</summary>
+        public void ClearMessageCategory(string category) => Graph.ClearMessageCategory(category);
+
 
         /// <summary>Gets the list of maxima values for each trace in the plot. One per channel.</summary>
         public IReadOnlyList<double> DisplayedMaximum => MaximumValues;

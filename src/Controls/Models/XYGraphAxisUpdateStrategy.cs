@@ -54,7 +54,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                 // the user to mannually update range without observing changes from the framework.
                 if (!xLabel.Equals(xAxis.Label) && !GraphAxisUpdateStrategy.RangeSetByUser(xAxis))
                 {
-                    xAxis.Range = CreateAxisRange(xPlot);
+                    xAxis.Range = CreateAxisRange(new[] { xPlot });
                 }
             }
             else

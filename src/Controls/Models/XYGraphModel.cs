@@ -19,7 +19,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
     public class XYGraphModel : DecimatedGraphModel
     {
         private const string XYGraphName = "XYGraph";
-        private const string XYGraphNamespace = "http://www.vendor.example/ConfigurationBasedSoftware.Core";
+        private const string XYGraphNamespace = CoreConstants.ConfigurationBasedSoftwareNamespace;
         
         /// <summary>
         /// Default history length is 10.0 and default resample rate is 100.0, so a new graph starts

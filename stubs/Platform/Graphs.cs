@@ -1,0 +1,472 @@
+// Stand-in for the host platform's graph models: graphs with plots, axes, cursors and follower controls (legends, tool
+// bars), value formatters, and the periodic update manager that drives graph data.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading;
+using NationalInstruments.Controls.Primitives;
+using NationalInstruments.Core;
+using NationalInstruments.DynamicProperties;
+using NationalInstruments.SourceModel;
+
+namespace NationalInstruments.Core
+{
+    public enum SMOrientation
+    {
+        Horizontal,
+        Vertical
+    }
+
+    public struct SMThickness
+    {
+        public SMThickness(float left, float top, float right, float bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        public float Left { get; }
+
+        public float Top { get; }
+
+        public float Right { get; }
+
+        public float Bottom { get; }
+    }
+
+    public enum SMVisibility
+    {
+        Visible,
+        Hidden,
+        Collapsed
+    }
+
+    public enum PeriodicUpdateCondition
+    {
+        Normal
+    }
+
+    /// <summary>Something that the periodic update manager ticks.</summary>
+    public interface IPeriodicUpdateListener
+    {
+        void Update(PeriodicUpdateCondition condition);
+    }
+
+    /// <summary>Ticks its listeners on a timer, as the host's dispatcher does between renders.</summary>
+    public static class DispatcherPeriodicUpdateManager
+    {
+        private static readonly List<IPeriodicUpdateListener> _listeners = new List<IPeriodicUpdateListener>();
+        private static Timer _timer;
+
+        public static TimeSpan Interval { get; } = TimeSpan.FromMilliseconds(50);
+
+        public static void Register(IPeriodicUpdateListener listener)
+        {
+            lock (_listeners)
+            {
+                _listeners.Add(listener);
+                _timer = _timer ?? new Timer(_ => Tick(), null, Interval, Interval);
+            }
+        }
+
+        public static void Unregister(IPeriodicUpdateListener listener)
+        {
+            lock (_listeners)
+            {
+                _listeners.Remove(listener);
+            }
+        }
+
+        /// <summary>Ticks every listener once.</summary>
+        public static void Tick()
+        {
+            List<IPeriodicUpdateListener> listeners;
+            lock (_listeners)
+            {
+                listeners = _listeners.ToList();
+            }
+            foreach (var listener in listeners)
+            {
+                try
+                {
+                    listener.Update(PeriodicUpdateCondition.Normal);
+                }
+                catch (Exception e) when (e.ShouldExceptionBeCaught())
+                {
+                    Console.Error.WriteLine($"Periodic update of {listener.GetType().Name} failed: {e.Message}");
+                }
+            }
+        }
+    }
+
+    /// <summary>A reader-writer lock that a thread may take again while it holds it.</summary>
+    public class PrioritizedReaderWriterLock
+    {
+        private readonly ReaderWriterLockSlim _lock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
+
+        public void EnterReadLock() => _lock.EnterReadLock();
+
+        public void ExitReadLock() => _lock.ExitReadLock();
+
+        public void EnterWriteLock() => _lock.EnterWriteLock();
+
+        public void ExitWriteLock() => _lock.ExitWriteLock();
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    public enum RangeAdjuster
+    {
+        None,
+        FitExactly,
+        GrowLoosely,
+        ContinuousChart
+    }
+
+    /// <summary>The points of one chart plot: x and y values appended in blocks, the oldest dropped past the capacity.</summary>
+    public class ChartCollection<TX, TY>
+    {
+        private readonly List<TX> _x = new List<TX>();
+        private readonly List<TY> _y = new List<TY>();
+
+        public ChartCollection(int capacity)
+        {
+            Capacity = capacity;
+        }
+
+        public int Capacity { get; }
+
+        public int Count => _x.Count;
+
+        public IReadOnlyList<TX> XValues => _x;
+
+        public IReadOnlyList<TY> YValues => _y;
+
+        public void Append(IList<TX> x, IList<TY> y)
+        {
+            _x.AddRange(x);
+            _y.AddRange(y);
+            var excess = _x.Count - Capacity;
+            if (excess > 0)
+            {
+                _x.RemoveRange(0, excess);
+                _y.RemoveRange(0, excess);
+            }
+        }
+    }
+}
+
+namespace NationalInstruments.Controls
+{
+    /// <summary>Formats the values of an axis.</summary>
+    public class SMValueFormatter
+    {
+        public SMValueFormatter(string prefix, string suffix)
+        {
+            Prefix = prefix;
+            Suffix = suffix;
+        }
+
+        public string Prefix { get; }
+
+        public string Suffix { get; }
+
+        public override string ToString() => Prefix + Suffix;
+    }
+
+    /// <summary>Formats the values of a time axis.</summary>
+    public class SMTimeValueFormatter : SMValueFormatter
+    {
+        public SMTimeValueFormatter(string format) : base(format, string.Empty)
+        {
+            Format = format;
+        }
+
+        public SMTimeValueFormatter(string format, int precision, bool relative) : this(format)
+        {
+        }
+
+        public string Format { get; }
+    }
+}
+
+namespace NationalInstruments.Controls.Primitives
+{
+    /// <summary>A range whose ends are read as objects.</summary>
+    public interface IRange
+    {
+        object GetMinimum();
+
+        object GetMaximum();
+    }
+}
+
+namespace NationalInstruments.Controls.Converters
+{
+    public static class ValueFormatterConverter
+    {
+        public const string LVRelativeSecondsFormatterPrefix = "LVRelativeSeconds:";
+
+        public const string LVFormatterPrefix = "LV:";
+
+        public const string DefaultLVFormatterSuffix = "";
+    }
+}
+
+namespace NationalInstruments.Controls.Rendering
+{
+    /// <summary>The host's line renderer of a plot, a WPF freezable with a stroke.</summary>
+    public class LinePlotRenderer : System.Windows.Freezable
+    {
+        public System.Windows.Media.Brush Stroke { get; set; }
+
+        protected override System.Windows.Freezable CreateInstanceCore() => new LinePlotRenderer();
+    }
+}
+
+namespace NationalInstruments.Controls.SourceModel
+{
+    /// <summary>Marks a factory method that adds a part of a group to a model.</summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class AddInAttribute : Attribute
+    {
+        public AddInAttribute(string name, string group)
+        {
+            Name = name;
+            Group = group;
+        }
+
+        public string Name { get; }
+
+        public string Group { get; }
+    }
+
+    public enum ViewAlignment
+    {
+        TopLeft,
+        Center
+    }
+
+    /// <summary>A control that follows a graph: a legend or a tool bar.</summary>
+    public interface IFollowerControl
+    {
+        GraphBaseModel Graph { get; set; }
+
+        UIModel Model { get; }
+    }
+
+    /// <summary>A control that moves together with another.</summary>
+    public interface IGroupedControl
+    {
+        void Initialize(IViewElement element);
+    }
+
+    /// <summary>Exports a grouped-control part for models of a type.</summary>
+    [System.ComponentModel.Composition.MetadataAttribute]
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExportGroupedControlAttribute : System.ComponentModel.Composition.ExportAttribute
+    {
+        public ExportGroupedControlAttribute(Type modelType) : base(typeof(IGroupedControl))
+        {
+            ModelType = modelType;
+        }
+
+        public Type ModelType { get; }
+    }
+
+    /// <summary>A graph: the controls that follow it.</summary>
+    public class GraphBaseModel : VisualModel
+    {
+        public IList<IFollowerControl> FollowerControls { get; } = new List<IFollowerControl>();
+    }
+
+    public class MajorDivisionsModel : Element
+    {
+        public SMValueFormatter LabelPresenter { get; set; }
+    }
+
+    /// <summary>An axis of a graph.</summary>
+    public class CartesianAxisModel : VisualModel
+    {
+        public static readonly PropertySymbol RangeSymbol = ExposePropertySymbol<CartesianAxisModel>("Range", (IRange)new Range<double>(0, 10));
+
+        public SMOrientation Orientation { get; set; }
+
+        public RangeAdjuster Adjuster { get; set; }
+
+        public IRange Range
+        {
+            get => ImmediateValueOrDefault<IRange>(RangeSymbol);
+            set => SetOrReplaceImmediateValue(RangeSymbol, value);
+        }
+
+        public string Label { get; set; }
+
+        public SMVisibility Visibility { get; set; }
+
+        public MajorDivisionsModel MajorDivisions { get; private set; }
+
+        public MajorDivisionsModel EnsureMajorDivisions(IElementCreateInfo info = null) => MajorDivisions = MajorDivisions ?? new MajorDivisionsModel();
+
+        public void EnsureLimits(IElementCreateInfo info = null)
+        {
+        }
+
+        protected virtual void SetMajorDivisionsLabelPresenter()
+        {
+        }
+    }
+
+    /// <summary>A plot of a graph.</summary>
+    public class PlotBaseModel : VisualModel
+    {
+    }
+
+    public class PlotRendererModel
+    {
+        public double LineThickness { get; set; } = 1;
+
+        public SMBrush LineStroke { get; set; }
+
+        public SMBrush PointFill { get; set; }
+
+        /// <summary>Gets the stroke set on the renderer, or null when none is.</summary>
+        public SMBrush GetRendererBrush() => LineStroke;
+    }
+
+    /// <summary>A plot drawn by a renderer.</summary>
+    public class RenderablePlotModel : PlotBaseModel
+    {
+        public PlotRendererModel Renderer { get; set; } = new PlotRendererModel();
+    }
+
+    public static class NonUniformPlotModel
+    {
+        public const string DefaultGroup = "Plots";
+    }
+
+    /// <summary>A plot on a horizontal and a vertical axis.</summary>
+    public class CartesianPlotModel : RenderablePlotModel
+    {
+        public CartesianAxisModel HorizontalScale { get; set; }
+
+        public CartesianAxisModel VerticalScale { get; set; }
+
+        public SMValueFormatter LabelPresenter { get; set; }
+
+        protected virtual void Attach(IElementServices services)
+        {
+        }
+
+        protected virtual void OnOwnerChangedFromNewTransaction(Element oldOwner)
+        {
+        }
+
+        public class CartesianPlotXamlHelper : XamlGenerationHelper
+        {
+        }
+    }
+
+    /// <summary>A cursor of a graph and the plots it may snap to.</summary>
+    public class CursorModel : VisualModel
+    {
+        public PlotBaseModel[] AllowablePlots { get; set; } = new PlotBaseModel[0];
+    }
+
+    /// <summary>A graph with plots, axes and cursors.</summary>
+    public class CartesianGraphModel : GraphBaseModel
+    {
+        public ObservableCollection<PlotBaseModel> Plots { get; } = new ObservableCollection<PlotBaseModel>();
+
+        public ObservableCollection<CartesianAxisModel> Axes { get; } = new ObservableCollection<CartesianAxisModel>();
+
+        public IList<CursorModel> Cursors { get; } = new List<CursorModel>();
+
+        public PlotBaseModel SelectedPlot { get; set; }
+
+        public SMThickness PlotAreaMargin { get; set; } = new SMThickness(40, 10, 10, 30);
+
+        public virtual CartesianAxisModel CreateAxis(IElementCreateInfo info) => new CartesianAxisModel();
+
+        public virtual RenderablePlotModel CreatePlot(IElementCreateInfo info) => new CartesianPlotModel();
+
+        protected virtual void OnFirstAttach()
+        {
+        }
+
+        protected virtual void OnDetaching()
+        {
+        }
+
+        public class GraphXamlHelper : XamlGenerationHelper
+        {
+        }
+    }
+
+    /// <summary>A legend that lists the plots of its graph.</summary>
+    public class PlotLegendModel : VisualModel, IFollowerControl
+    {
+        public GraphBaseModel Graph { get; set; }
+
+        UIModel IFollowerControl.Model => this;
+
+        public int ItemHeight { get; set; } = 20;
+
+        public double LegendBorderHeight { get; set; } = 4;
+
+        public virtual int PlotCount { get; set; }
+
+        protected virtual bool AllowAutoPlotAdditions => true;
+
+        public new virtual float Height
+        {
+            get => base.Height;
+            set => base.Height = value;
+        }
+    }
+
+    public class CursorLegendModel : VisualModel, IFollowerControl
+    {
+        public GraphBaseModel Graph { get; set; }
+
+        UIModel IFollowerControl.Model => this;
+    }
+
+    public class ScaleLegendModel : VisualModel, IFollowerControl
+    {
+        public GraphBaseModel Graph { get; set; }
+
+        UIModel IFollowerControl.Model => this;
+    }
+
+    /// <summary>The host's tool bar of a graph.</summary>
+    public class GraphToolsModel : VisualModel, IFollowerControl
+    {
+        public GraphBaseModel Graph { get; set; }
+
+        UIModel IFollowerControl.Model => this;
+    }
+}
+
+namespace NationalInstruments.ConfigurationUI.Resources
+{
+    /// <summary>The host's tool-tip texts of a graph's tool bar.</summary>
+    public static class LocalizedStrings
+    {
+        public static string HoldButton => "Hold";
+
+        public static string PanButton => "Pan";
+
+        public static string ZoomHorizontalButton => "Zoom horizontally";
+
+        public static string ZoomVerticalButton => "Zoom vertically";
+
+        public static string ResetButton => "Reset";
+
+        public static string MapButton => "Map channels";
+    }
+}
