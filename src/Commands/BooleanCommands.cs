@@ -93,7 +93,7 @@ namespace NationalInstruments.Hmi.Core.Commands
     /// The range-behavior menu is offered only when the selected boolean controls are read-write.
     /// </summary>
     private static bool EnableBooleanRangeBehavior(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
-      => selection.GetSelectedValue<BooleanControlModel, Directionality>(model => model.Directionality) == Directionality.ReadWrite;
+      => selection.GetSelectedValue<BooleanControlModel, Directionality>(model => model.Directionality) == Directionality.InOut;
 
     private static bool CanChangeBooleanRangeBehavior(ICommandParameter parameter, IEnumerable<IViewModel> selection, ICompositionHost host, DocumentEditSite site)
     {
@@ -196,7 +196,7 @@ namespace NationalInstruments.Hmi.Core.Commands
       // before returning, so the editor holds no stale number.
       foreach (var model in models)
       {
-        if (model.GetDirection() == Directionality.Read)
+        if (model.GetDirection() == Directionality.ReadOnly)
         {
           value.Value = null;
           return false;

@@ -144,7 +144,7 @@ namespace NationalInstruments.Hmi.Core.Commands
 			// are ignored, and an empty selection yields false.
 			foreach (BackgroundCanvasViewModel backingValue in selectionList.OfType<BackgroundCanvasViewModel>())
 			{
-				if (!string.IsNullOrEmpty(backingValue.Model.ImagePath))
+				if (!string.IsNullOrEmpty(((IBackgroundCanvasModel)backingValue.Model).ImagePath))
 				{
 					returnVal = true;
 				}
@@ -176,7 +176,7 @@ namespace NationalInstruments.Hmi.Core.Commands
 			{
 				foreach (BackgroundCanvasViewModel backingValue in selectionList.OfType<BackgroundCanvasViewModel>())
 				{
-					backingValue.Model.ImagePath = string.Empty;
+					((IBackgroundCanvasModel)backingValue.Model).ImagePath = string.Empty;
 				}
 
 				transaction.Commit();
@@ -318,7 +318,7 @@ namespace NationalInstruments.Hmi.Core.Commands
 					// a selection with none of them still opens and commits an empty transaction.
 					foreach (BackgroundCanvasViewModel backingValue in selectionList.OfType<BackgroundCanvasViewModel>())
 					{
-						backingValue.Model.ImagePath = fileName;
+						((IBackgroundCanvasModel)backingValue.Model).ImagePath = fileName;
 					}
 
 					transaction.Commit();

@@ -391,7 +391,7 @@ namespace NationalInstruments.Hmi.Core.Commands
         /// <summary>
         /// Adds display format content for the numeric property set command.
         /// </summary>
-        public static void AddDisplayFormatContent(ICommandPresentationContext context)
+        public static void AddDisplayFormatContent(this ICommandPresentationContext context)
         {
             // Adds the drop-down without its own label, for use inside the numeric property
             // command group.

@@ -145,7 +145,7 @@ namespace NationalInstruments.Hmi.Core.Commands
         /// </summary>
         public const double MinimumTimeAxisVisibilityRange = 0.001;
         /// <summary>
-        /// Not used by any member of this class as shown.
+        /// Seconds in a minute: long-history graphs show their visible range in minutes.
         /// </summary>
         private const double SecondsPerMinute = 60.0;
 

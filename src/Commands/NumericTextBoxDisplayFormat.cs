@@ -39,5 +39,10 @@ namespace NationalInstruments.Hmi.Core.Commands
         /// Floating point decimal format
         /// </summary>
         FloatingPointDecimal = 6,
+
+        /// <summary>
+        /// The selected numerics do not share one format; never offered as a choice
+        /// </summary>
+        DoesNotMatch = 7,
     }
 }

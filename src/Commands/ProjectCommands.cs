@@ -3,13 +3,8 @@ using NationalInstruments.Communication.ApplicationFramework;
 using NationalInstruments.Core;
 using NationalInstruments.Design;
 using NationalInstruments.Hmi.Core.Controls.Models;
-using NationalInstruments.Hmi.Core.Controls.Models.Options;
 using NationalInstruments.Hmi.Core.Controls.ViewModels;
-using NationalInstruments.Hmi.Core.Implementation;
-using NationalInstruments.Hmi.Core.PanelDesign;
-using NationalInstruments.Hmi.Core.Project;
 using NationalInstruments.Hmi.Core.Resources;
-using NationalInstruments.Hmi.Core.SourceModel.Options;
 using NationalInstruments.PlatformFramework.Communication;
 
 namespace NationalInstruments.Hmi.Core.Commands

@@ -1,3 +1,4 @@
+using NationalInstruments.Composition;
 using NationalInstruments.Controls;
 using NationalInstruments.Controls.Primitives;
 using NationalInstruments.Controls.Shell;
@@ -9,6 +10,7 @@ using NationalInstruments.SourceModel;
 using NationalInstruments.Shell;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;

@@ -825,6 +825,18 @@ namespace NationalInstruments.Hmi.Core.Resources {
             }
         }
 
+        public static string LatchViewModel_ChangeChannelLatchStateLabel {
+            get {
+                return ResourceManager.GetString("LatchViewModel_ChangeChannelLatchStateLabel", resourceCulture);
+            }
+        }
+
+        public static string LatchViewModel_ClearLatchLabel {
+            get {
+                return ResourceManager.GetString("LatchViewModel_ClearLatchLabel", resourceCulture);
+            }
+        }
+
         public static string LockScreensTooltip {
             get {
                 return ResourceManager.GetString("LockScreensTooltip", resourceCulture);
@@ -1170,6 +1182,12 @@ namespace NationalInstruments.Hmi.Core.Resources {
         public static string RingCommands_PopulateRingWithChannelDataCommand_LabelTitle {
             get {
                 return ResourceManager.GetString("RingCommands_PopulateRingWithChannelDataCommand_LabelTitle", resourceCulture);
+            }
+        }
+
+        public static string ScreenException {
+            get {
+                return ResourceManager.GetString("ScreenException", resourceCulture);
             }
         }
 

@@ -10,7 +10,6 @@ using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Envoys;
 using NationalInstruments.Hmi.Core.Commands;
-using NationalInstruments.Hmi.Core.Themes;
 using NationalInstruments.Design;
 
 namespace NationalInstruments.Hmi.Core.Screen

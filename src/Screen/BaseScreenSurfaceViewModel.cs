@@ -111,7 +111,7 @@ namespace NationalInstruments.Hmi.Core.Screen
             {
                 Host.BeginInvoke(PriorityGroups.ErrorReportingPriority, () =>
                 {
-                    Model.ReportError(nameof(NationalInstruments.Hmi.Core.Controls.Resources.LocalizedStrings.ScreenException), null, NationalInstruments.CommonModel.MessageDescriptor.Empty, error);
+                    Model.ReportError(nameof(NationalInstruments.Hmi.Core.Resources.LocalizedStrings.ScreenException), null, NationalInstruments.CommonModel.MessageDescriptor.Empty, error);
                 });
             }
         }
@@ -220,7 +220,7 @@ namespace NationalInstruments.Hmi.Core.Screen
                     // path changed.
                     if (imagePath != _lastImagePath)
                     {
-                        ClearErrorsByCategory(nameof(NationalInstruments.Hmi.Core.Controls.Resources.LocalizedStrings.ScreenException));
+                        ClearErrorsByCategory(nameof(NationalInstruments.Hmi.Core.Resources.LocalizedStrings.ScreenException));
                     }
                 }
                 catch (UriFormatException)
@@ -231,7 +231,7 @@ namespace NationalInstruments.Hmi.Core.Screen
                     //Don't spam the user and check to see that the path is not updated.
                     if (imagePath != _lastImagePath)
                     {
-                        ClearErrorsByCategory(nameof(NationalInstruments.Hmi.Core.Controls.Resources.LocalizedStrings.ScreenException));
+                        ClearErrorsByCategory(nameof(NationalInstruments.Hmi.Core.Resources.LocalizedStrings.ScreenException));
                     }
                 }
                 catch (NotSupportedException)
@@ -256,7 +256,7 @@ namespace NationalInstruments.Hmi.Core.Screen
                 //Don't spam the user and check to see that the path is not updated.
                 if (imagePath != _lastImagePath)
                 {
-                    ClearErrorsByCategory(nameof(NationalInstruments.Hmi.Core.Controls.Resources.LocalizedStrings.ScreenException));
+                    ClearErrorsByCategory(nameof(NationalInstruments.Hmi.Core.Resources.LocalizedStrings.ScreenException));
                 }
             }
             // Set after every outcome, success or failure, so the next paint of the same path

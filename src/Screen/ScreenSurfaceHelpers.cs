@@ -26,7 +26,7 @@ namespace NationalInstruments.Hmi.Core.Screen
 		/// Initializes all grid alignment properties for the given <see cref="ScreenSurfaceCanvas"/>.
 		/// </summary>
 		/// <param name="screenSurfaceCanvas">The <see cref="ScreenSurfaceCanvas"/> this helper method will apply to.</param>
-		public static void InitializeGridAlignment(ScreenSurfaceCanvas screenSurfaceCanvas)
+		public static void InitializeGridAlignment(this ScreenSurfaceCanvas screenSurfaceCanvas)
 		{
 			// Set grid related properties
 			DesignerSurfaceProperties.SetCanSnapToGrid(screenSurfaceCanvas, false);

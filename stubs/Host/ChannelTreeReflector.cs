@@ -38,6 +38,7 @@ namespace Host
                     node.Add((double?)channel.Attribute("Minimum"), v => new ExpectedMinimumCapability { Value = v.Value });
                     node.Add((double?)channel.Attribute("Maximum"), v => new ExpectedMaximumCapability { Value = v.Value });
                     node.Add((double?)channel.Attribute("SampleRate"), v => new SampleRateCapability { Value = v.Value });
+                    node.SignalFrequency = (double?)channel.Attribute("SignalFrequency") ?? 0.1;
                     node.EnumValues = channel.Elements("Value").Select(v => Tuple.Create((string)v.Attribute("Text"), (double)v.Attribute("Number"))).ToList();
                     parent.Children.Add(node);
                     _channels[node.Name] = node;
@@ -58,6 +59,9 @@ namespace Host
         public string GetDisplayLabel(string nodeName) => GetNode(nodeName)?.UserAlias ?? nodeName;
 
         public IEnumerable<Tuple<string, double>> GetNodeEnumValues(string nodeName) => ((ChannelNode)GetNode(nodeName))?.EnumValues is var values && values?.Count > 0 ? values : null;
+
+        /// <summary>The frequency, in Hz, of the simulated signal of a channel.</summary>
+        public double SignalFrequency(string nodeName) => ((ChannelNode)GetNode(nodeName))?.SignalFrequency ?? 0.1;
 
         public IEnumerable<ISystemNode> GetNodesWithType(IReadOnlyList<NIType> types) => _channels.Values.Where(c => types.Contains(c.DataType));
 
@@ -100,6 +104,8 @@ namespace Host
             public bool Writable { get; }
 
             public IList<Tuple<string, double>> EnumValues { get; set; }
+
+            public double SignalFrequency { get; set; }
 
             public IReadOnlyList<ICapability> SupportedCapabilities => _capabilities;
 

@@ -19,7 +19,7 @@ namespace Host
         {
             var factories = assemblies
                 .SelectMany(HostCatalog.Types)
-                .SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                .SelectMany(StaticMethods)
                 .SelectMany(m => FactoryAttributes(m).Select(a => (Name: XName.Get(a.ElementName, a.Namespace), Method: m)))
                 .GroupBy(f => f.Name)
                 .ToDictionary(f => f.Key, f => f.First().Method);
@@ -27,6 +27,19 @@ namespace Host
             var root = Create(XDocument.Load(path).Root, factories, info);
             info.RunPostParseFixups();
             return root;
+        }
+
+        /// <summary>The static methods of a type; a type that needs WPF to load (Mono has none) has none here.</summary>
+        private static IEnumerable<MethodInfo> StaticMethods(Type type)
+        {
+            try
+            {
+                return type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly);
+            }
+            catch (TypeLoadException)
+            {
+                return Enumerable.Empty<MethodInfo>();
+            }
         }
 
         /// <summary>The factory attributes of a method; a method whose signature names WPF types (Mono has no WPF) has none here.</summary>

@@ -12,7 +12,9 @@ namespace Host
     {
         public SimulatedRunTimeServiceProvider()
         {
-            ServicesToModify.Add(new SimulatedTagService(this));
+            var tags = new SimulatedTagService(this);
+            ServicesToModify.Add(tags);
+            ServicesToModify.Add(new SimulatedStreamServices(tags));
         }
 
         public override Guid UniqueId { get; } = new Guid("5f1c9a52-3d0e-4f4b-9a57-0b6f3c2e7d11");

@@ -114,40 +114,55 @@ namespace Host
             }
 
             var type = Reflector.GetDataType(tagName);
-            var seconds = DateTime.UtcNow.TimeOfDay.TotalSeconds;
+            var now = DateTime.UtcNow.ToDoubleLabVIEWTime();
             if (type == NITypes.String)
             {
                 return TagFactory.CreateUnsetTag(NITypes.String);
             }
 
-            if (type == NITypes.Boolean)
-            {
-                return TagFactory.CreateTag((int)(seconds / 5) % 2);
-            }
-
             if (type == NITypes.Timestamp)
             {
-                return TagFactory.CreateTag(DateTime.UtcNow.ToDoubleLabVIEWTime());
+                return TagFactory.CreateTag(now);
             }
 
-            var node = Reflector.GetNode(tagName);
-            var minimum = node.TryGetCapability(out IExpectedMinimumCapability min) ? min.Value : 0.0;
-            var maximum = node.TryGetCapability(out IExpectedMaximumCapability max) ? max.Value : 1.0;
-            if (Reflector.GetNodeEnumValues(tagName) is IEnumerable<Tuple<string, double>> values)
-            {
-                // An enumerated channel steps through its values, one a second.
-                var all = values.ToList();
-                return TagFactory.CreateTag(all[(int)seconds % all.Count].Item2);
-            }
-
-            Func<double, double> wave = phase => minimum + (maximum - minimum) * (0.5 + 0.5 * Math.Sin(2 * Math.PI * seconds / 10 + phase));
             if (type.IsArray())
             {
                 // An array channel holds one value a cylinder, each a quarter period behind the one before.
-                return TagFactory.CreateTag(Enumerable.Range(0, 4).Select(i => wave(-i * Math.PI / 2)).ToArray());
+                return TagFactory.CreateTag(Enumerable.Range(0, 4).Select(i => ValueAt(tagName, now - i * 0.25 / SignalFrequency(tagName))).ToArray());
             }
 
-            return TagFactory.CreateTag(wave(0));
+            return type == NITypes.Boolean ? TagFactory.CreateTag((int)ValueAt(tagName, now)) : TagFactory.CreateTag(ValueAt(tagName, now));
+        }
+
+        public bool Exists(string channel) => Reflector.NodeExists(channel);
+
+        /// <summary>The channel's sample rate: its capability, else 100 Hz.</summary>
+        public double SampleRate(string channel) => Reflector.GetNode(channel).TryGetCapability(out ISampleRateCapability rate) ? rate.Value : 100.0;
+
+        private double SignalFrequency(string channel) => (Reflector as ChannelTreeReflector)?.SignalFrequency(channel) ?? 0.1;
+
+        /// <summary>
+        /// The channel's value at a time (seconds since 1904): a Boolean toggles every five seconds, an enumerated channel
+        /// steps through its values once a second, a numeric one follows a sine over its expected range at its signal
+        /// frequency.
+        /// </summary>
+        public double ValueAt(string channel, double seconds)
+        {
+            if (Reflector.GetDataType(channel) == NITypes.Boolean)
+            {
+                return (long)(seconds / 5) % 2;
+            }
+
+            if (Reflector.GetNodeEnumValues(channel) is IEnumerable<Tuple<string, double>> values)
+            {
+                var all = values.ToList();
+                return all[(int)((long)seconds % all.Count)].Item2;
+            }
+
+            var node = Reflector.GetNode(channel);
+            var minimum = node.TryGetCapability(out IExpectedMinimumCapability min) ? min.Value : 0.0;
+            var maximum = node.TryGetCapability(out IExpectedMaximumCapability max) ? max.Value : 1.0;
+            return minimum + (maximum - minimum) * (0.5 + 0.5 * Math.Sin(2 * Math.PI * SignalFrequency(channel) * (seconds % 86400)));
         }
 
         private void CheckChannel(string tagName)

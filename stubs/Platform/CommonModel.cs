@@ -7,7 +7,8 @@ namespace NationalInstruments.CommonModel
     {
         Information,
         Warning,
-        Error
+        Error,
+        Critical
     }
 
     /// <summary>A model with a name.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the host platform's control library: ranges, visual-tree helpers and the error marker.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -35,8 +36,14 @@ namespace NationalInstruments.Controls
     }
 
     /// <summary>The host's check box control; named by type in generated XAML.</summary>
-    public class LVCheckBox
+    public class LVCheckBox : System.Windows.Controls.Primitives.ToggleButton
     {
+        /// <summary>The value the check box shows.</summary>
+        public bool Value
+        {
+            get => IsChecked == true;
+            set => IsChecked = value;
+        }
     }
 
     /// <summary>The host's button with content; named by type in generated XAML.</summary>
@@ -73,6 +80,9 @@ namespace NationalInstruments.Controls.Shell
 
             return null;
         }
+
+        /// <summary>The first descendant of the type that matches the predicate, or null.</summary>
+        public static T FindVisualChild<T>(this DependencyObject parent, Func<T, bool> predicate) where T : DependencyObject => parent.FindVisualChildren<T>().FirstOrDefault(predicate);
 
         public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject parent) where T : DependencyObject
         {

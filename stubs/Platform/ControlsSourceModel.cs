@@ -25,8 +25,33 @@ namespace NationalInstruments.Controls.SourceModel
     }
 
     /// <summary>The model of a numeric control: its value type, range and unit annotation.</summary>
-    public class NumericControlModel : VisualModel, INumericModel
+    public class NumericControlModel : VisualModel, INumericModel, IAdaptToType
     {
+        public static readonly PropertySymbol RadixSymbol = ExposePropertySymbol<NumericControlModel>("Radix", RadixBase.Decimal);
+
+        public static readonly PropertySymbol RadixVisibilitySymbol = ExposePropertySymbol<NumericControlModel>("RadixVisibility", Core.SMVisibility.Collapsed);
+
+        public static readonly PropertySymbol ValueFormatterSymbol = ExposePropertySymbol<NumericControlModel>("ValueFormatter", NumericValueFormatterModel.DefaultFormatter);
+
+        public NIType ModelType => ValueType;
+
+        public NIType RepresentationType { get => ValueType; set => ValueType = value; }
+
+        public virtual bool CanShowRadix => true;
+
+        public RadixBase Radix { get => ImmediateValueOrDefault<RadixBase>(RadixSymbol); set => SetOrReplaceImmediateValue(RadixSymbol, value); }
+
+        public Core.SMVisibility RadixVisibility { get => ImmediateValueOrDefault<Core.SMVisibility>(RadixVisibilitySymbol); set => SetOrReplaceImmediateValue(RadixVisibilitySymbol, value); }
+
+        public string ValueFormatter { get => ImmediateValueOrDefault<string>(ValueFormatterSymbol); set => SetOrReplaceImmediateValue(ValueFormatterSymbol, value); }
+
+        public void ApplyNumericValueFormatterChange(Action<NumericValueFormatterModel> change)
+        {
+            var formatterModel = NumericValueFormatterModel.FromFormatter(ValueFormatter);
+            change(formatterModel);
+            ValueFormatter = formatterModel.ToFormatter();
+        }
+
         public static readonly PropertySymbol MinimumSymbol = new SerializablePropertySymbol(NumericControlPropertyDescriptor.MinimumPropertySymbol, 0.0);
 
         public static readonly PropertySymbol MaximumSymbol = new SerializablePropertySymbol(NumericControlPropertyDescriptor.MaximumPropertySymbol, 10.0);
@@ -58,8 +83,11 @@ namespace NationalInstruments.Controls.SourceModel
     {
     }
 
-    public class FuelGaugeModel : NumericControlModel
+    public class FuelGaugeModel : VehicleNumericControlModel
     {
+        public static readonly PropertySymbol WarningArcPercentageSymbol = ExposePropertySymbol<FuelGaugeModel>("WarningArcPercentage", 10.0);
+
+        public static readonly PropertySymbol LowFuelBrushSymbol = ExposePropertySymbol<FuelGaugeModel>("LowFuelBrush", null);
     }
 
     public class KnobModel : NumericControlModel
@@ -72,18 +100,42 @@ namespace NationalInstruments.Controls.SourceModel
 
     public class OdometerModel : NumericControlModel
     {
+        public static readonly PropertySymbol IntegerCountSymbol = ExposePropertySymbol<OdometerModel>("IntegerCount", 6);
+
+        public static readonly PropertySymbol FractionDigitCountSymbol = ExposePropertySymbol<OdometerModel>("FractionDigitCount", 1);
+
+        public static readonly PropertySymbol FractionBackgroundSymbol = ExposePropertySymbol<OdometerModel>("FractionBackground", null);
+
+        public static readonly PropertySymbol FractionForegroundSymbol = ExposePropertySymbol<OdometerModel>("FractionForeground", null);
+
+        public static readonly PropertySymbol UseAnimationSymbol = ExposePropertySymbol<OdometerModel>("UseAnimation", true);
+
+        public int IntegerCount { get => ImmediateValueOrDefault<int>(IntegerCountSymbol); set => SetOrReplaceImmediateValue(IntegerCountSymbol, value); }
+
+        public int FractionDigitCount { get => ImmediateValueOrDefault<int>(FractionDigitCountSymbol); set => SetOrReplaceImmediateValue(FractionDigitCountSymbol, value); }
     }
 
     public class SliderModel : NumericControlModel
     {
     }
 
-    public class SpeedometerModel : NumericControlModel
+    public class SpeedometerModel : VehicleNumericControlModel
     {
+        public static readonly PropertySymbol WarningArcThresholdSymbol = ExposePropertySymbol<SpeedometerModel>("WarningArcThreshold", 0.0);
+
+        /// <summary>The visibility of the dependent scale (a WPF visibility; unset is collapsed).</summary>
+        public static readonly PropertySymbol DependentScaleVisibilitySymbol = ExposePropertySymbol<SpeedometerModel>("DependentScaleVisibility", null);
+
+        public static readonly PropertySymbol ScaleTypeSymbol = ExposePropertySymbol<SpeedometerModel>("ScaleType", SpeedometerScaleType.Mph);
+
+        public SpeedometerScaleType ScaleType { get => ImmediateValueOrDefault<SpeedometerScaleType>(ScaleTypeSymbol); set => SetOrReplaceImmediateValue(ScaleTypeSymbol, value); }
     }
 
-    public class TachometerModel : NumericControlModel
+    public class TachometerModel : VehicleNumericControlModel
     {
+        public static readonly PropertySymbol WarningArcThresholdSymbol = ExposePropertySymbol<TachometerModel>("WarningArcThreshold", 0.0);
+
+        public static readonly PropertySymbol TachometerLabelSymbol = ExposePropertySymbol<TachometerModel>("TachometerLabel", string.Empty);
     }
 
     public class TankModel : NumericControlModel
@@ -231,6 +283,7 @@ namespace NationalInstruments.Controls.SourceModel
     /// <summary>The model of a hyperlink.</summary>
     public class HyperlinkControlModel : VisualModel
     {
+        public static readonly PropertySymbol TargetUrlSymbol = ExposePropertySymbol<HyperlinkControlModel>("TargetUrl", string.Empty);
     }
 
     /// <summary>A tab of a tab control; its first component is the canvas of its controls.</summary>

@@ -68,7 +68,14 @@ namespace NationalInstruments.Core
             _handler = handler;
         }
 
+        public PlatformDispatcherTimer(TimeSpan interval, EventHandler handler)
+            : this(interval, PlatformDispatcher.UIDispatcher, PlatformDispatcherPriority.Normal, handler)
+        {
+        }
+
         public PlatformDispatcher Dispatcher { get; }
+
+        public bool IsEnabled => _timer != null;
 
         public TimeSpan Interval
         {
@@ -163,6 +170,10 @@ namespace NationalInstruments.Core
     public interface IScheduledActivityManager
     {
         Task RunUIActivityAsync(AsyncTaskPriorityToken priority, string name, Action work);
+
+        Task RunUIActivityAsync(AsyncTaskPriority priority, string name, Action work);
+
+        Task RunUIActivityAsync(string name, Action work);
     }
 
     /// <summary>Runs activities one at a time, in the order they come.</summary>
@@ -194,6 +205,8 @@ namespace NationalInstruments.Core
         public Task RunUIActivityAsync(AsyncTaskPriorityToken priority, string name, Func<Task> work) => RunUIActivityAsync(name, work);
 
         public Task RunUIActivityAsync(string name, Action work) => RunUIActivityAsync(AsyncTaskPriorityToken.WorkerNormal, name, work);
+
+        public Task RunUIActivityAsync(AsyncTaskPriority priority, string name, Action work) => RunUIActivityAsync(AsyncTaskPriorityToken.WorkerNormal, name, work);
 
         public Task RunUIActivityIfNecessaryAsync(string name, Action work) => RunUIActivityAsync(AsyncTaskPriorityToken.WorkerNormal, name, work);
 
@@ -320,6 +333,42 @@ namespace NationalInstruments.Core
         public System.Windows.UIElement Element => (System.Windows.UIElement)_element;
 
         public static implicit operator PlatformVisual(System.Windows.UIElement element) => element == null ? null : new PlatformVisual(element);
+
+        private static PlatformVisual _nullVisual;
+
+        private PlatformVisual(object element)
+        {
+            _element = element;
+        }
+
+        /// <summary>The visual that stands for no visual.</summary>
+        public static PlatformVisual NullVisual => _nullVisual ?? (_nullVisual = new PlatformVisual((object)null));
+
+        /// <summary>The wrapped element.</summary>
+        public object Visual => _element;
+
+        public System.Windows.UIElement AsUIElement => _element as System.Windows.UIElement;
+
+        public System.Windows.FrameworkElement AsFrameworkElement => _element as System.Windows.FrameworkElement;
+
+        /// <summary>The logical parent of the element, or the null visual.</summary>
+        public PlatformVisual Parent => (_element as System.Windows.FrameworkElement)?.Parent is System.Windows.DependencyObject parent ? new PlatformVisual((object)parent) : NullVisual;
+
+        public T AsType<T>() where T : class => _element as T;
+
+        /// <summary>Wraps an object that is a visual; anything else gives the null visual.</summary>
+        public static PlatformVisual CastToVisual(object source) => source is System.Windows.DependencyObject ? new PlatformVisual(source) : NullVisual;
+
+        public static implicit operator PlatformVisual(System.Windows.DependencyObject element) => element == null ? null : new PlatformVisual((object)element);
+
+        public static explicit operator System.Windows.UIElement(PlatformVisual visual) => visual?.AsUIElement;
+
+        /// <summary>The WPF element itself.</summary>
+        public object AsPlatformSpecificView => _element;
+
+        public void SetBinding(PlatformDependencyProperty property, PlatformBinding binding) => System.Windows.Data.BindingOperations.SetBinding((System.Windows.DependencyObject)_element, property.Property, binding.Binding);
+
+        public void ClearValue(PlatformDependencyProperty property) => ((System.Windows.DependencyObject)_element).ClearValue(property.Property);
     }
 
     public static class AsyncHelpers
@@ -341,6 +390,9 @@ namespace NationalInstruments.Core
     public static class CompositionHostExtensions
     {
         public static void BeginInvoke(this Composition.ICompositionHost host, AsyncTaskPriority priority, Action action, string name) => host.BeginInvoke(priority, action);
+
+        /// <summary>Runs the action on the UI thread: at once, as the stand-in host has one thread.</summary>
+        public static void InvokeIfNecessary(this Composition.ICompositionHost host, Action action) => action();
     }
 
     public static class EnumerableExtensions
@@ -356,6 +408,36 @@ namespace NationalInstruments.Core
         public static double MaxOrDefault(this IEnumerable<double> values, double defaultValue) => values.DefaultIfEmpty(defaultValue).Max();
 
         public static bool HasExactly<T>(this IEnumerable<T> items, int count) => items.Take(count + 1).Count() == count;
+
+        public static bool HasMoreThan<T>(this IEnumerable<T> items, int count) => items.Skip(count).Any();
+
+        /// <summary>The items, or none when there are no items at all.</summary>
+        public static IEnumerable<T> ToSafeEnumerable<T>(this IEnumerable<T> items) => items ?? Enumerable.Empty<T>();
+
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items.ToList())
+            {
+                collection.Add(item);
+            }
+        }
+
+        /// <summary>Removes the items that match the predicate.</summary>
+        public static void RemoveWhere<T>(this ICollection<T> collection, Func<T, bool> predicate)
+        {
+            foreach (var item in collection.Where(predicate).ToList())
+            {
+                collection.Remove(item);
+            }
+        }
+
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (var item in items)
+            {
+                action(item);
+            }
+        }
 
     }
 
@@ -432,6 +514,14 @@ namespace NationalInstruments
 {
     public static class EnumerableHelper
     {
+        public static void AddRange<T>(ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                collection.Add(item);
+            }
+        }
+
         public static IEnumerable<T> ToEnumerable<T>(this T item)
         {
             yield return item;

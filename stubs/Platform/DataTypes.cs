@@ -110,6 +110,10 @@ namespace NationalInstruments.DataTypes
         public static NIType DoubleArray1D { get; } = Double.MakeArray();
         public static NIType DoubleArray2D { get; } = Double.MakeArray(2);
         public static NIType Int32Array1D { get; } = Int32.MakeArray();
+        public static NIType BooleanArray1D { get; } = Boolean.MakeArray();
+
+        /// <summary>The type of a waveform of double samples (start time, interval and samples).</summary>
+        public static NIType DoubleAnalogWaveform { get; } = new NIType("AnalogWaveform<Double>", typeof(object));
         public static NIType Int32Array2D { get; } = Int32.MakeArray(2);
         public static NIType Int64Array1D { get; } = Int64.MakeArray();
         public static NIType Int64Array2D { get; } = Int64.MakeArray(2);

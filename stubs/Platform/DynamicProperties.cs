@@ -12,6 +12,11 @@ namespace NationalInstruments.DynamicProperties
             _default = defaultValue;
         }
 
+        public PropertySymbol(string name, object defaultValue, Type valueType, Type ownerType)
+            : this(name, defaultValue)
+        {
+        }
+
         public string Name { get; }
 
         public object DefaultValue => _default;

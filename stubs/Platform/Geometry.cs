@@ -50,6 +50,14 @@ namespace NationalInstruments.Core
         public static bool operator !=(SMRect a, SMRect b) => !a.Equals(b);
 
         public override string ToString() => $"{X},{Y},{Width},{Height}";
+
+        /// <summary>The empty rectangle, which contains no point.</summary>
+        public static SMRect EmptySMRect => new SMRect(float.PositiveInfinity, float.PositiveInfinity, float.NegativeInfinity, float.NegativeInfinity);
+
+        public bool Contains(SMPoint point) => point.X >= X && point.X <= X + Width && point.Y >= Y && point.Y <= Y + Height;
+
+        /// <summary>The rectangle grown by the amounts on each side.</summary>
+        public SMRect Inflated(float width, float height) => this == EmptySMRect ? this : new SMRect(X - width, Y - height, Width + 2 * width, Height + 2 * height);
     }
 
     public struct SMPoint
@@ -85,11 +93,19 @@ namespace NationalInstruments.Core
         public static SMColor FromUInt32(uint argb) => new SMColor(argb);
 
         public override string ToString() => $"#{Argb:X8}";
+
+        public static implicit operator System.Windows.Media.Color(SMColor color) =>
+            System.Windows.Media.Color.FromArgb((byte)(color.Argb >> 24), (byte)(color.Argb >> 16), (byte)(color.Argb >> 8), (byte)color.Argb);
+
+        public static implicit operator SMColor(System.Windows.Media.Color color) =>
+            new SMColor(((uint)color.A << 24) | ((uint)color.R << 16) | ((uint)color.G << 8) | color.B);
     }
 
     public static class SMColors
     {
         public static readonly SMColor Transparent = new SMColor(0x00FFFFFF);
+
+        public static readonly SMColor GrayLight = new SMColor(0xFFC8C8C8);
     }
 
     /// <summary>A brush of a model.</summary>
@@ -100,6 +116,13 @@ namespace NationalInstruments.Core
             brush is System.Windows.Media.SolidColorBrush solid
                 ? new SMSolidColorBrush(new SMColor(((uint)solid.Color.A << 24) | ((uint)solid.Color.R << 16) | ((uint)solid.Color.G << 8) | solid.Color.B))
                 : null;
+    }
+
+    public static class SMBrushExtensions
+    {
+        /// <summary>The WPF brush of the same colour (kept out of the brush types, so that they load where WPF does not).</summary>
+        public static System.Windows.Media.Brush ToBrush(this SMBrush brush) =>
+            brush is SMSolidColorBrush solid ? new System.Windows.Media.SolidColorBrush(solid.Color) : null;
     }
 
     public class SMSolidColorBrush : SMBrush

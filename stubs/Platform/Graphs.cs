@@ -35,6 +35,10 @@ namespace NationalInstruments.Core
         public float Right { get; }
 
         public float Bottom { get; }
+
+        public static explicit operator System.Windows.Thickness(SMThickness thickness) => new System.Windows.Thickness(thickness.Left, thickness.Top, thickness.Right, thickness.Bottom);
+
+        public static implicit operator SMThickness(System.Windows.Thickness thickness) => new SMThickness((float)thickness.Left, (float)thickness.Top, (float)thickness.Right, (float)thickness.Bottom);
     }
 
     public enum SMVisibility
@@ -124,7 +128,8 @@ namespace NationalInstruments.Controls
         None,
         FitExactly,
         GrowLoosely,
-        ContinuousChart
+        ContinuousChart,
+        FitLoosely
     }
 
     /// <summary>The points of one chart plot: x and y values appended in blocks, the oldest dropped past the capacity.</summary>
@@ -213,6 +218,12 @@ namespace NationalInstruments.Controls.Converters
 
         public const string LVFormatterPrefix = "LV:";
 
+        public const string LVSystemInternationalFormatterPrefix = "LVSI:";
+
+        public const string LVFixedPointFormatterPrefix = "LVFXP:";
+
+        public const string LVFloatingPointFormatterPrefix = "LVFP:";
+
         public const string DefaultLVFormatterSuffix = "";
     }
 }
@@ -220,9 +231,16 @@ namespace NationalInstruments.Controls.Converters
 namespace NationalInstruments.Controls.Rendering
 {
     /// <summary>The host's line renderer of a plot, a WPF freezable with a stroke.</summary>
-    public class LinePlotRenderer : System.Windows.Freezable
+    public class LinePlotRenderer : PlotRenderer
     {
-        public System.Windows.Media.Brush Stroke { get; set; }
+        public static readonly System.Windows.DependencyProperty StrokeProperty =
+            System.Windows.DependencyProperty.Register("Stroke", typeof(System.Windows.Media.Brush), typeof(LinePlotRenderer));
+
+        public System.Windows.Media.Brush Stroke
+        {
+            get => (System.Windows.Media.Brush)GetValue(StrokeProperty);
+            set => SetValue(StrokeProperty, value);
+        }
 
         protected override System.Windows.Freezable CreateInstanceCore() => new LinePlotRenderer();
     }
@@ -308,6 +326,18 @@ namespace NationalInstruments.Controls.SourceModel
 
         public SMVisibility Visibility { get; set; }
 
+        private object _minorGridLinesColor;
+
+        /// <summary>The type of the axis control that shows the axis.</summary>
+        public Type AxisBaseType => typeof(AxisDouble);
+
+        /// <summary>The colour of the minor grid lines; kept as an object, so that the model loads where WPF does not.</summary>
+        public System.Windows.Media.Color MinorGridLinesColor
+        {
+            get => _minorGridLinesColor is System.Windows.Media.Color color ? color : System.Windows.Media.Color.FromRgb(0xE0, 0xE0, 0xE0);
+            set => _minorGridLinesColor = value;
+        }
+
         public MajorDivisionsModel MajorDivisions { get; private set; }
 
         public MajorDivisionsModel EnsureMajorDivisions(IElementCreateInfo info = null) => MajorDivisions = MajorDivisions ?? new MajorDivisionsModel();
@@ -326,7 +356,7 @@ namespace NationalInstruments.Controls.SourceModel
     {
     }
 
-    public class PlotRendererModel
+    public class PlotRendererModel : Element
     {
         public double LineThickness { get; set; } = 1;
 
@@ -374,11 +404,20 @@ namespace NationalInstruments.Controls.SourceModel
     /// <summary>A cursor of a graph and the plots it may snap to.</summary>
     public class CursorModel : VisualModel
     {
-        public PlotBaseModel[] AllowablePlots { get; set; } = new PlotBaseModel[0];
+        public static readonly PropertySymbol ValueSymbol = ExposePropertySymbol<CursorModel>("Value", 0.0);
+
+        public IList<PlotBaseModel> AllowablePlots { get; set; } = new PlotBaseModel[0];
+
+        /// <summary>The position of the cursor on the horizontal axis.</summary>
+        public double Value
+        {
+            get => ImmediateValueOrDefault<double>(ValueSymbol);
+            set => SetOrReplaceImmediateValue(ValueSymbol, value);
+        }
     }
 
     /// <summary>A graph with plots, axes and cursors.</summary>
-    public class CartesianGraphModel : GraphBaseModel
+    public class CartesianGraphModel : GraphBaseModel, ICursorGraphModel
     {
         public ObservableCollection<PlotBaseModel> Plots { get; } = new ObservableCollection<PlotBaseModel>();
 
@@ -408,15 +447,9 @@ namespace NationalInstruments.Controls.SourceModel
     }
 
     /// <summary>A legend that lists the plots of its graph.</summary>
-    public class PlotLegendModel : VisualModel, IFollowerControl
+    public class PlotLegendModel : GraphLegendModel, IFollowerControl
     {
-        public GraphBaseModel Graph { get; set; }
-
         UIModel IFollowerControl.Model => this;
-
-        public int ItemHeight { get; set; } = 20;
-
-        public double LegendBorderHeight { get; set; } = 4;
 
         public virtual int PlotCount { get; set; }
 

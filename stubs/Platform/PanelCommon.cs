@@ -14,6 +14,16 @@ namespace NationalInstruments.PanelCommon.SourceModel
     public interface IPanelLabel
     {
         string Text { get; set; }
+
+        /// <summary>Adds an observer of the label's changes.</summary>
+        void AddObserver(IModelObserver observer);
+    }
+
+    /// <summary>The colours the controls are designed with.</summary>
+    public static class ControlColorTable
+    {
+        /// <summary>The namespace of the design whose colours the controls take.</summary>
+        public static string DesignNamespace { get; set; }
     }
 
     public interface IPanelControlModel
@@ -71,6 +81,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
 
     public static class PanelLabel
     {
+        /// <summary>Tells whether the element has a label.</summary>
+        public static bool GetShouldGetLabel(Element element) => element != null && element.ToPanelControl().Label != null;
+
         /// <summary>Gives a control a label when it has none.</summary>
         public static void SetShouldGetLabel(Element element, bool shouldGetLabel)
         {
@@ -98,6 +111,9 @@ namespace NationalInstruments.PanelCommon.SourceModel
     public interface IPanelBindable
     {
         UIModel Model { get; }
+
+        /// <summary>How the control is bound: as a control or as an indicator.</summary>
+        Directionality Directionality { get; }
     }
 
     public class PanelBindable : IPanelBindable
@@ -108,6 +124,8 @@ namespace NationalInstruments.PanelCommon.SourceModel
         }
 
         public UIModel Model { get; }
+
+        public Directionality Directionality => Model.Directionality;
     }
 
     public interface IPropertyBindingInfoService
@@ -165,6 +183,21 @@ namespace NationalInstruments.PanelCommon.SourceModel
         string UnitAnnotation { get; set; }
 
         QueryResult<T> QueryService<T>() where T : class;
+
+        /// <summary>The type of the value (an array type for arrays).</summary>
+        NIType ModelType { get; }
+
+        bool CanShowRadix { get; }
+
+        RadixBase Radix { get; set; }
+
+        SMVisibility RadixVisibility { get; set; }
+
+        /// <summary>The formatter string the view shows the value with, e.g. "LV:%g".</summary>
+        string ValueFormatter { get; set; }
+
+        /// <summary>Changes the value formatter through its model.</summary>
+        void ApplyNumericValueFormatterChange(Action<NumericValueFormatterModel> change);
     }
 
     public interface IRootPanel

@@ -44,7 +44,53 @@ namespace NationalInstruments.Shell
     /// <summary>Where a document is edited; the stand-in has none open.</summary>
     public class DocumentEditSite
     {
+        private object _editControl;
+
         public static DocumentEditSite GuessEditSite(ICompositionHost host) => null;
+
+        /// <summary>The document being edited.</summary>
+        public Document ActiveDocument { get; set; }
+
+        /// <summary>The editor of the active document.</summary>
+        public DocumentEditControl EditControl
+        {
+            get => (DocumentEditControl)_editControl;
+            set => _editControl = value;
+        }
+
+        /// <summary>The editors of the active document: one for the active document, if there is one.</summary>
+        public IEnumerable<DocumentEditorInfo> ActiveEditors => ActiveDocument == null ? new DocumentEditorInfo[0] : new[] { new DocumentEditorInfo(ActiveDocument) };
+
+        /// <summary>Rebuilds the command content (ribbon, configuration pane); the stand-in shows none.</summary>
+        public void RefreshCommandContent(RefreshCommandOption option)
+        {
+        }
+
+        /// <summary>Rebuilds all command content; the stand-in shows none.</summary>
+        public void RefreshCommandContent()
+        {
+        }
+
+        /// <summary>The edit site of the editor that shows the visual, or null.</summary>
+        public static DocumentEditSite GetEditSite(PlatformVisual visual) => DocumentEditControl.FindEditControl(visual?.Visual as System.Windows.DependencyObject)?.EditSite;
+
+        /// <summary>Puts the find-and-replace bar of the active document in the panel (the stand-in's documents have none).</summary>
+        public void AddFindReplaceControlToContainer(System.Windows.Controls.Panel container)
+        {
+        }
+
+        private readonly Dictionary<string, object> _toolWindows = new Dictionary<string, object>();
+
+        /// <summary>Shows the tool window with the id and gives its visual.</summary>
+        public System.Windows.FrameworkElement ShowToolWindow(string toolWindowId, bool activate)
+        {
+            if (!_toolWindows.TryGetValue(toolWindowId, out var toolWindow))
+            {
+                toolWindow = new System.Windows.Controls.ContentControl();
+                _toolWindows[toolWindowId] = toolWindow;
+            }
+            return (System.Windows.FrameworkElement)toolWindow;
+        }
 
         public Task ShowBusyDialogAsync(NIMessageBoxWindow dialog, BasicAsyncActivity<bool> activity) => activity.RunAsync();
     }

@@ -108,7 +108,7 @@ namespace NationalInstruments.SourceModel
         /// <summary>Records the change in the current transaction and tells the observers of the root.</summary>
         private void OnPropertyChanged(PropertySymbol symbol, object oldValue, object newValue)
         {
-            var item = new PropertyExpressionTransactionItem(this, symbol, oldValue, newValue);
+            var item = new PropertyExpressionReplaceValueTransactionItem(this, symbol, oldValue, newValue);
             TransactionManager?.Record(item);
             OnPropertyTransacted(item);
             _observers.ToList().ForEach(o => o.ModelPropertyChanged(this, symbol.Name, item));
@@ -173,6 +173,7 @@ namespace NationalInstruments.SourceModel
             var item = new OwnerComponentTransactionItem(this, component, OwnerComponentChangeType.Add);
             TransactionManager?.Record(item);
             GetModelNotificationManager()?.NotifyComponentAdded(this, component, _components.Count - 1, item);
+            _observers.ToList().ForEach(o => o.ComponentAdded(this, component, _components.Count - 1, item));
         }
 
         public void RemoveComponent(Element component)
@@ -182,6 +183,7 @@ namespace NationalInstruments.SourceModel
                 var item = new OwnerComponentTransactionItem(this, component, OwnerComponentChangeType.Remove);
                 TransactionManager?.Record(item);
                 GetModelNotificationManager()?.NotifyComponentRemoved(this, component, item);
+                _observers.ToList().ForEach(o => o.ComponentRemoved(this, component, item));
                 component.Owner = null;
             }
         }
@@ -404,9 +406,14 @@ namespace NationalInstruments.SourceModel
     /// <summary>Whether a control shows a value (input) or lets the user write one (output).</summary>
     public enum Directionality
     {
+        BoundToTWay = -1,
         None,
         Input,
-        Output
+        Output,
+        InOut,
+        Out,
+        ReadOnly,
+        Invalid
     }
 
     public interface IDirectionalControl
@@ -426,6 +433,9 @@ namespace NationalInstruments.SourceModel
         float Height { get; set; }
 
         SMRect Bounds { get; set; }
+
+        /// <summary>The model that holds the logic of the element: the element itself.</summary>
+        Element LogicalModel { get; }
     }
 
     /// <summary>A model that holds view elements.</summary>
@@ -451,6 +461,7 @@ namespace NationalInstruments.SourceModel
         public static readonly PropertySymbol VisibleSymbol = ExposePropertySymbol<VisualModel>("Visible", true);
         public static readonly PropertySymbol MinWidthSymbol = ExposePropertySymbol<VisualModel>("MinWidth", 0f);
         public static readonly PropertySymbol MinHeightSymbol = ExposePropertySymbol<VisualModel>("MinHeight", 0f);
+        public static readonly PropertySymbol BackgroundSymbol = ExposePropertySymbol<VisualModel>("Background", null);
 
 
         public float Left { get => ImmediateValueOrDefault<float>(LeftSymbol); set => SetOrReplaceImmediateValue(LeftSymbol, value); }
@@ -480,10 +491,12 @@ namespace NationalInstruments.SourceModel
         public VisualModel VisualParent => Owner as VisualModel;
 
         public Definition Definition => GetFirstAncestorOfType<Definition>();
+
+        public Element LogicalModel => this;
     }
 
     /// <summary>A visual model that holds child controls.</summary>
-    public class CanvasModel : VisualModel, IViewElementParent, Design.ICanvasModel
+    public class CanvasModel : VisualModel, IViewElementParent, NationalInstruments.Design.ICanvasModel
     {
         public IEnumerable<IViewElement> Children => Components.OfType<IViewElement>();
 
@@ -492,7 +505,7 @@ namespace NationalInstruments.SourceModel
 
 
     /// <summary>A button model.</summary>
-    public class BooleanButtonModel : VisualModel
+    public class BooleanButtonModel : BooleanControlModel
     {
         public static readonly PropertySymbol ValueSymbol = ExposePropertySymbol<BooleanButtonModel>("Value", false);
 
@@ -552,6 +565,9 @@ namespace NationalInstruments.SourceModel
         }
 
         public XName Name { get; set; } = XName.Get("Untitled");
+
+        /// <summary>The element of the file the definition is stored in; the stand-in's definitions have none.</summary>
+        public Element File => null;
 
         protected virtual void CreateBatchRules(ICollection<ModelBatchRule> rules)
         {
@@ -699,17 +715,35 @@ namespace NationalInstruments.SourceModel
         public IMessage Message { get; }
     }
 
-    public class MessageCollection : List<MessageEntry>, IMessageCollection
+    public class MessageCollection : List<MessageEntry>, IMessageCollection, System.Collections.Specialized.INotifyCollectionChanged
     {
-        public void Add(IMessage message) => Add(new MessageEntry(message));
+        public event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged;
 
-        public void ClearBy(Func<IMessage, bool> predicate) => RemoveAll(m => predicate(m.Message));
+        public void Add(IMessage message)
+        {
+            var entry = new MessageEntry(message);
+            Add(entry);
+            CollectionChanged?.Invoke(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Add, entry));
+        }
+
+        public void ClearBy(Func<IMessage, bool> predicate)
+        {
+            if (RemoveAll(m => predicate(m.Message)) > 0)
+            {
+                CollectionChanged?.Invoke(this, new System.Collections.Specialized.NotifyCollectionChangedEventArgs(System.Collections.Specialized.NotifyCollectionChangedAction.Reset));
+            }
+        }
 
         public void ClearByReportingElement(object reportingElement) => ClearBy(m => Equals(m.ReportingElement, reportingElement));
 
         public void Remove(Element reportingElement, IMessage message) => RemoveAll(m => ReferenceEquals(m.Message, message));
 
-        public void ClearByCategory(string category, Element reportingElement) => ClearBy(m => m.Category == category && Equals(m.ReportingElement, reportingElement));
+        /// <summary>Clears the messages of the category that the element reported; without an element, those of any element.</summary>
+        public void ClearByCategory(string category, Element reportingElement = null) => ClearBy(m => m.Category == category && (reportingElement == null || Equals(m.ReportingElement, reportingElement)));
+
+        public void ClearMessageByCategoryAndReportingElement(string category, Element reportingElement) => ClearByCategory(category, reportingElement);
+
+        public void ClearByOriginatingSource(object originatingSource) => ClearBy(m => Equals(m.OriginatingSource, originatingSource));
     }
 
     public static class MessageExtensions
@@ -767,7 +801,7 @@ namespace NationalInstruments.SourceModel
             FormattedText = formattedText;
         }
 
-        public object ReportingElement { get; }
+        public object ReportingElement { get; set; }
 
         public object OriginatingSource { get; set; }
 
@@ -926,13 +960,15 @@ namespace NationalInstruments.SourceModel
     {
         Done,
         Undone,
-        Redone
+        Redone,
+        Commit
     }
 
     public enum TransactionPurpose
     {
         NonUser,
         User,
+        UserNoHistory,
         UserChange,
         UndoableInteractive,
         Programmatic,
@@ -968,7 +1004,8 @@ namespace NationalInstruments.SourceModel
     {
         Begin,
         RecruitCurrent,
-        Shortcut
+        Shortcut,
+        Transact = Begin
     }
 
     public enum ListChangeType
@@ -1014,6 +1051,8 @@ namespace NationalInstruments.SourceModel
     public class TransactionTagCollection : List<ITransactionTag>
     {
         public T GetFirstTag<T>() where T : class => this.OfType<T>().FirstOrDefault();
+
+        public void AddTag(ITransactionTag tag) => Add(tag);
     }
 
     public interface ITagCollectionOwner
@@ -1081,6 +1120,15 @@ namespace NationalInstruments.SourceModel
         public object NewValue { get; }
     }
 
+    /// <summary>A change that replaced the value of a property.</summary>
+    public class PropertyExpressionReplaceValueTransactionItem : PropertyExpressionTransactionItem
+    {
+        public PropertyExpressionReplaceValueTransactionItem(Element targetElement, PropertySymbol property, object oldValue, object newValue)
+            : base(targetElement, property, oldValue, newValue)
+        {
+        }
+    }
+
     /// <summary>The changes of one property in a transaction, from the first old value to the last new value.</summary>
     public class CollapsedPropertyExpressionTransactionItem : PropertyExpressionTransactionItem
     {
@@ -1130,12 +1178,20 @@ namespace NationalInstruments.SourceModel
         void Commit();
 
         void CommitAndDiscardUnsafely();
+
+        /// <summary>Ends the transaction without committing it (the stand-in keeps the changes already made).</summary>
+        void Cancel();
     }
 
     /// <summary>Groups changes to a model into transactions.</summary>
     public interface ITransactionManager
     {
         IActiveTransaction BeginTransaction(string name, TransactionPurpose purpose, params ITransactionTag[] tags);
+
+        IActiveTransaction BeginTransaction(string name);
+
+        /// <summary>Begins a transaction when none is open; otherwise gives null and the change joins the open one.</summary>
+        IActiveTransaction BeginTransactionIfNecessary(string name, TransactionPurpose purpose);
 
         void TransactTopLevel(string name, TransactionPurpose purpose, Action action);
 
@@ -1154,6 +1210,9 @@ namespace NationalInstruments.SourceModel
         object InteractiveTransactionOwner { get; }
 
         Transaction ActiveCompositeTransaction { get; }
+
+        /// <summary>Whether the model counts as changed when no transaction says otherwise.</summary>
+        bool DefaultDirtyState { get; set; }
     }
 
     /// <summary>
@@ -1180,7 +1239,10 @@ namespace NationalInstruments.SourceModel
 
         public Transaction ActiveCompositeTransaction { get; private set; }
 
-        public object InteractiveTransactionOwner => null;
+        /// <summary>The tool whose interactive operation (such as a placement) the changes belong to, or null.</summary>
+        public object InteractiveTransactionOwner { get; set; }
+
+        public bool DefaultDirtyState { get; set; }
 
         public IActiveTransaction BeginTransaction(string name, TransactionPurpose purpose, params ITransactionTag[] tags)
         {
@@ -1192,6 +1254,10 @@ namespace NationalInstruments.SourceModel
             ActiveCompositeTransaction.Tags.AddRange(tags);
             return new ActiveTransaction(this);
         }
+
+        public IActiveTransaction BeginTransaction(string name) => BeginTransaction(name, TransactionPurpose.User);
+
+        public IActiveTransaction BeginTransactionIfNecessary(string name, TransactionPurpose purpose) => _depth > 0 ? null : BeginTransaction(name, purpose);
 
         public void TransactTopLevel(string name, TransactionPurpose purpose, Action action)
         {
@@ -1308,6 +1374,8 @@ namespace NationalInstruments.SourceModel
             public void Commit() => _committed = true;
 
             public void CommitAndDiscardUnsafely() => _committed = true;
+
+            public void Cancel() => _committed = false;
 
             public void Dispose()
             {
@@ -1554,5 +1622,14 @@ namespace NationalInstruments.SourceModel.Envoys
         }
 
         public bool Saved { get; private set; }
+
+        /// <summary>Whether the document's file was deleted from the project.</summary>
+        public bool IsDeleted { get; set; }
+
+        /// <summary>Whether the document may be changed.</summary>
+        public bool CanModify { get; set; } = true;
+
+        /// <summary>The transaction manager of the loaded model.</summary>
+        public ITransactionManager TransactionManager => _definition?.TransactionManager;
     }
 }

@@ -19,7 +19,13 @@ namespace NationalInstruments.Hmi.Core.Tests
 
             Assert.IsType<SimulatedRunTimeServiceProvider>(provider);
             Assert.Same(provider.Services.OfType<ITagService>().Single(), host.GetRunTimeService<ITagService>());
-            Assert.Null(host.GetRunTimeService<IStreamService>());
+            Assert.Same(host.GetRunTimeService<IStreamService>(), host.GetRunTimeService<IPowerSpectrumService>());
+            Assert.Null(host.GetRunTimeService<IUnservedService>());
+        }
+
+        /// <summary>A service that no provider serves.</summary>
+        public interface IUnservedService : IRunTimeService
+        {
         }
 
         [Fact]

@@ -394,7 +394,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Mapping
                 if(!string.IsNullOrEmpty(selectedChannel) && selectedChannel != "\"Unset\"")
                 {
                     ISystemNode channel = new InvalidChannel(selectedChannel, parent);
-                    AliasBrowserChannelViewModel channelViewModel = new AliasBrowserChannelViewModel(channel, _host, _options, isSelected: true);
+                    AliasBrowserChannelViewModel channelViewModel = new AliasBrowserChannelViewModel(channel, _host, _options, channelSelected: true);
                     AllChannels.Add(channelViewModel);
                     BuildRoots(channel, channelViewModel, parentViewModelDictionary);
                 }
@@ -422,7 +422,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Mapping
 
             // A new parent item is cached before recursing so that siblings processed later attach
             // to it. The recursion ends at a node whose Parent is null, which becomes a root.
-            parentItem = new AliasBrowserChannelViewModel(parent, _host, _options, isSelected: false);
+            parentItem = new AliasBrowserChannelViewModel(parent, _host, _options, channelSelected: false);
             parentItemCache[parent.Name] = parentItem;
             parentItem.ChildItems.Add(treeItem);
             BuildRoots(parent, parentItem, parentItemCache);

@@ -32,7 +32,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// <param name="channel">The channel string.</param>
         /// <returns>The label.</returns>
-        public static string ConvertChannelToLabel(string channel)
+        public static string ConvertChannelToLabel(this string channel)
         {
             // an escaped "//" is kept as a temporary character while the last "/" segment is taken, then restored as "/"
             var label = channel.Replace("//", "\0").Split('/').Last().Replace('\0', '/');

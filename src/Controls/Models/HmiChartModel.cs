@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Xml.Linq;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.DynamicProperties;
@@ -60,8 +61,14 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         protected HmiChartModel()
         {
-
+            // The history length follows the plots' sample rate beside the axis updates.
+            _notificationStrategies = new IGraphPlotNotificationStrategy[] { AxisUpdateStrategy, new GraphHistoryLengthUpdateStrategy(this) };
         }
+
+        private readonly IReadOnlyList<IGraphPlotNotificationStrategy> _notificationStrategies;
+
+        /// <inheritdoc />
+        public override IReadOnlyList<IGraphPlotNotificationStrategy> NotificationStrategies => _notificationStrategies;
 
         /// <summary>
         /// Gets and sets the history length property

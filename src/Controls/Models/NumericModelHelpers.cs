@@ -14,7 +14,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <param name="channel">channel control is bound to</param>
         /// <param name="transactionManager">transaction manager for transactions</param>
         /// <param name="host">host that has ActiveSystemReflector to support Units</param>
-        internal static void UpdateUnitsFromChannelIfUnset(INumericModel numericModel, string channel, ITransactionManager transactionManager,
+        internal static void UpdateUnitsFromChannelIfUnset(this INumericModel numericModel, string channel, ITransactionManager transactionManager,
            ICompositionHost host)
         {
             // Use the SystemReflector to initialize an empty units annotation

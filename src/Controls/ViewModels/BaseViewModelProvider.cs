@@ -1,7 +1,6 @@
 using System;
 using NationalInstruments.Differencing;
 using NationalInstruments.Hmi.Core.Controls.Models;
-using NationalInstruments.Hmi.Core.Controls.VisualStyles;
 using NationalInstruments.SourceModel;
 using NationalInstruments.Design;
 using NationalInstruments.Controls.SourceModel;

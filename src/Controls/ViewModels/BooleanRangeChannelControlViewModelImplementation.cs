@@ -39,7 +39,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
             // The change is made in a top-level transaction that is discarded, so clearing the
             // latch does not stay in undo history.
             OwningViewModel.TransactionManager.TransactTopLevelAndDiscard(
-                Controls.Strings.LatchViewModel_ClearLatchLabel,
+                Resources.LocalizedStrings.LatchViewModel_ClearLatchLabel,
                 () => BooleanRangeBehavior.IsLatched = false);
         }
 
@@ -53,7 +53,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
             if (channelControlModel.CanLatch && !channelControlModel.IsLatched && newValueBool)
             {
                 OwningViewModel.TransactionManager.TransactTopLevelAndDiscard(
-                    Controls.Strings.LatchViewModel_ChangeChannelLatchStateLabel,
+                    Resources.LocalizedStrings.LatchViewModel_ChangeChannelLatchStateLabel,
                     () => channelControlModel.IsLatched = true);
             }
         }

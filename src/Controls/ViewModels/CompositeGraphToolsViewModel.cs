@@ -9,7 +9,6 @@ using NationalInstruments.Design;
 using NationalInstruments.Hmi.Core.Commands;
 using NationalInstruments.Hmi.Core.Controls.Mapping;
 using NationalInstruments.Hmi.Core.Controls.Models;
-using NationalInstruments.Hmi.Core.Designer.ViewModels.CaptionText;
 using NationalInstruments.Hmi.Core.Resources;
 using NationalInstruments.Hmi.Core.Screen;
 using NationalInstruments.Shell;

@@ -6,7 +6,6 @@ using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Design;
 using NationalInstruments.Hmi.Core.ApplicationSettings;
 using NationalInstruments.Hmi.Core.Commands;
-using NationalInstruments.Hmi.Core.Controls.Commands;
 using NationalInstruments.Hmi.Core.Controls.Models;
 using NationalInstruments.Hmi.Core.Resources;
 using NationalInstruments.SourceModel;

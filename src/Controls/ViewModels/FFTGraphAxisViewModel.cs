@@ -4,7 +4,6 @@ using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
 using NationalInstruments.Design;
 using NationalInstruments.Hmi.Core.Commands;
-using NationalInstruments.Hmi.Core.Controls.Commands;
 using NationalInstruments.Hmi.Core.Controls.Models;
 using NationalInstruments.SourceModel;
 using System;

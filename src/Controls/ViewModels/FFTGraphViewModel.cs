@@ -9,7 +9,6 @@ using NationalInstruments.SourceModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using NationalInstruments.Hmi.Core.Controls.Commands;
 using NationalInstruments.Controls.Commands;
 using NationalInstruments.Controls.Design;
 using NationalInstruments.Controls;
@@ -112,7 +111,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
                     // Frequency resolution is bounded below by the model's minimum and shown with
                     // a hertz suffix.
                     context.Add(FFTGraphCommands.FrequencyResolutionCommand, new NumericTextBoxFactory(NITypes.Double,
-                        Range.Create<double>(((FFTGraphModel)Model).FrequencyResolutionMin, double.MaxValue),
+                        NationalInstruments.Controls.Range.Create<double>(((FFTGraphModel)Model).FrequencyResolutionMin, double.MaxValue),
                         1.0, true, Unit.Hertz.ToAbbreviation()));
                 }
                 using (context.AddGroup(FFTGraphCommands.AveragingGroupCommand))

@@ -1,10 +1,10 @@
 using NationalInstruments.Core;
 using NationalInstruments.Controls.Design;
 using NationalInstruments.Controls.Commands;
+using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Design;
 using NationalInstruments.Hmi.Core.Commands;
 using NationalInstruments.Hmi.Core.Services;
-using NationalInstruments.Hmi.Core.Controls.Commands;
 using NationalInstruments.Hmi.Core.Controls.Models;
 using NationalInstruments.SourceModel;
 using NationalInstruments.UI;
@@ -19,10 +19,7 @@ using System.Collections.ObjectModel;
 using NationalInstruments.Controls.Rendering;
 using NationalInstruments.Hmi.Core.Controls.Mapping;
 using NationalInstruments.DataTypes;
-using NationalInstruments.Hmi.Core.Controls.Rendering;
-using NationalInstruments.Hmi.Core.Controls.EditControl;
 using NationalInstruments.CBSCommon.MeasurementValueFormatter;
-using NationalInstruments.Math;
 using NationalInstruments.Controls.Primitives;
 
 namespace NationalInstruments.Hmi.Core.Controls.ViewModels

@@ -74,7 +74,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
 
             // Outside a multi-channel selection, the change-plots handler is cleared so the legend
             // cannot add or remove plots.
-            if (!((HmiGraphViewModel)GraphModel).IsMultiChannelSelection)
+            if (!((HmiGraphViewModel)EditControl.FindOrCreateViewModelForModel(null, GraphModel)).IsMultiChannelSelection)
             {
                 PlotLegendCommandHost.SetChangePlotsHandler(PlotLegendElement, null);
             }

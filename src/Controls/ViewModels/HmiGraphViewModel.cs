@@ -44,7 +44,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
         : CartesianGraphViewModel,
           IDesignerParentAdornerProvider,
           IControlContextMenuHelper,
-          IGraphDataSink
+          ISourceModelDataSink
     {
         /// <summary>
         /// Graph interaction used when the user is actually interracting with
@@ -1482,8 +1482,8 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
                 // Each placed element is detached from its visual parent, so the graph does not
                 // hold it as a visual child.
                 var viewModel = (IViewElementViewModel)info.ViewModel;
-                ((viewModel.ViewElement.GetParent() as IViewElementParent)
-                    ?.RemoveChild(viewModel.ViewElement));
+                (viewModel.ViewElement.GetParent() as IViewElementParent)
+                    ?.RemoveChild(viewModel.ViewElement);
             }
         }
 

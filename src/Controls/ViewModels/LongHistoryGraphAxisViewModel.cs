@@ -1,5 +1,6 @@
 using NationalInstruments.Controls;
 using NationalInstruments.Core;
+using NationalInstruments.Design;
 using NationalInstruments.Hmi.Core.Commands;
 using NationalInstruments.Hmi.Core.Controls.Models;
 using NationalInstruments.Hmi.Core.Resources;

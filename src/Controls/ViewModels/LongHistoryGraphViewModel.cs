@@ -6,6 +6,7 @@ using NationalInstruments.Hmi.Core.Controls.Models;
 using NationalInstruments.Hmi.Core.Resources;
 using NationalInstruments.SourceModel;
 using NationalInstruments.Core;
+using NationalInstruments.Design;
 
 namespace NationalInstruments.Hmi.Core.Controls.ViewModels
 {

@@ -1,16 +1,13 @@
 using NationalInstruments.CommonModel;
 using NationalInstruments.Hmi.Core.Controls.Models;
-using NationalInstruments.Hmi.Core.DataEngine;
 using NationalInstruments.Hmi.Core.Screen;
 using NationalInstruments.Hmi.Core.Services;
-using NationalInstruments.Hmi.Core.Utilities;
 using NationalInstruments.PanelCommon.Commands;
 using NationalInstruments.SourceModel;
 using System.Linq;
 using NationalInstruments.Core;
 using NationalInstruments.Design;
 using NationalInstruments.Device;
-using NationalInstruments.Panel.Configuration.PanelAppBar.PanelDesignerStatus;
 using NationalInstruments.PanelCommon.Design;
 using NationalInstruments.Technical.NIUserModes;
 

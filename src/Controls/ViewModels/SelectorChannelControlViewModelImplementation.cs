@@ -9,7 +9,6 @@ using NationalInstruments.Design;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.Hmi.Core.Commands;
 using NationalInstruments.Hmi.Core.Controls.Models;
-using NationalInstruments.Hmi.Core.Preview;
 using NationalInstruments.Hmi.Core.Resources;
 using NationalInstruments.Hmi.Core.Services;
 using NationalInstruments.Hmi.Core.SystemReflection;

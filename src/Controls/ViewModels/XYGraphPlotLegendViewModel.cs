@@ -4,12 +4,9 @@ using NationalInstruments.Hmi.Core.Controls.Models;
 using System.Windows;
 using NationalInstruments.Hmi.Core.SystemReflection;
 using NationalInstruments.SourceModel;
-using NationalInstruments.Hmi.Core.SystemReflection.Utilities;
-using NationalInstruments.Hmi.Core.Controls.Models.ForScatterPlot;
 using NationalInstruments.Controls.Graphs.Designer;
 using NationalInstruments.Hmi.Core.Screen;
 using NationalInstruments.DataEngine.Exceptions;
-using NationalInstruments.Hmi.Core.DataEngine;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Hmi.Core.Controls.Mapping;
 using NationalInstruments.Hmi.Core.Commands;
@@ -17,9 +14,6 @@ using NationalInstruments.DataEngine.ChannelManagement;
 using NationalInstruments.DataEngine;
 using NationalInstruments.DataEngine.Plugins;
 using NationalInstruments.DataTypes;
-using NationalInstruments.Hmi.Core.UPM;
-using NationalInstruments.Hmi.Core.Preview;
-using NationalInstruments.Hmi.Core.Controls.Dialogs;
 using NationalInstruments.ContextualHelp;
 using NationalInstruments.CommonModel;
 using NationalInstruments.Controls;
@@ -27,12 +21,10 @@ using System.Windows.Controls;
 using NationalInstruments.Controls.Primitives;
 using NationalInstruments.CBSCommon.MeasurementValueFormatter;
 using System.Linq.Expressions;
-using NationalInstruments.Panel;
 using NationalInstruments.DataEngine.Utilities;
 using NationalInstruments.Hmi.Core.Resources;
 using NationalInstruments.MocCommon.SourceModel;
 using NationalInstruments.ConfigurationUI.OperateTool;
-using NationalInstruments.Hmi.Core.Configuration;
 
 namespace NationalInstruments.Hmi.Core.Controls.ViewModels
 {
