@@ -2,9 +2,12 @@ using System.Threading.Tasks;
 using NationalInstruments.ProjectExplorer;
 using NationalInstruments.ProjectExplorer.Design;
 using NationalInstruments.SourceModel;
+using NationalInstruments.SourceModel.Envoys;
 
 namespace NationalInstruments.Hmi.Core.Screen
 {
+  [System.ComponentModel.Composition.Export(typeof(EnvoyService))]
+  [System.ComponentModel.Composition.PartCreationPolicy(System.ComponentModel.Composition.CreationPolicy.NonShared)]
   public class ScreenProjectItemInfoService : ProjectItemInfoSourceFileReferenceDefaultService
   {
     /// <inheritdoc />

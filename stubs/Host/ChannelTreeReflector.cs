@@ -11,7 +11,10 @@ using NationalInstruments.Hmi.Core.SystemReflection;
 
 namespace Host
 {
-    /// <summary>Serves the channels of the system definition in channels.xml beside the program.</summary>
+    /// <summary>
+    /// Serves the channels of the system definition in channels.xml beside the program. Every channel can be shown
+    /// (the Indicator capability); a writable one can also be set (the Control capability).
+    /// </summary>
     [Export(typeof(ISystemReflector))]
     public class ChannelTreeReflector : ISystemReflector
     {
@@ -38,6 +41,8 @@ namespace Host
                     node.Add((double?)channel.Attribute("Minimum"), v => new ExpectedMinimumCapability { Value = v.Value });
                     node.Add((double?)channel.Attribute("Maximum"), v => new ExpectedMaximumCapability { Value = v.Value });
                     node.Add((double?)channel.Attribute("SampleRate"), v => new SampleRateCapability { Value = v.Value });
+                    node.Add(HmiCapabilities.Indicator, c => c);
+                    node.Add(node.Writable ? HmiCapabilities.Control : null, c => c);
                     node.SignalFrequency = (double?)channel.Attribute("SignalFrequency") ?? 0.1;
                     node.EnumValues = channel.Elements("Value").Select(v => Tuple.Create((string)v.Attribute("Text"), (double)v.Attribute("Number"))).ToList();
                     parent.Children.Add(node);

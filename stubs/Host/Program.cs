@@ -93,7 +93,8 @@ namespace Host
             await provider.DisconnectAsync();
             var document = await ScreenDocument.OpenAsync(screenPath, host);
             var screen = document.Screen;
-            Console.WriteLine($"Screen {Path.GetFileName(screenPath)}: {screen.ScreenSurface.Components.Count()} controls");
+            var surface = screen.ScreenSurface;
+            Console.WriteLine($"Screen {Path.GetFileName(screenPath)} opened as a document: {surface.Components.Count()} controls, surface {surface.Width} x {surface.Height}, background {surface.BackgroundColor}, image '{surface.ImagePath}'");
 
             // Picking the ring's channel again, as the user does in the editor, fills the ring from the channel.
             var ringChannel = screen.ScreenSurface.Components.OfType<ChannelRingSelectorModel>().First().QueryService<IChannelBoundModel>().First();
@@ -118,7 +119,30 @@ namespace Host
                 Console.WriteLine($"  message: {message.Message.Severity} {message.Message.Category}: {message.Message.FormattedText}");
             }
 
+            SwitchEditOperate(host, document);
             await document.CloseAsync();
+        }
+
+        /// <summary>
+        /// Locks and unlocks the screens as the editor's lock toggle does (its command holds WPF images, so it does not load
+        /// here): flips the shared edit mode and tells the active document of the new mode.
+        /// </summary>
+        private static void SwitchEditOperate(CompositionHost host, ScreenDocument document)
+        {
+            var modes = host.GetSharedExportedValue<EditOperateHelper>();
+            var site = new DocumentEditSite { ActiveDocument = document };
+            modes.PropertyChanged += (sender, e) => Console.Write($"[{e.PropertyName} changed] ");
+            Console.WriteLine($"Edit mode {modes.EditMode}, document operating {document.IsOperating}");
+            modes.EditMode = false;
+            document.OnOperateMode(site);
+            Console.WriteLine($"Locked: edit mode {modes.EditMode}, document operating {document.IsOperating}");
+            modes.EditMode = true;
+            document.OnEditMode(site);
+            Console.WriteLine($"Unlocked: edit mode {modes.EditMode}, document operating {document.IsOperating}");
+            modes.AllowEditMode = false;
+            Console.WriteLine($"Edit mode not allowed: edit mode {modes.EditMode}");
+            modes.AllowEditMode = true;
+            Console.WriteLine($"Edit mode allowed again: edit mode {modes.EditMode}");
         }
 
         /// <summary>Prints the state changes of the data engine, where the editor would update its screens.</summary>

@@ -1,60 +1,57 @@
-// Stand-in for the editor program: opens a screen file as a document and plays the part of the WPF render loop for it.
-using System;
-using System.IO;
+// Stand-in for the editor program: its screen document (the concrete document it supplies for the plug-in's), opened on a screen file, and the part of the WPF render loop for it.
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using NationalInstruments.Composition;
+using NationalInstruments.ContextualHelp.View;
 using NationalInstruments.Hmi.Core.Screen;
-using NationalInstruments.Hmi.Core.Services;
 using NationalInstruments.Shell;
 using NationalInstruments.SourceModel;
 using NationalInstruments.SourceModel.Envoys;
 
 namespace Host
 {
-    /// <summary>An open screen: its model, loaded from a file, and the envoy that serves its envoy services.</summary>
-    public sealed class ScreenDocument
+    /// <summary>An open screen: the document on the envoy of a screen file, which serves the file's envoy services.</summary>
+    public sealed class ScreenDocument : BaseScreenDocument
     {
-        private ScreenDocument(BaseScreenModel screen, Envoy envoy)
-        {
-            Screen = screen;
-            Envoy = envoy;
-        }
+        private bool _shownInEditor;
 
-        public BaseScreenModel Screen { get; }
-
-        public Envoy Envoy { get; }
+        /// <summary>Whether the screens are in operate mode, as the document was last told; its editors are then read-only.</summary>
+        public bool IsOperating { get; private set; }
 
         /// <summary>
-        /// Loads the screen, attaches the envoy services and initializes the screen. Initializing starts the screen's
-        /// collators, which ask WPF for the application and for render notices; Mono has no WPF, so there the collators
-        /// stay made but not started, and the host registers the screen with the active provider as the rest of the
-        /// initialization does. <see cref="RenderAsync"/> then runs the collators as WPF's render loop and timers would.
+        /// Opens a screen file as the editor opens a document: loads the screen, attaches the envoy services, adds the
+        /// envoy to the project and initializes the document on it, which initializes the screen.
+        /// <see cref="RenderAsync"/> then runs the screen's collators as WPF's render loop and timers would.
         /// </summary>
         public static async Task<ScreenDocument> OpenAsync(string path, ICompositionHost host)
         {
-            var screen = (BaseScreenModel)ScreenLoader.Load(path, host, typeof(ScreenModel).Assembly, typeof(BaseScreenModel).Assembly, typeof(Element).Assembly);
+            var screen = (ScreenModel)ScreenLoader.Load(path, host, typeof(ScreenModel).Assembly, typeof(BaseScreenModel).Assembly, typeof(Element).Assembly);
             var envoy = new Envoy(host);
             envoy.AttachServices();
             envoy.Load(screen);
             host.GetSharedExportedValue<IDocumentManager>().ActiveProject.ActiveTargetEnvoy.Envoys.Add(envoy);
-            try
-            {
-                await screen.InitializeScreenAsync();
-            }
-            catch (FileNotFoundException e) when (e.FileName.StartsWith("Presentation", StringComparison.Ordinal))
-            {
-                var provider = host.ActiveRunTimeServiceProvider();
-                if (provider.Status == RunTimeProviderStatus.Connected)
-                {
-                    await screen.OnConnectingAsync();
-                    await screen.OnConnectedAsync();
-                }
-
-                provider.RegisterStatusListener(screen);
-            }
-
-            return new ScreenDocument(screen, envoy);
+            var document = new ScreenDocument();
+            document.InitializeToEnvoy(envoy);
+            await screen.Pending;
+            return document;
         }
+
+        /// <summary>Shows the document in a screen editor, as the editor does when it shows a document (WPF: not under Mono).</summary>
+        public void ShowInEditor()
+        {
+            AddEditor(new ScreenEditControl { IsReadOnly = IsOperating });
+            _shownInEditor = true;
+        }
+
+        /// <inheritdoc />
+        public override void OnOperateMode(DocumentEditSite site) => SetOperating(true);
+
+        /// <inheritdoc />
+        public override void OnEditMode(DocumentEditSite site) => SetOperating(false);
+
+        /// <inheritdoc />
+        public override IEnumerable<DocumentOverlayHelpContent> GetOverlayHelpContent() => Enumerable.Empty<DocumentOverlayHelpContent>();
 
         /// <summary>Lets time pass in steps of 300 ms; at each step the screen's collators run their pending changes.</summary>
         public async Task RenderAsync(int cycles)
@@ -68,18 +65,30 @@ namespace Host
             }
         }
 
+        /// <summary>Closes the document as the editor does, which closes the screen, and then its envoy.</summary>
         public async Task CloseAsync()
         {
-            var provider = Screen.Host.ActiveRunTimeServiceProvider();
-            if (provider.Status == RunTimeProviderStatus.Connected)
-            {
-                await Screen.DisconnectingControlsFromProviderAsync(Screen.ProviderObserverModels);
-                await Screen.DisconnectControlsFromProviderAsync(Screen.ProviderObserverModels);
-            }
-
-            provider.UnregisterStatusListener(Screen);
-            Screen.Host.GetSharedExportedValue<IDocumentManager>().ActiveProject.ActiveTargetEnvoy.Envoys.Remove(Envoy);
+            FinalizeClose(false);
+            await ((ScreenModel)Screen).Pending;
+            Host.GetSharedExportedValue<IDocumentManager>().ActiveProject.ActiveTargetEnvoy.Envoys.Remove(Envoy);
             Envoy.Close();
+        }
+
+        private void SetOperating(bool operating)
+        {
+            IsOperating = operating;
+            if (_shownInEditor)
+            {
+                SetEditorsReadOnly(operating);
+            }
+        }
+
+        private void SetEditorsReadOnly(bool readOnly)
+        {
+            foreach (var editor in Editors)
+            {
+                editor.IsReadOnly = readOnly;
+            }
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using NationalInstruments.Composition;
+using NationalInstruments.Core;
 using NationalInstruments.PanelCommon.SourceModel;
 using NationalInstruments.SourceModel;
 
@@ -83,7 +84,10 @@ namespace Host
             return element;
         }
 
+        /// <summary>Converts an attribute's text to the property's type; a brush is written as its colour, #AARRGGBB.</summary>
         private static object Convert(string text, Type type) =>
-            type.IsEnum ? Enum.Parse(type, text) : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            type.IsEnum ? Enum.Parse(type, text)
+            : type == typeof(SMBrush) ? new SMSolidColorBrush(SMColor.FromUInt32(uint.Parse(text.TrimStart('#'), NumberStyles.HexNumber)))
+            : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 }

@@ -24,8 +24,8 @@ namespace NationalInstruments.Controls.SourceModel
         public const string MaximumPropertySymbol = "Maximum";
     }
 
-    /// <summary>The model of a numeric control: its value type, range and unit annotation.</summary>
-    public class NumericControlModel : VisualModel, INumericModel, IAdaptToType
+    /// <summary>The model of a numeric control: its value type, range and unit annotation; a control or an indicator.</summary>
+    public class NumericControlModel : VisualModel, INumericModel, IAdaptToType, IDirectionalControl
     {
         public static readonly PropertySymbol RadixSymbol = ExposePropertySymbol<NumericControlModel>("Radix", RadixBase.Decimal);
 

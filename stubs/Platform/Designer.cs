@@ -728,11 +728,12 @@ namespace NationalInstruments.Shell
     /// <summary>A document the editor has open, with its editors.</summary>
     public class Document
     {
-        private readonly List<DocumentEditControl> _editors = new List<DocumentEditControl>();
+        // The editors are WPF controls: a list of them could not be made where WPF does not load (Mono), nor the document.
+        private readonly List<object> _editors = new List<object>();
 
         public ICompositionHost Host { get; set; }
 
-        public IEnumerable<DocumentEditControl> Editors => _editors;
+        public IEnumerable<DocumentEditControl> Editors => _editors.Cast<DocumentEditControl>();
 
         /// <summary>Shows the document in an editor.</summary>
         public void AddEditor(DocumentEditControl editor)

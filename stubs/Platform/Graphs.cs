@@ -419,6 +419,42 @@ namespace NationalInstruments.Controls.SourceModel
     /// <summary>A graph with plots, axes and cursors.</summary>
     public class CartesianGraphModel : GraphBaseModel, ICursorGraphModel
     {
+        /// <summary>Plots and axes are components of the graph: adding one to its list adds it to the graph.</summary>
+        public CartesianGraphModel()
+        {
+            Plots.CollectionChanged += (s, e) => OnPartsChanged(e);
+            Axes.CollectionChanged += (s, e) => OnPartsChanged(e);
+        }
+
+        private void OnPartsChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            foreach (var removed in e.OldItems?.OfType<Element>() ?? Enumerable.Empty<Element>())
+            {
+                RemoveComponent(removed);
+            }
+            foreach (var added in e.NewItems?.OfType<Element>() ?? Enumerable.Empty<Element>())
+            {
+                AddComponent(added);
+            }
+        }
+
+        /// <summary>A parsed plot or axis goes to its list; anything else is a plain component.</summary>
+        protected override void AddParsedComponent(Element component)
+        {
+            if (component is PlotBaseModel plot)
+            {
+                Plots.Add(plot);
+            }
+            else if (component is CartesianAxisModel axis)
+            {
+                Axes.Add(axis);
+            }
+            else
+            {
+                base.AddParsedComponent(component);
+            }
+        }
+
         public ObservableCollection<PlotBaseModel> Plots { get; } = new ObservableCollection<PlotBaseModel>();
 
         public ObservableCollection<CartesianAxisModel> Axes { get; } = new ObservableCollection<CartesianAxisModel>();

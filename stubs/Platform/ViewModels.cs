@@ -654,8 +654,8 @@ namespace NationalInstruments.SourceModel
 
 namespace NationalInstruments.SourceModel
 {
-    /// <summary>A boolean control.</summary>
-    public class BooleanControlModel : VisualModel
+    /// <summary>A boolean control; a control or an indicator.</summary>
+    public class BooleanControlModel : VisualModel, IDirectionalControl
     {
     }
 }
@@ -1296,6 +1296,23 @@ namespace NationalInstruments.Design
 
         /// <summary>The providers asked, in order, for the view model of a model.</summary>
         public IList<ViewModelProvider> ViewModelProviders { get; } = new List<ViewModelProvider>();
+
+        private Composition.ICompositionHost _host;
+
+        /// <summary>Gets or sets the editor's host; the view-model providers it composes are then the ones asked.</summary>
+        public Composition.ICompositionHost Host
+        {
+            get => _host;
+            set
+            {
+                _host = value;
+                ViewModelProviders.Clear();
+                foreach (var provider in value.GetSharedExportedValues<ViewModelProvider>())
+                {
+                    ViewModelProviders.Add(provider);
+                }
+            }
+        }
 
         /// <summary>The design surface of this view model.</summary>
         // Kept as an object, so that the type loads where WPF does not.

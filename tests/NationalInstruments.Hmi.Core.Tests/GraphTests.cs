@@ -46,6 +46,30 @@ namespace NationalInstruments.Hmi.Core.Tests
         }
 
         [Fact]
+        public async Task VisibleLengthBeyondTheHistoryIsReportedUntilItFits()
+        {
+            var host = HostCatalog.Compose();
+            var path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, $"<Screen xmlns='{CoreConstants.ConfigurationBasedSoftwareNamespace}'><ScreenSurface Left='0' Top='0' Width='800' Height='600'><XYGraph Left='10' Top='10' Width='300' Height='200' /></ScreenSurface></Screen>");
+            var screen = (await ScreenDocument.OpenAsync(path, host)).Screen;
+            var graph = screen.GetDescendantsBreadthFirst().OfType<XYGraphModel>().Single();
+            async Task<int> ErrorsAfterSettingAsync(double length)
+            {
+                using (var transaction = screen.TransactionManager.BeginTransaction("history length", TransactionPurpose.User))
+                {
+                    graph.XYHistoryLength = length;
+                    transaction.Commit();
+                }
+                await Task.Delay(200);
+                return screen.MessageScope.AllMessages.Count(m => m.Message.ReportingElement == graph);
+            }
+
+            Assert.Equal(1, await ErrorsAfterSettingAsync(graph.MaximumAllowedXYHistoryLength + 10));
+            Assert.Equal(1, await ErrorsAfterSettingAsync(graph.MaximumAllowedXYHistoryLength + 20));
+            Assert.Equal(0, await ErrorsAfterSettingAsync(graph.MaximumAllowedXYHistoryLength));
+        }
+
+        [Fact]
         public async Task QueuedStreamRegistrationsFoldIntoOne()
         {
             var host = HostCatalog.Compose();

@@ -13,6 +13,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
     /// <summary>
     /// Provides the view models for the HMI control models.
     /// </summary>
+    [System.ComponentModel.Composition.Export(typeof(ViewModelProvider))]
     public class BaseViewModelProvider : ViewModelProvider
     {
         /// <summary>
@@ -39,8 +40,8 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
             AddSupportedModel<ActionBooleanButtonModel>(e => new ActionBooleanButtonViewModel(e));
             AddSupportedModel<BooleanButtonModel>(e => new BooleanButtonViewModel(e));
             AddSupportedModel<ChannelBooleanButtonModel>(e => new ChannelBooleanButtonViewModel(e));
-            AddSupportedModel<ChannelBooleanImageButtonModel>(e => new ChannelBooleanImageButtonViewModel(e));
-            AddSupportedModel<ChannelBooleanLedModel>(e => new ChannelBooleanLEDViewModel(e));
+            AddSupportedModel<ChannelBooleanImageButtonModel>(e => new ChannelLatchingBooleanImageButtonViewModel(e));
+            AddSupportedModel<ChannelBooleanLedModel>(e => new ChannelLatchingBooleanLEDViewModel(e));
             AddSupportedModel<ChannelBooleanSwitchModel>(e => new ChannelBooleanSwitchViewModel(e));
             AddSupportedModel<ChannelCheckBoxModel>(e => new ChannelCheckBoxViewModel(e));
 
@@ -74,6 +75,21 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
             AddSupportedModel<RangeLabeledDivisionsModel>(e => new RangeLabeledDivisionsViewModel(e));
             AddSupportedModel<CompositeGraphToolsModel>(e => new CompositeGraphToolsViewModel(e));
             AddSupportedModel<CompositeXYGraphToolsModel>(e => new CompositeXYGraphToolsViewModel(e));
+            AddSupportedModel<HmiChartModel>(e => new HmiChartViewModel(e));
+            AddSupportedModel<StreamingGraphModel>(e => new StreamingGraphViewModel(e));
+            AddSupportedModel<DecimatedGraphModel>(e => new DecimatedGraphViewModel(e));
+            AddSupportedModel<LongHistoryGraphModel>(e => new LongHistoryGraphViewModel(e));
+            AddSupportedModel<XYGraphModel>(e => new XYGraphViewModel(e));
+            AddSupportedModel<FFTGraphModel>(e => new FFTGraphViewModel(e));
+            AddSupportedModel<HmiGraphAxisModel>(e => new HmiGraphAxisViewModel(e));
+            AddSupportedModel<DecimatedGraphAxisModel>(e => new DecimatedGraphAxisViewModel(e));
+            AddSupportedModel<LongHistoryLengthGraphAxisModel>(e => new LongHistoryGraphAxisViewModel(e));
+            AddSupportedModel<XYGraphAxisModel>(e => new XYGraphAxisViewModel(e));
+            AddSupportedModel<FFTGraphAxisModel>(e => new FFTGraphAxisViewModel(e));
+            AddSupportedModel<HmiGraphPlotModel>(e => new HmiGraphPlotViewModel(e));
+            AddSupportedModel<HmiChartPlotModel>(e => new HmiChartPlotViewModel(e));
+            AddSupportedModel<HmiGraphPlotLegendModel>(e => new HmiGraphPlotLegendViewModel(e));
+            AddSupportedModel<XYGraphPlotLegendModel>(e => new XYGraphPlotLegendViewModel(e));
 
             //Containers and Viewer
             AddSupportedModel<ChannelArrayViewerModel>(e => new ChannelArrayViewerViewModel(e));
@@ -87,6 +103,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
             // The screen surface canvas is registered alongside the ordinary canvas, so each of
             // the two model types gets its own view model.
             AddSupportedModel<ScreenSurfaceCanvasModel>(e => new ScreenSurfaceCanvasViewModel(e));
+            AddSupportedModel<Screen.ScreenSurfaceModel>(e => new Screen.BaseScreenSurfaceViewModel(e));
 
             //Scales
             AddSupportedModel<ChannelFuelGaugeModel>(e => new ChannelFuelGaugeViewModel(e));

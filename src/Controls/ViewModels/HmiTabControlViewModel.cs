@@ -4,6 +4,7 @@ using NationalInstruments.Design;
 using NationalInstruments.Controls.Design;
 using NationalInstruments.ContextualHelp;
 using NationalInstruments.Controls;
+using NationalInstruments.Hmi.Core.Commands;
 using NationalInstruments.Hmi.Core.Screen;
 using NationalInstruments.Hmi.Core.Services;
 using NationalInstruments.Hmi.Core.Controls.Models;
@@ -105,6 +106,17 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
             {
                 // Stop calls are fire-and-forget, matching the start calls in ComponentAdded.
                 AsyncHelpers.IgnoreAwait(observer.OnDisconnectingAsync());
+            }
+        }
+
+        /// <inheritdoc />
+        public override void CreateCommandContent(ICommandPresentationContext context)
+        {
+            base.CreateCommandContent(context);
+            using (context.AddConfigurationPaneContent())
+            using (context.AddGroup(ConfigurationPaneCommands.VisualStyleGroupCommand))
+            {
+                context.Add(TabControlCommands.BackgroundBrushCommand, new ColorBoxFactory { ColorOnly = false });
             }
         }
 

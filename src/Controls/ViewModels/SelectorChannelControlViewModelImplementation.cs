@@ -166,6 +166,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
             {
                 using (context.AddGroup(ConfigurationPaneCommands.ItemsGroupCommand))
                 {
+                    context.Add(RingCommands.PopulateRingWithChannelDataCommand, CheckBoxFactory.ForConfigurationPane);
                     // Can not have undefined values if the directionality is ReadOnly
                     if (OwningViewModel.Model.GetDirection() == Directionality.ReadOnly)
                         context.Remove(LVSelectorCommands.AllowUndefinedValuesCommand);
