@@ -12,10 +12,14 @@ namespace Host
     {
         /// <summary>Composes the platform, the editor's own parts, the plug-in and any further parts, as the editor does at start.</summary>
         public static CompositionHost Compose(params Type[] furtherParts) => new CompositionHost(new AggregateCatalog(
+            AssemblyParts.Value,
+            Parts(furtherParts)));
+
+        /// <summary>The parts of the platform, the editor and the plug-in, found once: the catalog serves every composition.</summary>
+        private static readonly Lazy<AggregateCatalog> AssemblyParts = new Lazy<AggregateCatalog>(() => new AggregateCatalog(
             Parts(Types(typeof(ICompositionHost).Assembly)),
             Parts(Types(typeof(HostCatalog).Assembly)),
-            Parts(Types(typeof(RunTimeServiceProviderAggregator).Assembly)),
-            Parts(furtherParts)));
+            Parts(Types(typeof(RunTimeServiceProviderAggregator).Assembly))));
 
         /// <summary>
         /// The parts among the types. Types that cannot load here (WPF visuals: Mono has no WPF) are left out, as the
