@@ -9,6 +9,7 @@ using NationalInstruments.Hmi.Core.Services;
 using NationalInstruments.Hmi.Core.SystemReflection;
 using NationalInstruments.Composition;
 using NationalInstruments.Controls.SourceModel;
+using NationalInstruments.Design;
 using NationalInstruments.Hmi.Core.Controls.Models;
 using NationalInstruments.Hmi.Core.Screen;
 using NationalInstruments.PanelCommon.SourceModel;
@@ -108,6 +109,23 @@ namespace Host
                 var extra = control is ChannelRingSelectorModel ring ? " items: " + string.Join("/", ring.SelectorInfos.Select(i => i.DisplayValue)) : string.Empty;
                 var range = control is NumericControlModel numeric ? $" range {numeric.Minimum}..{numeric.Maximum}" : string.Empty;
                 Console.WriteLine($"  {control.XmlElementName.LocalName} '{control.ToPanelControl().Label?.Text}' on {channelControl?.Channel}: {shown}{range}{extra}");
+            }
+
+            // The editor asks the view-model providers it composes for each control's view model; the plug-in's view models
+            // name WPF types, so here their types do not load.
+            var designer = new DesignerEditControlViewModel { Host = host };
+            foreach (var control in screen.ScreenSurface.Components.OfType<UIModel>())
+            {
+                string viewModel;
+                try
+                {
+                    viewModel = designer.FindOrCreateViewModelForModel(null, control)?.GetType().Name ?? "none";
+                }
+                catch (TypeLoadException e)
+                {
+                    viewModel = $"{e.TypeName} (needs WPF)";
+                }
+                Console.WriteLine($"  view model of {control.XmlElementName.LocalName}: {viewModel}");
             }
 
             var slider = screen.ScreenSurface.Components.OfType<ChannelSliderModel>().First().QueryService<IChannelControlModel>().First();
