@@ -182,16 +182,25 @@ namespace NationalInstruments.Core
     public class ScheduledActivityManager : IScheduledActivityManager
     {
         private readonly SemaphoreSlim _gate = new SemaphoreSlim(1, 1);
+        private readonly AsyncLocal<bool> _inActivity = new AsyncLocal<bool>();
 
+        /// <summary>Runs activities one after another; an activity started from within one runs as part of it.</summary>
         public async Task<T> RunActivityAsync<T>(BasicAsyncActivity<T> activity)
         {
+            if (_inActivity.Value)
+            {
+                return await activity.RunAsync().ConfigureAwait(false);
+            }
+
             await _gate.WaitAsync().ConfigureAwait(false);
+            _inActivity.Value = true;
             try
             {
                 return await activity.RunAsync().ConfigureAwait(false);
             }
             finally
             {
+                _inActivity.Value = false;
                 _gate.Release();
             }
         }
