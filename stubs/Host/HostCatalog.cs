@@ -43,7 +43,9 @@ namespace Host
         {
             try
             {
-                return new TypeCatalog(type).Parts.Sum(p => p.ExportDefinitions.Count() + p.ImportDefinitions.Count()) >= 0;
+                // Only a type marked as an export is a part; the others are not described.
+                return type.GetCustomAttributesData().Any(a => typeof(System.ComponentModel.Composition.ExportAttribute).IsAssignableFrom(a.AttributeType))
+                    && new TypeCatalog(type).Parts.Sum(p => p.ExportDefinitions.Count() + p.ImportDefinitions.Count()) >= 0;
             }
             catch (Exception e) when (e is TypeLoadException || e is System.IO.FileNotFoundException)
             {

@@ -35,7 +35,8 @@ namespace Host
         {
             try
             {
-                return type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly);
+                // Models are elements; other types hold no model factory.
+                return typeof(Element).IsAssignableFrom(type) ? type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly) : Enumerable.Empty<MethodInfo>();
             }
             catch (TypeLoadException)
             {
