@@ -498,8 +498,6 @@ namespace NationalInstruments.RuntimeSerialization
     public class EnumSerializer<T> where T : struct
     {
         public string Serialize(T value) => value.ToString();
-
-        public T Deserialize(string text) => (T)Enum.Parse(typeof(T), text);
     }
 
     /// <summary>Exports a serializer for the values of a type.</summary>

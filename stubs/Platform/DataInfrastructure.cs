@@ -203,7 +203,6 @@ namespace NationalInstruments.CBSCommon
     public static class TimeExtensions
     {
         /// <summary>Gets the time that lies <paramref name="seconds"/> after 1904-01-01 UTC.</summary>
-        public static PrecisionDateTime FromLabVIEWTime(this double seconds) =>
-            PrecisionDateTime.FromLabViewTime(0, 0, DateTimeKind.Utc) + PrecisionTimeSpan.FromSeconds(seconds);
+        public static PrecisionDateTime FromLabVIEWTime(this double seconds) => DateTimeExtensions.FromLabVIEWTime(seconds);
     }
 }

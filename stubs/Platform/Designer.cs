@@ -430,8 +430,6 @@ namespace NationalInstruments.Design
             DependencyProperty.RegisterAttached("ModelElement", typeof(Element), typeof(DesignerNodeProperties), new PropertyMetadata(null));
 
         public static void SetModelElement(DependencyObject visual, Element element) => visual.SetValue(ModelElementProperty, element);
-
-        public static Element GetModelElement(DependencyObject visual) => (Element)visual.GetValue(ModelElementProperty);
     }
 
     /// <summary>Attached settings of a design surface: grid, snapping and guides.</summary>
@@ -852,12 +850,6 @@ namespace NationalInstruments.Shell
         public bool ZoomEnabled { get; set; }
 
         public virtual ReadOnlyCollection<int> ZoomStops => new ReadOnlyCollection<int>(new[] { 100 });
-
-        /// <summary>Readies the editor for its document.</summary>
-        public void Open()
-        {
-            Initialize();
-        }
 
         /// <summary>Activates the editor.</summary>
         public void Activate() => OnActivate();

@@ -65,7 +65,7 @@ namespace NationalInstruments.Core
         private static readonly List<IPeriodicUpdateListener> _listeners = new List<IPeriodicUpdateListener>();
         private static Timer _timer;
 
-        public static TimeSpan Interval { get; } = TimeSpan.FromMilliseconds(50);
+        private static readonly TimeSpan Interval = TimeSpan.FromMilliseconds(50);
 
         public static void Register(IPeriodicUpdateListener listener)
         {
@@ -85,7 +85,7 @@ namespace NationalInstruments.Core
         }
 
         /// <summary>Ticks every listener once.</summary>
-        public static void Tick()
+        private static void Tick()
         {
             List<IPeriodicUpdateListener> listeners;
             lock (_listeners)
@@ -146,10 +146,6 @@ namespace NationalInstruments.Controls
         public int Capacity { get; }
 
         public int Count => _x.Count;
-
-        public IReadOnlyList<TX> XValues => _x;
-
-        public IReadOnlyList<TY> YValues => _y;
 
         public void Append(IList<TX> x, IList<TY> y)
         {

@@ -230,14 +230,6 @@ namespace NationalInstruments.PanelCommon.SourceModel
         protected virtual void OnAddToContext(UIModel addedModel, LabelModel label, string previousName)
         {
         }
-
-        /// <summary>Adds a control with its label, as the editor does when the user drops one.</summary>
-        public void AddToContext(UIModel control, LabelModel label)
-        {
-            control.AddComponent(label);
-            AddComponent(control);
-            OnAddToContext(control, label, null);
-        }
     }
 
     public static class GuidelinePanelModel

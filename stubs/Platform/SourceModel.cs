@@ -188,13 +188,6 @@ namespace NationalInstruments.SourceModel
             }
         }
 
-        /// <summary>Deletes the element: tells it, then takes it out of its owner.</summary>
-        public void Delete()
-        {
-            OnDeleting();
-            Owner?.RemoveComponent(this);
-        }
-
         protected virtual void Initialize(IElementCreateInfo info)
         {
             if (info?.Host != null)
@@ -558,7 +551,7 @@ namespace NationalInstruments.SourceModel
             }
         }
 
-        public void OnSourceFileLoaded()
+        internal void OnSourceFileLoaded()
         {
             _loadCompleteCallbacks.ForEach(c => c());
             _loadCompleteCallbacks.Clear();
@@ -1157,8 +1150,6 @@ namespace NationalInstruments.SourceModel
             NewOwner = changeType == OwnerComponentChangeType.Add ? owner : null;
         }
 
-        public Element Component => TargetElement;
-
         public OwnerComponentChangeType ChangeType { get; }
 
         public Element OldOwner { get; }
@@ -1589,6 +1580,7 @@ namespace NationalInstruments.SourceModel.Envoys
         {
             _definition = definition;
             definition.ReferencingEnvoy = this;
+            definition.OnSourceFileLoaded();
             foreach (var service in Services.OfType<EnvoyService>().ToList())
             {
                 try
@@ -1615,13 +1607,7 @@ namespace NationalInstruments.SourceModel.Envoys
 
         public System.Threading.Tasks.Task<IDisposable> LoadAsync() => System.Threading.Tasks.Task.FromResult<IDisposable>(new DisposeAction(null));
 
-        public System.Threading.Tasks.Task SaveAsync()
-        {
-            Saved = true;
-            return System.Threading.Tasks.Task.CompletedTask;
-        }
-
-        public bool Saved { get; private set; }
+        public System.Threading.Tasks.Task SaveAsync() => System.Threading.Tasks.Task.CompletedTask;
 
         /// <summary>Whether the document's file was deleted from the project.</summary>
         public bool IsDeleted { get; set; }

@@ -1516,8 +1516,6 @@ namespace NationalInstruments.PanelCommon.Design
             DependencyProperty.RegisterAttached("ViewModel", typeof(IUIViewModel), typeof(ViewModelBase), new PropertyMetadata(null));
 
         public static void SetViewModel(DependencyObject visual, IUIViewModel viewModel) => visual.SetValue(ViewModelProperty, viewModel);
-
-        public static IUIViewModel GetViewModel(DependencyObject visual) => (IUIViewModel)visual.GetValue(ViewModelProperty);
     }
 
     public static class UIViewModelHelpers
