@@ -7,10 +7,6 @@ namespace NationalInstruments.Hmi.Core.Services
     {
         Disconnected,
 
-        Connecting,
-
-        Connected,
-
-        Disconnecting
+        Connected
     }
 }

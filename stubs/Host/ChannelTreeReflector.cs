@@ -13,10 +13,12 @@ namespace Host
 {
     /// <summary>
     /// Serves the channels of the system definition in channels.xml beside the program. Every channel can be shown
-    /// (the Indicator capability); a writable one can also be set (the Control capability).
+    /// (the Indicator capability); a writable one can also be set (the Control capability). It also tells a channel's
+    /// measurement type, where channels.xml names one.
     /// </summary>
     [Export(typeof(ISystemReflector))]
-    public class ChannelTreeReflector : ISystemReflector
+    [Export(typeof(ICeipReflector))]
+    public class ChannelTreeReflector : ISystemReflector, ICeipReflector
     {
         private readonly Dictionary<string, ChannelNode> _channels = new Dictionary<string, ChannelNode>();
 
@@ -44,6 +46,7 @@ namespace Host
                     node.Add(HmiCapabilities.Indicator, c => c);
                     node.Add(node.Writable ? HmiCapabilities.Control : null, c => c);
                     node.SignalFrequency = (double?)channel.Attribute("SignalFrequency") ?? 0.1;
+                    node.MeasurementType = (string)channel.Attribute("MeasurementType");
                     node.EnumValues = channel.Elements("Value").Select(v => Tuple.Create((string)v.Attribute("Text"), (double)v.Attribute("Number"))).ToList();
                     parent.Children.Add(node);
                     _channels[node.Name] = node;
@@ -82,6 +85,8 @@ namespace Host
 
         public bool HasError(string nodeName) => false;
 
+        public string GetMeasurementType(string channel) => ((ChannelNode)GetNode(channel))?.MeasurementType;
+
         private sealed class ChannelNode : ISystemNode
         {
             private readonly List<ICapability> _capabilities = new List<ICapability>();
@@ -111,6 +116,8 @@ namespace Host
             public IList<Tuple<string, double>> EnumValues { get; set; }
 
             public double SignalFrequency { get; set; }
+
+            public string MeasurementType { get; set; }
 
             public IReadOnlyList<ICapability> SupportedCapabilities => _capabilities;
 

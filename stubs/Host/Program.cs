@@ -97,9 +97,12 @@ namespace Host
             var surface = screen.ScreenSurface;
             Console.WriteLine($"Screen {Path.GetFileName(screenPath)} opened as a document: {surface.Components.Count()} controls, surface {surface.Width} x {surface.Height}, background {surface.BackgroundColor}, image '{surface.ImagePath}'");
 
-            // Picking the ring's channel again, as the user does in the editor, fills the ring from the channel.
-            var ringChannel = screen.ScreenSurface.Components.OfType<ChannelRingSelectorModel>().First().QueryService<IChannelBoundModel>().First();
-            ringChannel.Channel = ringChannel.Channel;
+            // Picking each ring's channel again, as the user does in the editor, fills the ring from the channel.
+            foreach (var ringChannel in screen.ScreenSurface.Components.OfType<ChannelRingSelectorModel>().Select(r => r.QueryService<IChannelBoundModel>().First()))
+            {
+                ringChannel.Channel = ringChannel.Channel;
+            }
+
             await provider.ConnectAsync();
             await document.RenderAsync(3);
             foreach (var control in screen.ScreenSurface.Components.OfType<UIModel>())
@@ -128,10 +131,16 @@ namespace Host
                 Console.WriteLine($"  view model of {control.XmlElementName.LocalName}: {viewModel}");
             }
 
-            var slider = screen.ScreenSurface.Components.OfType<ChannelSliderModel>().First().QueryService<IChannelControlModel>().First();
-            slider.SetChannelValue(55.0);
-            await document.RenderAsync(2);
-            Console.WriteLine($"Slider wrote 55 to {slider.Channel}; the channel holds {(await host.GetRunTimeService<ITagService>().GetTagValueAsync(slider.Channel)).TagToDouble()}");
+            var sliderModel = screen.ScreenSurface.Components.OfType<ChannelSliderModel>().FirstOrDefault();
+            if (sliderModel != null)
+            {
+                var slider = sliderModel.QueryService<IChannelControlModel>().First();
+                var written = (Convert.ToDouble(sliderModel.Minimum) + Convert.ToDouble(sliderModel.Maximum)) / 2;
+                slider.SetChannelValue(written);
+                await document.RenderAsync(2);
+                Console.WriteLine($"Slider wrote {written} to {slider.Channel}; the channel holds {(await host.GetRunTimeService<ITagService>().GetTagValueAsync(slider.Channel)).TagToDouble()}");
+            }
+
             foreach (var message in screen.MessageScope.AllMessages)
             {
                 Console.WriteLine($"  message: {message.Message.Severity} {message.Message.Category}: {message.Message.FormattedText}");

@@ -23,15 +23,16 @@ namespace Host
 
         public override Task StartAsync() => NotifyAsync(Status, o => o.OnStartAsync());
 
+        /// <summary>The status reads connected from the connected notice until the disconnecting notices are handled.</summary>
         public override async Task ConnectAsync()
         {
-            await NotifyAsync(RunTimeProviderStatus.Connecting, o => o.OnConnectingAsync());
+            await NotifyAsync(Status, o => o.OnConnectingAsync());
             await NotifyAsync(RunTimeProviderStatus.Connected, o => o.OnConnectedAsync());
         }
 
         public override async Task DisconnectAsync()
         {
-            await NotifyAsync(RunTimeProviderStatus.Disconnecting, o => o.OnDisconnectingAsync());
+            await NotifyAsync(Status, o => o.OnDisconnectingAsync());
             await NotifyAsync(RunTimeProviderStatus.Disconnected, o => o.OnDisconnectedAsync());
         }
 

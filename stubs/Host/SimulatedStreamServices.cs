@@ -109,15 +109,15 @@ namespace Host
 
                     var channel = items[i].StreamItem;
                     var maximum = data[i].Y.DefaultIfEmpty(double.NaN).Max();
-                    if (store is IDecimatedXtDataSource xt)
-                    {
-                        xt.SetChannelMaximum(channel, maximum);
-                        xt.SetChannelMinimum(channel, data[i].Y.DefaultIfEmpty(double.NaN).Min());
-                    }
-                    else if (store is IDecimatedPowerSpectrumDataSource powerSpectrum)
+                    if (store is IDecimatedPowerSpectrumDataSource powerSpectrum)
                     {
                         powerSpectrum.SetChannelMaximum(channel, maximum);
                         powerSpectrum.SetChannelFrequencyOfMaximum(channel, data[i].Y.Length == 0 ? double.NaN : data[i].X[Array.IndexOf(data[i].Y, maximum)]);
+                    }
+                    else if (store is IDecimatedXtDataSource xt)
+                    {
+                        xt.SetChannelMaximum(channel, maximum);
+                        xt.SetChannelMinimum(channel, data[i].Y.DefaultIfEmpty(double.NaN).Min());
                     }
                 }
             });

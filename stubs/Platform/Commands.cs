@@ -133,20 +133,15 @@ namespace NationalInstruments.Core
     /// <summary>An image of the platform, the stand-in for an image that is not there.</summary>
     public sealed class PlatformImage
     {
-        private readonly object _image;
-
         private PlatformImage()
         {
         }
 
         public PlatformImage(ImageSource image)
         {
-            _image = image;
         }
 
         public static PlatformImage NullImage { get; } = new PlatformImage();
-
-        public ImageSource Image => (ImageSource)_image;
     }
 
     public static class ResourceHelpers
@@ -161,35 +156,24 @@ namespace NationalInstruments.Core
     public enum PlatformModifierKeys
     {
         None = 0,
-        Alt = 1,
-        Control = 2,
-        Shift = 4,
-        Windows = 8
+        Control = 2
     }
 
     /// <summary>A key combination that runs a command.</summary>
     public sealed class ShellKeyGesture
     {
-        private readonly int _key;
-
         public ShellKeyGesture(Key key, PlatformModifierKeys modifiers)
         {
-            _key = (int)key;
             Modifiers = modifiers;
         }
-
-        public Key Key => (Key)_key;
 
         public PlatformModifierKeys Modifiers { get; }
     }
 
+    /// <summary>How a binding flows; the numbers are those of WPF's binding modes.</summary>
     public enum PlatformBindingMode
     {
-        Default,
-        OneWay,
-        TwoWay,
-        OneTime,
-        OneWayToSource
+        TwoWay = 0
     }
 
     /// <summary>A binding of the platform around a WPF binding.</summary>
@@ -1317,16 +1301,6 @@ namespace NationalInstruments.Controls.SourceModel
     }
 }
 
-namespace NationalInstruments.SourceModel
-{
-    public static class TransactionManagerExtensions
-    {
-        /// <summary>Begins a transaction of the user.</summary>
-        public static IActiveTransaction BeginTransaction(this ITransactionManager transactionManager, string name) =>
-            transactionManager.BeginTransaction(name, TransactionPurpose.User);
-    }
-}
-
 namespace NationalInstruments.PanelCommon.SourceModel
 {
     using NationalInstruments.SourceModel;
@@ -1498,11 +1472,6 @@ namespace NationalInstruments.SourceModel
     /// <summary>A property expression that is a plain value.</summary>
     public class ValueExpression
     {
-        public ValueExpression(object value)
-        {
-            Value = value;
-        }
-
         public object Value { get; }
     }
 }

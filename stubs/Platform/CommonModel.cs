@@ -37,12 +37,6 @@ namespace NationalInstruments.CommonModel
 
     public class ReplaceInfo
     {
-        public ReplaceInfo(string oldText, string newText)
-        {
-            OldText = oldText;
-            NewText = newText;
-        }
-
         public string OldText { get; }
 
         public string NewText { get; }
@@ -57,10 +51,6 @@ namespace NationalInstruments.CommonModel
     /// <summary>An exception whose message is meant for the user.</summary>
     public class CodedException : Exception
     {
-        public CodedException(string message) : base(message)
-        {
-        }
-
         public string ResolvedErrorMessage => Message;
     }
 }

@@ -194,8 +194,6 @@ namespace NationalInstruments.Controls.SourceModel
         public static readonly PropertySymbol MinimumSymbol = new SerializablePropertySymbol(LVProgressBarPropertyDescriptor.MinimumPropertySymbol, 0.0);
 
         public static readonly PropertySymbol MaximumSymbol = new SerializablePropertySymbol(LVProgressBarPropertyDescriptor.MaximumPropertySymbol, 100.0);
-
-        public NIType ValueType { get; set; } = NITypes.Double;
     }
 
     public class LVLinearProgressBarModel : LVProgressBarModel

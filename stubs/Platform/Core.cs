@@ -339,8 +339,6 @@ namespace NationalInstruments.Core
             _element = element;
         }
 
-        public System.Windows.UIElement Element => (System.Windows.UIElement)_element;
-
         public static implicit operator PlatformVisual(System.Windows.UIElement element) => element == null ? null : new PlatformVisual(element);
 
         private static PlatformVisual _nullVisual;

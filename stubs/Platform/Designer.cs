@@ -301,13 +301,6 @@ namespace NationalInstruments.Design
     /// <summary>What the designer knows of an element being moved into or out of a designer parent.</summary>
     public class ReparentingInformation
     {
-        public ReparentingInformation(IViewModel viewModel, Element element, IDesignerParent newDesignerParent)
-        {
-            ViewModel = viewModel;
-            Element = element;
-            NewDesignerParent = newDesignerParent;
-        }
-
         public IViewModel ViewModel { get; }
 
         public Element Element { get; }
@@ -348,11 +341,6 @@ namespace NationalInstruments.Design
     /// <summary>Tells a view model which items a placement put on the surface.</summary>
     public class PlacementReleaseEventArgs : EventArgs
     {
-        public PlacementReleaseEventArgs(IEnumerable<IViewModel> newItems)
-        {
-            NewItems = newItems;
-        }
-
         public IEnumerable<IViewModel> NewItems { get; }
     }
 
@@ -784,9 +772,6 @@ namespace NationalInstruments.Shell
 
         public virtual DocumentToolBarViewModel CreateToolBarViewModel() => new DocumentToolBarViewModel();
 
-        /// <summary>Makes the command content of the document.</summary>
-        public void CreateCommandContent(NationalInstruments.Design.ICommandPresentationContext context) => CreateCommandContentForDocument(context);
-
         protected virtual void CreateCommandContentForDocument(NationalInstruments.Design.ICommandPresentationContext context)
         {
         }
@@ -850,12 +835,6 @@ namespace NationalInstruments.Shell
         public bool ZoomEnabled { get; set; }
 
         public virtual ReadOnlyCollection<int> ZoomStops => new ReadOnlyCollection<int>(new[] { 100 });
-
-        /// <summary>Activates the editor.</summary>
-        public void Activate() => OnActivate();
-
-        /// <summary>Closes the editor.</summary>
-        public void Cleanup() => OnCleanup();
 
         protected virtual void Initialize()
         {

@@ -80,12 +80,6 @@ namespace NationalInstruments.Controls
         public void ZoomToFit(Scale axis)
         {
         }
-
-        protected void OnPlotAreaMouseMove(MouseEventArgs e) => PlotAreaMouseMove?.Invoke(this, e);
-
-        protected void OnPlotAreaMouseEnter(MouseEventArgs e) => PlotAreaMouseEnter?.Invoke(this, e);
-
-        protected void OnPlotAreaMouseLeave(MouseEventArgs e) => PlotAreaMouseLeave?.Invoke(this, e);
     }
 
     /// <summary>The host's graph control.</summary>
@@ -137,27 +131,14 @@ namespace NationalInstruments.Controls
     /// <summary>A value of a plot found by a query.</summary>
     public class PlotValue
     {
-        private readonly object _relativePosition;
-
-        public PlotValue(object plotObserver, Point relativePosition)
-        {
-            PlotObserver = plotObserver;
-            _relativePosition = relativePosition;
-        }
-
         public object PlotObserver { get; }
 
-        public Point GetRelativePosition() => (Point)_relativePosition;
+        public Point GetRelativePosition() => default(Point);
     }
 
     /// <summary>Watches a plot of a cartesian graph.</summary>
     public class CartesianPlotObserver
     {
-        public CartesianPlotObserver(Plot plot)
-        {
-            Plot = plot;
-        }
-
         public Plot Plot { get; }
     }
 
@@ -197,8 +178,7 @@ namespace NationalInstruments.Controls
     [Flags]
     public enum GraphInteractionTriggers
     {
-        None = 0,
-        LeftButtonDown = 1
+        None = 0
     }
 
     public class GraphInteractionArgs : EventArgs
@@ -446,22 +426,9 @@ namespace NationalInstruments.Controls
     /// <summary>The host's selector (ring) control.</summary>
     public class LVSelector
     {
-        private object _value;
-
         public event EventHandler<ValueChangedEventArgs<object>> ValueChanged;
 
         public SelectorInteractionModes InteractionMode { get; set; }
-
-        public object Value
-        {
-            get => _value;
-            set
-            {
-                var oldValue = _value;
-                _value = value;
-                ValueChanged?.Invoke(this, new ValueChangedEventArgs<object>(oldValue, value, PropertyChangeSource.View));
-            }
-        }
     }
 
     /// <summary>The host's progress bar.</summary>
@@ -538,11 +505,6 @@ namespace NationalInstruments.Controls.Data
     {
         /// <summary>The source that tells a change of the transform.</summary>
         public static readonly object TransformSource = new object();
-
-        public DataMapperChangedEventArgs(object source)
-        {
-            Source = source;
-        }
 
         public object Source { get; }
     }

@@ -44,7 +44,6 @@ namespace NationalInstruments.Core
     public enum SMVisibility
     {
         Visible,
-        Hidden,
         Collapsed
     }
 
@@ -144,8 +143,6 @@ namespace NationalInstruments.Controls
         }
 
         public int Capacity { get; }
-
-        public int Count => _x.Count;
 
         public void Append(IList<TX> x, IList<TY> y)
         {
@@ -465,14 +462,6 @@ namespace NationalInstruments.Controls.SourceModel
 
         public virtual RenderablePlotModel CreatePlot(IElementCreateInfo info) => new CartesianPlotModel();
 
-        protected virtual void OnFirstAttach()
-        {
-        }
-
-        protected virtual void OnDetaching()
-        {
-        }
-
         public class GraphXamlHelper : XamlGenerationHelper
         {
         }
@@ -483,7 +472,8 @@ namespace NationalInstruments.Controls.SourceModel
     {
         UIModel IFollowerControl.Model => this;
 
-        public virtual int PlotCount { get; set; }
+        /// <summary>Gets the number of plots of the graph that the legend follows.</summary>
+        public virtual int PlotCount => (Graph as CartesianGraphModel)?.Plots.Count ?? 0;
 
         protected virtual bool AllowAutoPlotAdditions => true;
 

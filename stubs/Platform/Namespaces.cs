@@ -13,13 +13,6 @@ namespace NationalInstruments.Controls.Numerics.Editors
     }
 }
 
-namespace NationalInstruments.PlatformFramework
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace NationalInstruments.Persistence
 {
     internal static class NamespaceMarker
@@ -41,13 +34,6 @@ namespace NationalInstruments.ComponentModel
     }
 }
 
-namespace NationalInstruments.Controls.Primitives
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace NationalInstruments.MocCommon.Services
 {
     internal static class NamespaceMarker
@@ -56,13 +42,6 @@ namespace NationalInstruments.MocCommon.Services
 }
 
 namespace NationalInstruments.Common
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace NationalInstruments.Controls.Design
 {
     internal static class NamespaceMarker
     {
@@ -132,13 +111,6 @@ namespace NationalInstruments.SourceModel.SourcePersistence
     }
 }
 
-namespace NationalInstruments.Variable.UI
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace NationalInstruments.Variable.UI.Binding
 {
     internal static class NamespaceMarker
@@ -175,13 +147,6 @@ namespace NationalInstruments.PlatformFramework.Communication
 }
 
 namespace NationalInstruments.Communication.ApplicationFramework
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace NationalInstruments.Controls.Graphs
 {
     internal static class NamespaceMarker
     {
@@ -293,13 +258,6 @@ namespace NationalInstruments.Technical.NIUserModes
     }
 }
 
-namespace NationalInstruments.DataEngine
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
 namespace NationalInstruments.DataEngine.Exceptions
 {
     internal static class NamespaceMarker
@@ -357,13 +315,6 @@ namespace NationalInstruments.Controls.Numerics.Designer
 }
 
 namespace NationalInstruments.CBSCommon.Modeling
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace NationalInstruments.ConfigurationModel
 {
     internal static class NamespaceMarker
     {

@@ -26,6 +26,7 @@ namespace NationalInstruments.SourceModel
         private MessageScope _messageScope;
         private ModelNotificationManager _notificationManager;
         private readonly List<IModelObserver> _observers = new List<IModelObserver>();
+        private bool _wasAttached;
 
         public event EventHandler<PropertySymbol> PropertyChanged;
 
@@ -170,6 +171,11 @@ namespace NationalInstruments.SourceModel
         {
             _components.Add(component);
             component.Owner = this;
+            if (IsAttachedToDocument)
+            {
+                component.NotifyAttachment(true);
+            }
+
             var item = new OwnerComponentTransactionItem(this, component, OwnerComponentChangeType.Add);
             TransactionManager?.Record(item);
             GetModelNotificationManager()?.NotifyComponentAdded(this, component, _components.Count - 1, item);
@@ -178,6 +184,11 @@ namespace NationalInstruments.SourceModel
 
         public void RemoveComponent(Element component)
         {
+            if (IsAttachedToDocument && _components.Contains(component))
+            {
+                component.NotifyAttachment(false);
+            }
+
             if (_components.Remove(component))
             {
                 var item = new OwnerComponentTransactionItem(this, component, OwnerComponentChangeType.Remove);
@@ -198,6 +209,35 @@ namespace NationalInstruments.SourceModel
 
         protected virtual void OnDeleting()
         {
+        }
+
+        /// <summary>Called the first time the element is attached to a document: loaded by an envoy, or added to a loaded model.</summary>
+        protected virtual void OnFirstAttach()
+        {
+        }
+
+        /// <summary>Called when the element is detached from its document: removed from a loaded model, or closed with it.</summary>
+        protected virtual void OnDetaching()
+        {
+        }
+
+        private bool IsAttachedToDocument => Root is Definition definition && definition.ReferencingEnvoy?.ReferenceDefinition == definition;
+
+        /// <summary>Tells the element and its descendants that they are attached to a document or are being detached from it.</summary>
+        internal void NotifyAttachment(bool attached)
+        {
+            foreach (var element in GetSelfAndDescendantsBreadthFirst().ToList())
+            {
+                if (!attached)
+                {
+                    element.OnDetaching();
+                }
+                else if (!element._wasAttached)
+                {
+                    element._wasAttached = true;
+                    element.OnFirstAttach();
+                }
+            }
         }
 
         protected virtual void AddParsedComponent(Element component) => AddComponent(component);
@@ -953,7 +993,6 @@ namespace NationalInstruments.SourceModel
     {
         Done,
         Undone,
-        Redone,
         Commit
     }
 
@@ -1026,11 +1065,6 @@ namespace NationalInstruments.SourceModel
     /// <summary>Marks a transaction in which the user resizes a control.</summary>
     public class UserResizeTransactionTag : ITransactionTag
     {
-        public UserResizeTransactionTag(Element resizedItem = null)
-        {
-            ResizedItem = resizedItem;
-        }
-
         public Element ResizedItem { get; }
 
         public string TagName => nameof(UserResizeTransactionTag);
@@ -1580,6 +1614,7 @@ namespace NationalInstruments.SourceModel.Envoys
         {
             _definition = definition;
             definition.ReferencingEnvoy = this;
+            definition.NotifyAttachment(true);
             definition.OnSourceFileLoaded();
             foreach (var service in Services.OfType<EnvoyService>().ToList())
             {
@@ -1601,6 +1636,7 @@ namespace NationalInstruments.SourceModel.Envoys
         public void Close()
         {
             Services.OfType<EnvoyService>().ToList().ForEach(s => s.ModelClosing());
+            _definition?.NotifyAttachment(false);
             _definition = null;
             Services.OfType<EnvoyService>().ToList().ForEach(s => s.ModelClosed());
         }

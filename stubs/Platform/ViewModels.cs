@@ -77,11 +77,6 @@ namespace NationalInstruments.Core
     {
         private readonly List<ShellCommandInstance> _commands = new List<ShellCommandInstance>();
 
-        public CreateContextMenuRoutedEventArgs(IViewModel viewModelSource)
-        {
-            ViewModelSource = viewModelSource;
-        }
-
         public IViewModel ViewModelSource { get; }
 
         public IEnumerable<ShellCommandInstance> Commands => _commands;
@@ -837,7 +832,20 @@ namespace NationalInstruments.Controls.Design
 
         protected virtual BooleanButton CreatePlatformView(BooleanControlModel booleanControlModel) => new BooleanButton();
 
-        protected virtual PlatformVisual CreateVisualControl(PlatformVisual parent) => CreatePlatformView(Model as BooleanControlModel);
+        /// <summary>Makes the view: the one a derived view model makes in <see cref="ViewElementViewModel.CreateView()"/>, else the platform's button.</summary>
+        protected virtual PlatformVisual CreateVisualControl(PlatformVisual parent) => PlatformVisual.CastToVisual(CreateView() ?? CreatePlatformView(Model as BooleanControlModel));
+
+        /// <summary>Makes the view through <see cref="CreateVisualControl"/> and listens to its value changes; the image buttons' view models register themselves.</summary>
+        public override PlatformVisual CreateView(PlatformVisual parent)
+        {
+            var view = CreateVisualControl(parent);
+            SetProxiedElement(view?.Visual);
+            if (ProxiedElement is BooleanButton button && !(this is BooleanImageButtonBaseViewModel))
+            {
+                RegisterValueChangeFromView(button);
+            }
+            return view;
+        }
     }
 
     public class BooleanButtonViewModel : BooleanControlViewModel
