@@ -184,13 +184,13 @@ namespace NationalInstruments.SourceModel
 
         public void RemoveComponent(Element component)
         {
-            if (IsAttachedToDocument && _components.Contains(component))
-            {
-                component.NotifyAttachment(false);
-            }
-
             if (_components.Remove(component))
             {
+                if (IsAttachedToDocument)
+                {
+                    component.NotifyAttachment(false);
+                }
+
                 var item = new OwnerComponentTransactionItem(this, component, OwnerComponentChangeType.Remove);
                 TransactionManager?.Record(item);
                 GetModelNotificationManager()?.NotifyComponentRemoved(this, component, item);
