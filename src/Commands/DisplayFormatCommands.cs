@@ -176,9 +176,11 @@ namespace NationalInstruments.Hmi.Core.Commands
                     IAdaptToType convertable = viewModel.Model as IAdaptToType;
                     if (model != null && convertable != null)
                     {
-                        // Floating and SI formats need a floating type, so the representation
-                        // becomes Double.
-                        convertable.RepresentationType = NITypes.Double;
+                        // Floating and SI formats need a floating type, so a representation that is
+                        // not already floating point or complex becomes Double.
+                        NIType elementType = model.ModelType.GetElementTypeIfArrayUsingEphemeral();
+                        if (!elementType.IsFloatingPoint() && !elementType.IsComplex())
+                            convertable.RepresentationType = NITypes.Double;
 
                         // Radix display is hidden and reset to the default so a value left from an
                         // earlier integer format does not linger.
