@@ -108,11 +108,11 @@ namespace NationalInstruments.Hmi.Core.Controls
                 {
                     if (reason == TransactionItemCallbackReason.Redo)
                     {
-                        // On redo this checks previousDesiredMaximum, not desiredDuration.
+                        // On redo this checks the reapplied desiredDuration.
                         CheckForOutOfRangeError(
                             xyGraphModel,
                             xyGraphModel.MaximumAllowedXYHistoryLength,
-                            previousDesiredMaximum);
+                            desiredDuration);
                     }
                 },
                 TransactionHints.Semantic);
