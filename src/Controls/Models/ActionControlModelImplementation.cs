@@ -382,7 +382,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                     else if (e is Win32Exception)
                     {
                         // Check if the normal open file failed so use the catch-all message
-                        if (e.Message.Equals("The system cannot find the file specified"))
+                        if (((Win32Exception)e).NativeErrorCode == 2)
                         {
                             ReportError(LocalizedStrings.PathInvalid);
                         }
