@@ -221,7 +221,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                     collection.Add(chartCollection);
                     // Indices follow plot order and must stay in step with the entries in
                     // _backingDataBuffer and the data source.
-                    _channelToIndexMap.Add(plot.Channel, channelIndex++);
+                    _channelToIndexMap[plot.Channel] = channelIndex++;
                 }
                 _graph.DataSource = collection;
             }
