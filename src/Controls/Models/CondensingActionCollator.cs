@@ -188,15 +188,16 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                         await action.RunActionAsync();
                     }
                 }
-
-                if (_periodicUpdateTimer != null)
-                {
-                    // If an action throws, this line is skipped and the timer stays off.
-                    _periodicUpdateTimer.Enabled = true;
-                }
             }
             finally
             {
+                var timer = _periodicUpdateTimer;
+                if (timer != null)
+                {
+                    // Re-enabled in finally so a failing action does not stop later passes.
+                    timer.Enabled = true;
+                }
+
                 // Released in finally so a failing action does not leave later passes waiting
                 // forever.
                 _processPendingDataChangesLock.Release();
