@@ -150,8 +150,8 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                                                   parentElement.Height - delH);
                 
                 // Children only need shifting when the origin moved; pure growth to the right or
-                // bottom leaves their relative positions valid.
-                if (delX != 0 || delY != 0)
+                // bottom leaves their relative positions valid. Tab canvases are resized on any change.
+                if (delX != 0 || delY != 0 || tabControl != null)
                 {
                     //Special treatment for tabs, adjust the size/position of the tabs themselves, 
                     //and the children controls in all the tabs
