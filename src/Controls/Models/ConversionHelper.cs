@@ -184,11 +184,11 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             {
                 case NITypeKind.Int64:
                     Int64 resultInt64;
-                    conversionResult = Int64.TryParse(sourceData.ToString(CultureInfo.InvariantCulture), out resultInt64);
+                    conversionResult = Int64.TryParse(sourceData.ToString("F0", CultureInfo.InvariantCulture), out resultInt64);
                     break;            
                 case NITypeKind.UInt64:
                     UInt64 resultUInt64;
-                    conversionResult = UInt64.TryParse(sourceData.ToString(CultureInfo.InvariantCulture), out resultUInt64);
+                    conversionResult = UInt64.TryParse(sourceData.ToString("F0", CultureInfo.InvariantCulture), out resultUInt64);
                     break;
                 default:
                     break;
@@ -274,7 +274,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             {
                 // Invariant culture is tried first, so a "." decimal separator always works;
                 // current culture is only the fallback.
-                value = Convert.ToDouble(labVIEWDoubleString, CultureInfo.InvariantCulture);
+                value = labVIEWDoubleString == null ? 0.0 : Double.Parse(labVIEWDoubleString, NumberStyles.Float, CultureInfo.InvariantCulture);
             }
             catch (FormatException)
             {   // In the above try block if we pass a string value with "," as the decimal number separator, it will throw the 
