@@ -326,9 +326,9 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             // This strategy copies the channel the user has configured from the source graph to
             // the destination graph.
 
-            var plot = (HmiGraphPlotModel)oldGraph.Plots.First();
-            // First throws when the old graph has no plots, so this check only handles a first
-            // plot that is null or is not an HmiGraphPlotModel.
+            var plot = oldGraph.Plots.FirstOrDefault() as HmiGraphPlotModel;
+            // This check skips an old graph that has no plots or whose first plot is null or
+            // is not an HmiGraphPlotModel.
             if (plot != null)
             {
                 // Only the first plot's channel is carried over; any other plots on the old graph
