@@ -99,8 +99,8 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             switch (identifier.Name)
             {
                 case HistoryLengthName:
-                    // Reported as int although the stored value and getter are uint.
-                    return typeof(int);
+                    // Reported as uint, matching the stored value and getter.
+                    return typeof(uint);
                 case HistoryLengthMatchesChartName:
                     return typeof(bool);
                 default:
