@@ -535,7 +535,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <param name="channels">Channels to remove.</param>
         public void RemoveChannels(IEnumerable<string> channels)
         {
-            foreach (var plotToRemove in HmiPlots.Where(p => channels.Contains(p.Channel)))
+            foreach (var plotToRemove in HmiPlots.Where(p => channels.Contains(p.Channel)).ToList())
             {
                 RemovePlot(plotToRemove);
                 // Cursors must not keep pointing at a removed plot. The cursor's plot array is
