@@ -147,6 +147,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             try
             {
                 await _powerSpectrumService.UnregisterStreamItemsAsync(_powerSpectrumSession);
+                _powerSpectrumSession = null;
             }
             finally
             {
