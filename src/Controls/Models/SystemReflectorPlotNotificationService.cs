@@ -28,10 +28,14 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// <summary>Disconnects the current PlotNotificationService.</summary>
         public void Disconnect()
         {
-            // The node handler is detached under the lock; a handler already added on the system
-            // reflector is not removed here.
+            // The node handler and the system reflector handler are detached under the lock.
             lock (_systemNodeLock)
             {
+                var reflector = _host?.ActiveSystemReflector();
+                if (reflector != null)
+                {
+                    WeakEventManager<ISystemReflector, NodesChangedBatchedEventArgs>.RemoveHandler(reflector, nameof(ISystemReflector.BatchedSystemConfigurationChanged), BatchedSystemConfigurationChanged);
+                }
                 if (_systemNode != null)
                 {
                     WeakEventManager<ISystemNode, NodesChangedBatchedEventArgs>.RemoveHandler(_systemNode, nameof(_systemNode.NodeChanged), BatchedSystemNodePropertyChanged);
@@ -76,6 +80,11 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             lock (_systemNodeLock)
             {
+                var reflector = _host.ActiveSystemReflector();
+                if (reflector != null)
+                {
+                    WeakEventManager<ISystemReflector, NodesChangedBatchedEventArgs>.RemoveHandler(reflector, nameof(ISystemReflector.BatchedSystemConfigurationChanged), BatchedSystemConfigurationChanged);
+                }
                 if (_systemNode != null)
                 {
                     // Save off the value of things that could possibly change
@@ -162,7 +171,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             lock (_systemNodeLock)
             {
                 // This runs under the same lock used to swap the node.
-                return _systemNode.TryGetCapability(out TCapability capability) ? capability.Value : defaultValue;
+                return _systemNode != null && _systemNode.TryGetCapability(out TCapability capability) ? capability.Value : defaultValue;
             }
         }
 
