@@ -76,10 +76,10 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
         /// <param name="newValue">The new value to write.</param>
         public virtual void OnValueChanged(object newValue)
         {
-            // Both sides are unboxed as bool, so a channel holding a Double or null throws here
-            // instead of being compared. The guard stops an incoming value that was just shown
+            // Both sides are converted to bool, so a channel holding a Double or null is compared
+            // as well. The guard stops an incoming value that was just shown
             // from being written again.
-            if ((bool) (ChannelControlModel.ChannelValue) != (bool) (newValue))
+            if (Convert.ToBoolean(ChannelControlModel.ChannelValue, CultureInfo.CurrentCulture) != Convert.ToBoolean(newValue, CultureInfo.CurrentCulture))
             {
                 ChannelControlModel.SetChannelValue(newValue);
             }
