@@ -5,6 +5,7 @@ using NationalInstruments.Controls.Industry.SourceModel;
 using NationalInstruments.Controls.Primitives;
 using NationalInstruments.Controls.SourceModel;
 using NationalInstruments.Core;
+using NationalInstruments.DataTypes;
 using NationalInstruments.Design;
 using NationalInstruments.DynamicProperties;
 using NationalInstruments.Hmi.Core.Commands;
@@ -52,9 +53,9 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
                 }
                 using (context.AddGroup(ConfigurationPaneCommands.BehaviorGroupCommand))
                 {
-                    // The numeric box uses the model's value type, so the editor follows whatever
-                    // type the gauge currently holds.
-                    var type = Model.ValueType;
+                    // The numeric box uses a double type, so fractional values can be entered
+                    // whatever type the gauge currently holds.
+                    var type = NITypes.Double;
                     // The warning arc is a fraction from 0.0 to 1 with steps of 0.1, so for
                     // example 0.2 marks the lowest fifth of the gauge.
                     context.Add(IndustryControlsCommands.BindWarningArcPercentage, new NumericTextBoxFactory(type, Range.Create(0.0, 1), 0.1));
