@@ -28,9 +28,9 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
         /// <returns>The first associated <see cref="IChannelBoundModel"/> instance, if any</returns>
         public static IChannelBoundModel GetFirstChannelBoundModel(this IEnumerable<IViewModel> viewModels)
         {
-            // Only the first view model's result is used, even when it is null. Later view models
-            // are never searched, and an empty sequence gives null.
-            return viewModels.Select(viewModel => viewModel.GetChannelBoundModel()).FirstOrDefault();
+            // The first non-null result is used. Later view models are searched when earlier ones
+            // have none, and an empty sequence gives null.
+            return viewModels.Select(viewModel => viewModel.GetChannelBoundModel()).FirstOrDefault(model => model != null);
         }
     }
 }
