@@ -74,9 +74,9 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
         public void OnValueChanged(object newValue)
         {
             var model = ChannelControlModel;
-            // Both values are cast to bool, so a channel holding a boxed double throws here. The
-            // comparison keeps redundant writes out of the model.
-            if ((bool)newValue != (bool)model.ChannelValue)
+            // The channel value is converted to bool, so a double is nonzero for true. A null
+            // channel value is always written. The comparison keeps redundant writes out of the model.
+            if (model.ChannelValue == null || (bool)newValue != Convert.ToBoolean(model.ChannelValue, CultureInfo.CurrentCulture))
             {
                 model.SetChannelValue(newValue);
             }
