@@ -123,8 +123,8 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
 
             using (var transaction = TransactionManager.BeginTransaction("editing axis range", purpose))
             {
-                // The tag is added only when the source is User, despite the parameter name.
-                AddProgrammaticAxisUpdateTagIfNecessary(((ValueChangedEventArgs<Range<double>>)eventArgs).Source == PropertyChangeSource.User);
+                // The tag is added only when the source is not User.
+                AddProgrammaticAxisUpdateTagIfNecessary(((ValueChangedEventArgs<Range<double>>)eventArgs).Source != PropertyChangeSource.User);
                 AxisModel.Range = newRange;
                 transaction.Commit();
             }
