@@ -65,9 +65,9 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
         {
             base.ModelPropertyChanged(modelElement, propertyName, transactionItem);
 
-            // The pattern match only passes for HmiChartPlotModel instances; other plot models
+            // The pattern match only passes for HmiGraphPlotModel instances; other plot models
             // skip the label check.
-            if (propertyName == nameof(UIComponentModel.Label) && modelElement is HmiChartPlotModel model)
+            if (propertyName == nameof(UIComponentModel.Label) && modelElement is HmiGraphPlotModel model)
             {
                 string actualDisplayLabel = Host.ActiveSystemReflector().GetDisplayLabel(model.Channel);
                 // A label that no longer equals the channel's display label was edited by hand, so
