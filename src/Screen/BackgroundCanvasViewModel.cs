@@ -291,9 +291,11 @@ namespace NationalInstruments.Hmi.Core.Screen
 					break;
 				case "Height":
 				case "Width":
-					// The repaint happens before base applies the new size, so it uses the panel's
-					// current ActualWidth and ActualHeight.
+					// The first repaint happens before base applies the new size, so it uses the panel's
+					// current ActualWidth and ActualHeight. The panel is repainted again once its size changes.
 					PaintBackground();
+					((Panel)ProxiedElement).SizeChanged -= CanvasInitialized;
+					((Panel)ProxiedElement).SizeChanged += CanvasInitialized;
 					base.SetProperty(identifier,value);
 					break;
 				default:
