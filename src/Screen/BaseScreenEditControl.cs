@@ -56,6 +56,7 @@ namespace NationalInstruments.Hmi.Core.Screen
         GuidelineRulerControl _verticalRuler;
         Grid _hostedEditorGrid;
         IHostedDocumentEditor _hostedDocumentEditor;
+        ScrollChangedEventHandler _hostedScrollChangedHandler;
         IDesignerToolViewModel _readOnlyToolField;
         IDesignerToolViewModel _editToolField;
         readonly List<PlatformDispatcherTimer> _timers = new List<PlatformDispatcherTimer>();
@@ -637,8 +638,8 @@ namespace NationalInstruments.Hmi.Core.Screen
             var scrolling = false;
             _hostedDocumentEditor = hostedDocumentEditor;
             // The nested editor is added to the grid before its zoom is set and the grid is shown,
-            // so it shows up at the outer zoom. Each call adds another scroll handler to the outer
-            // scroll viewer, and none of these handlers is ever removed.
+            // so it shows up at the outer zoom. Each call adds a scroll handler to the outer
+            // scroll viewer, which is removed when the nested editor closes.
             _hostedEditorGrid.Children.Add((FrameworkElement)hostedDocumentEditor.Editor);
             _hostedDocumentEditor.EditControl.WindowZoom = WindowZoom;
             _hostedEditorGrid.Visibility = Visibility.Visible;
@@ -661,7 +662,7 @@ namespace NationalInstruments.Hmi.Core.Screen
                 };
             };
             // Scroll overflow into panel container.
-            Designer.ScrollViewer.ScrollChanged += (sender, args) =>
+            _hostedScrollChangedHandler = (sender, args) =>
             {
                 if (!scrolling && hostedDocumentEditor.EditControl != null && hostedDocumentEditor.EditControl.Designer != null && hostedDocumentEditor.EditControl.Designer.ScrollViewer != null)
                 {
@@ -673,6 +674,7 @@ namespace NationalInstruments.Hmi.Core.Screen
                     scrolling = false;
                 }
             };
+            Designer.ScrollViewer.ScrollChanged += _hostedScrollChangedHandler;
 
             // While the nested editor is open, both rulers follow the first editor of the hosted
             // document instead of this control.
@@ -690,6 +692,8 @@ namespace NationalInstruments.Hmi.Core.Screen
                 _hostedDocumentEditor.Close();
                 _hostedDocumentEditor = null;
             }
+            _designer.ScrollViewer.ScrollChanged -= _hostedScrollChangedHandler;
+            _hostedScrollChangedHandler = null;
             _hostedEditorGrid.Children.Clear();
             _hostedEditorGrid.Visibility = Visibility.Collapsed;
             // Closing hands the rulers back to this control and reactivates the outer designer.
