@@ -241,7 +241,7 @@ namespace NationalInstruments.Hmi.Core.Screen
             Directionality? directionality = newElement.QueryService<UIModel>().FirstOrDefault()?.GetDirection();
             // A replacement that outputs cannot keep a channel it cannot write to, so the channel
             // is cleared. Input replacements, and replacements with unknown direction, keep it.
-            if (directionality == Directionality.Output && !isOldTargetWritable)
+            if (directionality == Directionality.Output && !isOldTargetWritable && newChannelService != null)
             {
                 //switching to output and usage does not match. Channel must be cleared
                 newChannelService.Channel = string.Empty;
