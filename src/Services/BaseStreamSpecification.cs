@@ -48,6 +48,12 @@ namespace NationalInstruments.Hmi.Core.Services
             return StreamItem?.GetHashCode() ?? 0;
         }
 
+        /// <inheritdoc />
+        public override bool Equals(object obj)
+        {
+            return Equals(obj as IStreamItemSpecification);
+        }
+
         #endregion
     }
 }
