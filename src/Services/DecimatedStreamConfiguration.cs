@@ -165,10 +165,10 @@ namespace NationalInstruments.Hmi.Core.Services
         /// <returns>True if the configurations will return roughly the same values</returns>
         public bool ConfigurationEquals(DecimatedStreamConfiguration other)
         {
-            // ResampleType, StreamItems, Callback and DataStore are not compared, so two
-            // configurations with different resample types but equal numbers count as equal. The
-            // comparison uses double.Equals, so two NaN values compare equal.
+            // StreamItems, Callback and DataStore are not compared. The comparison uses
+            // double.Equals, so two NaN values compare equal.
             return HistoryLength.Equals(other.HistoryLength)
+                && ResampleType == other.ResampleType
                 && StartTime.Equals(other.StartTime)
                 && MinMaxInterval.Equals(other.MinMaxInterval)
                 && FixedResamplingRate.Equals(other.FixedResamplingRate)
