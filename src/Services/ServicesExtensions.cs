@@ -67,10 +67,10 @@ namespace NationalInstruments.Hmi.Core.Services
 
             if (thisNiType.IsArray() && otherNiType.IsArray())
             {
-                // Length counts all elements, so a 2x3 array and a 3x2 array count as the same
-                // dimensions. Only the total count and the rank are compared.
-                if (((System.Array)thisValue.Value).Length == ((System.Array)otherValue.Value).Length &&
-                    ((System.Array)thisValue.Value).Rank == ((System.Array)otherValue.Value).Rank)
+                // The rank and the length of each dimension are compared, so a 2x3 array and a 3x2
+                // array do not count as the same dimensions.
+                if (((System.Array)thisValue.Value).Rank == ((System.Array)otherValue.Value).Rank &&
+                    Enumerable.Range(0, ((System.Array)thisValue.Value).Rank).All(i => ((System.Array)thisValue.Value).GetLength(i) == ((System.Array)otherValue.Value).GetLength(i)))
                 {
                     return true;
                 }
