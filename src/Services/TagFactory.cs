@@ -388,9 +388,15 @@ namespace NationalInstruments.Hmi.Core.Services
             /// <returns>A hash code for the current object.</returns>
             public override int GetHashCode()
             {
-                // The hash comes from the array reference, so two equal vectors built from
-                // different arrays usually hash differently. They will not collide in a hash set.
-                return Value.GetHashCode();
+                // The hash comes from the elements converted to double, matching Equals.
+                var values = (double[])Value.ConvertData(NITypes.DoubleArray1D);
+                int hash = values.Length;
+                foreach (var v in values)
+                {
+                    hash = unchecked((hash * 31) + v.GetHashCode());
+                }
+
+                return hash;
             }
         }
 
@@ -473,8 +479,12 @@ namespace NationalInstruments.Hmi.Core.Services
             /// <returns>The string interpretation of the value.</returns>
             public override string ToString()
             {
-                // This always converts to double, so calling it on a string tag throws unless the
-                // text converts to a double.
+                // String tags return their text; other tags are converted to double.
+                if (NITypes.String == ValueType)
+                {
+                    return Value?.ToString() ?? string.Empty;
+                }
+
                 return Convert.ToString(this.TagToDouble(), CultureInfo.CurrentCulture);
             }
 
@@ -613,7 +623,7 @@ namespace NationalInstruments.Hmi.Core.Services
                     var thisValue = (double[,])Value.ConvertData(NITypes.DoubleArray2D);
                     var otherValue = (double[,])tv.Value.ConvertData(NITypes.DoubleArray2D);
                     // Shapes are compared before any elements, so a 2x3 and a 3x2 matrix are never
-                    // equal here, even though HasSameDimensions accepts them.
+                    // equal here.
                     if (thisValue.GetLength(0) != otherValue.GetLength(0)
                         || thisValue.GetLength(1) != otherValue.GetLength(1))
                     {
@@ -643,8 +653,14 @@ namespace NationalInstruments.Hmi.Core.Services
             /// <returns>An hash value for the current object.</returns>
             public override int GetHashCode()
             {
-                // The hash comes from the array reference, not the contents.
-                return Value.GetHashCode();
+                // The hash comes from the elements converted to double, matching Equals.
+                int hash = 0;
+                foreach (var v in (double[,])Value.ConvertData(NITypes.DoubleArray2D))
+                {
+                    hash = unchecked((hash * 31) + v.GetHashCode());
+                }
+
+                return hash;
             }
         }
     }
