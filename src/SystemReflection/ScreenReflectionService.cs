@@ -391,9 +391,9 @@ namespace NationalInstruments.Hmi.Core.SystemReflection
                 .TransactTopLevelAndDiscard("update channel control ranges", () =>
             {
                 // The descendant list is re-read inside the transaction so controls added since
-                // loading are included.
+                // loading are included. Controls that are not bound to a channel are skipped.
                 var controls = Screen.GetDescendantsBreadthFirst()
-                .Where(element => element is NumericControlModel)
+                .Where(element => element is NumericControlModel && element.GetChannelBoundModel() != null)
                 .Cast<NumericControlModel>();
 
                 foreach (var numericControl in controls)
@@ -417,9 +417,12 @@ namespace NationalInstruments.Hmi.Core.SystemReflection
 
                 foreach (var numericControl in controls)
                 {
-                    // First throws when an element exposes no channel-bound service, which ends
-                    // the whole update.
-                    IChannelBoundModel channelModel = numericControl.QueryService<IChannelBoundModel>().First();
+                    // Elements that expose no channel-bound service are skipped.
+                    IChannelBoundModel channelModel = numericControl.QueryService<IChannelBoundModel>().FirstOrDefault();
+                    if (channelModel == null)
+                    {
+                        continue;
+                    }
 
                     if (numericControl.CanShowUnitAnnotation)
                     {
