@@ -35,6 +35,21 @@ namespace NationalInstruments.Hmi.Core.Tests
             Assert.Equal("error NoSuchChannel", completed[1]);
             Assert.Throws<InvalidOperationException>(() => Make(TagRegistrationType.Rebind, "Throttle"));
             Assert.Throws<InvalidOperationException>(() => Make(TagRegistrationType.RegisterTag, "Throttle").Condense(null));
+
+            var collator = new CondensingActionCollator(host, 20);
+            collator.Start();
+            collator.AddAction("gauge", new FailingAction());
+            await Task.Delay(200);
+            collator.AddAction("knob", Make(TagRegistrationType.RegisterTag, "Gear"));
+            await Task.Delay(200);
+            Assert.Contains("RegisterTag >Gear", completed);
+        }
+
+        private class FailingAction : ICondensableAction
+        {
+            public ICondensableAction Condense(ICondensableAction nextAction) => nextAction;
+
+            public Task RunActionAsync() => throw new InvalidOperationException();
         }
 
         [Fact]
@@ -44,6 +59,7 @@ namespace NationalInstruments.Hmi.Core.Tests
             Assert.Equal((byte)0, ConversionHelper.ConvertInstance(-5.0, typeof(byte), out _));
             Assert.Equal(int.MaxValue, ConversionHelper.ConvertInstance(1e12, typeof(int), out _));
             Assert.Equal(short.MinValue, ConversionHelper.ConvertInstance(-1e6, typeof(short), out _));
+            Assert.Equal(1000000000000000L, ConversionHelper.ConvertInstance(1e15, typeof(long), out _));
             Assert.Equal(true, ConversionHelper.ConvertToRepresentationType(1, DataTypes.NITypes.Boolean));
             Assert.Equal(new[] { 1.0, 2.0 }, ConversionHelper.ConvertToRepresentationType(new[,] { { 1 }, { 2 } }, DataTypes.NITypes.DoubleArray1D));
             Assert.Equal(3600.0, ConversionHelper.ConvertToDouble(DateTimeExtensions.FromLabVIEWTime(3600)));

@@ -26,6 +26,7 @@ namespace NationalInstruments.Hmi.Core.Tests
             Assert.Equal("[ 1 2]", vector.ToString());
             Assert.Equal("[1 2; 3 4]", matrix.ToString());
             Assert.Equal(5.0, scalar.TagToDouble());
+            Assert.Equal("Idle", TagFactory.CreateTag("Idle").ToString());
         }
 
         [Fact]
@@ -63,6 +64,8 @@ namespace NationalInstruments.Hmi.Core.Tests
             Assert.True((TagValue)TagFactory.CreateTag(5) == (TagValue)TagFactory.CreateTag(5.0));
             Assert.True((TagValue)TagFactory.CreateTag(new[] { 1, 2 }) == (TagValue)TagFactory.CreateTag(new[] { 1.0, 2.0 }));
             Assert.True((TagValue)TagFactory.CreateTag(new[] { 1.0 }) != (TagValue)TagFactory.CreateTag(new[] { 1.0, 2.0 }));
+            Assert.Equal(TagFactory.CreateTag(new[] { 1, 2 }).GetHashCode(), TagFactory.CreateTag(new[] { 1.0, 2.0 }).GetHashCode());
+            Assert.Equal(TagFactory.CreateTag(new[,] { { 1.0 } }).GetHashCode(), TagFactory.CreateTag(new[,] { { 1.0 } }).GetHashCode());
             Assert.False(TagFactory.CreateTag(new[,] { { 1, 2 } }).Equals(TagFactory.CreateTag(new[,] { { 1 }, { 2 } })));
             Assert.True((TagValue)TagFactory.CreateTag("a") != (TagValue)TagFactory.CreateTag(new[] { 1.0 }));
             Assert.True((TagValue)TagFactory.CreateTag("a") != null);
