@@ -91,7 +91,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             if (Orientation == SMOrientation.Horizontal && item.PropertyName == "Range")
             {
                 //The goal is to set the adjuster to None when a user sets the range property of the x-axis.
-                //We do not want to set this property if computedRange = true is passed to the VI (BKCH-12445).
+                //We do not want to set this property if computedRange = true is passed to the VI.
                 if (item.ParentTransaction.Tags.All(tag => tag.TagName != FFTGraphAxisModel.ProgrammaticAxisUpdateTag))
                 {
                     Adjuster = RangeAdjuster.None;
