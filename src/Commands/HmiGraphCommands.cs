@@ -234,7 +234,7 @@ namespace NationalInstruments.Hmi.Core.Commands
             // do.
             bool _plotHighlightingEnabled = models.Any(model => model.PlotHighlightingEnabled);
             ((CheckableCommandParameter)parameter).IsChecked = _plotHighlightingEnabled;
-            Control control = (Control)((ICommandParameter)parameter).AssociatedVisual;
+            Control control = (Control)parameter.AssociatedVisual;
             // The warning appears only when highlighting is on for some graph but plot area
             // highlighting is off for all of them; otherwise any earlier warning is cleared.
             if (_plotHighlightingEnabled && !models.Any(model => model.PlotAreaHighlightingEnabled))

@@ -228,7 +228,7 @@ namespace NationalInstruments.Hmi.Core.Services
                 return -1;
             }
 
-            return left.CompareTo((ITagValue)right);
+            return left.CompareTo(right);
         }
 
         /// <summary>

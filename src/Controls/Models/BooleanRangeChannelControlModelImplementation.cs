@@ -76,12 +76,12 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                     return BooleanRangeBehaviorState.TrueNotEqualTo;
                 }
 
-                return ((UIModel)OwningModel).ImmediateValueOrDefault<BooleanRangeBehaviorState>(BooleanRangeBehaviorSymbol);
+                return OwningModel.ImmediateValueOrDefault<BooleanRangeBehaviorState>(BooleanRangeBehaviorSymbol);
             }
 
             set
             {
-                ((UIModel)OwningModel).SetOrReplaceImmediateValue(BooleanRangeBehaviorSymbol, value);
+                OwningModel.SetOrReplaceImmediateValue(BooleanRangeBehaviorSymbol, value);
 
                 // Re-runs the conversion with the cached value so the displayed state follows the
                 // new behavior immediately. The call is skipped while latched, because
@@ -97,12 +97,12 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             get
             {
-                return ((UIModel)OwningModel).ImmediateValueOrDefault<double>(LowerBoundSymbol);
+                return OwningModel.ImmediateValueOrDefault<double>(LowerBoundSymbol);
             }
 
             set
             {
-                ((UIModel)OwningModel).SetOrReplaceImmediateValue(LowerBoundSymbol, value);
+                OwningModel.SetOrReplaceImmediateValue(LowerBoundSymbol, value);
 
                 // Same re-evaluation as for the behavior. The bounds are not checked against each
                 // other, so a lower bound above the upper bound makes TrueInsideBounds never true.
@@ -117,12 +117,12 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             get
             {
-                return ((UIModel)OwningModel).ImmediateValueOrDefault<double>(UpperBoundSymbol);
+                return OwningModel.ImmediateValueOrDefault<double>(UpperBoundSymbol);
             }
 
             set
             {
-                ((UIModel)OwningModel).SetOrReplaceImmediateValue(UpperBoundSymbol, value);
+                OwningModel.SetOrReplaceImmediateValue(UpperBoundSymbol, value);
 
                 OnChannelValueChange(TagFactory.CreateTag(_latestChannelValue));
             }
@@ -142,12 +142,12 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                     return 0.0;
                 }
 
-                return ((UIModel)OwningModel).ImmediateValueOrDefault<double>(SingleBoundSymbol);
+                return OwningModel.ImmediateValueOrDefault<double>(SingleBoundSymbol);
             }
 
             set
             {
-                ((UIModel)OwningModel).SetOrReplaceImmediateValue(SingleBoundSymbol, value);
+                OwningModel.SetOrReplaceImmediateValue(SingleBoundSymbol, value);
 
                 OnChannelValueChange(TagFactory.CreateTag(_latestChannelValue));
             }
@@ -160,12 +160,12 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             get
             {
-                return ((UIModel)OwningModel).ImmediateValueOrDefault<bool>(CanLatchSymbol);
+                return OwningModel.ImmediateValueOrDefault<bool>(CanLatchSymbol);
             }
 
             set
             {
-                ((UIModel)OwningModel).SetOrReplaceImmediateValue(CanLatchSymbol, value);
+                OwningModel.SetOrReplaceImmediateValue(CanLatchSymbol, value);
             }
         }
 
@@ -176,12 +176,12 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         {
             get
             {
-                return ((UIModel)OwningModel).ImmediateValueOrDefault<bool>(IsLatchedSymbol);
+                return OwningModel.ImmediateValueOrDefault<bool>(IsLatchedSymbol);
             }
 
             set
             {
-                ((UIModel)OwningModel).SetOrReplaceImmediateValue(IsLatchedSymbol, value);
+                OwningModel.SetOrReplaceImmediateValue(IsLatchedSymbol, value);
             }
         }
         #endregion
@@ -212,28 +212,28 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                 // This reads the stored symbol directly, not the BooleanRangeBehavior property, so
                 // the Input-direction override does not apply here. An unlisted state leaves the
                 // output false.
-                switch (((UIModel)OwningModel).ImmediateValueOrDefault<BooleanRangeBehaviorState>(BooleanRangeBehaviorSymbol))
+                switch (OwningModel.ImmediateValueOrDefault<BooleanRangeBehaviorState>(BooleanRangeBehaviorSymbol))
                 {
                     case BooleanRangeBehaviorState.TrueInsideBounds:
                         // Both bounds are exclusive. With lower 0 and upper 10, a value of 5 is
                         // true and values of 0 or 10 are false. The default upper bound of
                         // +infinity makes every value above the lower bound true.
-                        convertedValue = (((UIModel)OwningModel).ImmediateValueOrDefault<double>(UpperBoundSymbol) > _latestChannelValue) && (_latestChannelValue > ((UIModel)OwningModel).ImmediateValueOrDefault<double>(LowerBoundSymbol));
+                        convertedValue = (OwningModel.ImmediateValueOrDefault<double>(UpperBoundSymbol) > _latestChannelValue) && (_latestChannelValue > OwningModel.ImmediateValueOrDefault<double>(LowerBoundSymbol));
                         break;
                     case BooleanRangeBehaviorState.TrueOutsideBounds:
                         // Also exclusive, so values exactly on a bound are neither inside nor
                         // outside. With bounds 0 and 10, a value of 10 is false in both modes.
-                        convertedValue = (((UIModel)OwningModel).ImmediateValueOrDefault<double>(UpperBoundSymbol) < _latestChannelValue) || (_latestChannelValue < ((UIModel)OwningModel).ImmediateValueOrDefault<double>(LowerBoundSymbol));
+                        convertedValue = (OwningModel.ImmediateValueOrDefault<double>(UpperBoundSymbol) < _latestChannelValue) || (_latestChannelValue < OwningModel.ImmediateValueOrDefault<double>(LowerBoundSymbol));
                         break;
                     case BooleanRangeBehaviorState.TrueEqualTo:
                         // Equality uses an absolute tolerance of 1e-6. With a bound of 2.0, the
                         // value 2.0000005 counts as equal and 2.00001 does not. A NaN value is
                         // never equal.
-                        convertedValue = Math.Abs(((UIModel)OwningModel).ImmediateValueOrDefault<double>(SingleBoundSymbol) - _latestChannelValue) < 1e-6;
+                        convertedValue = Math.Abs(OwningModel.ImmediateValueOrDefault<double>(SingleBoundSymbol) - _latestChannelValue) < 1e-6;
                         break;
                     case BooleanRangeBehaviorState.TrueNotEqualTo:
                         // Exact negation of TrueEqualTo, so a NaN value reads as true.
-                        convertedValue = !(Math.Abs(((UIModel)OwningModel).ImmediateValueOrDefault<double>(SingleBoundSymbol) - _latestChannelValue) < 1e-6);
+                        convertedValue = !(Math.Abs(OwningModel.ImmediateValueOrDefault<double>(SingleBoundSymbol) - _latestChannelValue) < 1e-6);
                         break;
                 }
 

@@ -143,7 +143,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                                 _backingDataBuffer[channelIndex] = new Tuple<List<double>, List<double>>(new List<double> {correctXStart}, new List<double> {double.NaN});
                             }
                         }
-                        var convertedData = ((IXYStreamItemData)streamItem).ToXYData();
+                        var convertedData = streamItem.ToXYData();
                         try
                         {
                             if (_backingDataBuffer[channelIndex] != null)
@@ -172,7 +172,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                         // Timing is advanced even when the samples were lost to the memory
                         // failure, so later items still pass the time check.
                         streamInfo.LastSampleTime = streamItem.Tf;
-                        streamInfo.SamplesReceived += ((IXYStreamItemData)streamItem).Samples;
+                        streamInfo.SamplesReceived += streamItem.Samples;
                         if (waveformData != null)
                         {
                             streamInfo.DT = waveformData.Dt;

@@ -140,8 +140,8 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             MinimumValues = new List<double>();
 
             // Weak handlers keep the graph from holding this strategy alive after it is dropped.
-            WeakEventManager<INotifyPropertyChanged, PropertyChangedEventArgs>.AddHandler((INotifyPropertyChanged)_graph, "PropertyChanged", ViewPropertyChanged);
-            WeakEventManager<INotifyPropertyChanged, PropertyChangedEventArgs>.AddHandler((INotifyPropertyChanged)_graph.TimeAxis, "PropertyChanged", TimeAxisPropertyChanged);
+            WeakEventManager<INotifyPropertyChanged, PropertyChangedEventArgs>.AddHandler(_graph, "PropertyChanged", ViewPropertyChanged);
+            WeakEventManager<INotifyPropertyChanged, PropertyChangedEventArgs>.AddHandler(_graph.TimeAxis, "PropertyChanged", TimeAxisPropertyChanged);
 
             // Base initialization runs last, so the handlers and statistics lists exist before it
             // runs.
@@ -354,7 +354,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
             // the history spans the visible axis range.
             var config = GetStreamConfiguration(GetCurrentSpecification(), RelativeToLatestTime, GraphRange, DecimationResolution);
 
-            Session = await dataStore.RegisterStreamItemsAsync(config as DecimatedStreamConfiguration);
+            Session = await dataStore.RegisterStreamItemsAsync(config);
 
             // Replays an update that was requested while Session was still null.
             if (_missedUpdate)

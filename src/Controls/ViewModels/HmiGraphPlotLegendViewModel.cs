@@ -113,7 +113,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
                     graphModel.RemovePlot(graphModel.HmiPlots[plot.Index]);
                     // The selection moves to the first remaining plot so it does not point at the
                     // removed one; this assumes at least one plot is left.
-                    graphModel.SelectedPlot = (CartesianPlotModel)graphModel.HmiPlots[0];
+                    graphModel.SelectedPlot = graphModel.HmiPlots[0];
                 }
             });
             

@@ -1212,7 +1212,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
 
         private HmiGraphPlotViewModel GetGraphPlotViewModel(HmiGraphPlotModel model)
         {
-            return EditControl?.FindOrCreateViewModelForModel(null, (Element)model) as HmiGraphPlotViewModel;
+            return EditControl?.FindOrCreateViewModelForModel(null, model) as HmiGraphPlotViewModel;
         }
 
         internal void SelectedChannelsChanged(object sender, SelectedNodesEventArgs e)
