@@ -29,7 +29,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         /// </summary>
         /// [[HIDDEN]]
         public static readonly PropertySymbol HistoryLengthSymbol =
-            ExposePropertySymbol<CartesianPlotModel>(HistoryLengthName, 1000u);
+            ExposePropertySymbol<CartesianPlotModel>(HistoryLengthName, HmiChartModel.DefaultHistoryLength);
         
         /// <summary>
         /// The property symbol of the HistoryLengthMatchesChart
@@ -120,7 +120,7 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                 case HistoryLengthName:
                     // Must stay equal to the default registered on HistoryLengthSymbol, or reset
                     // and load can disagree.
-                    return 1000u;
+                    return HmiChartModel.DefaultHistoryLength;
                 case HistoryLengthMatchesChartName:
                     // Must stay equal to the default registered on
                     // HistoryLengthMatchesChartSymbol.

@@ -32,7 +32,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
                     context.Add(HmiChartPlotCommands.ChartHistoryLengthMatchesChartCommand);
                     // History length is an unsigned 32-bit value limited to 1 through 10,000,000,
                     // so a chart always keeps at least one point.
-                    context.Add(HmiChartPlotCommands.ChartHistoryLengthCommand, new NumericTextBoxFactory(NITypes.UInt32, Range.Create(1u, 10000000u)));
+                    context.Add(HmiChartPlotCommands.ChartHistoryLengthCommand, new NumericTextBoxFactory(NITypes.UInt32, Range.Create(1u, HmiChartViewModel.HistoryLengthCap)));
                 }
             }
         }

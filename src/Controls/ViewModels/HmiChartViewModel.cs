@@ -81,7 +81,7 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
             {
                 context.Add(HmiGraphCommands.ChartHistoryLengthCommand, new NumericTextBoxFactory(NITypes.UInt32, Range.Create<uint>(1, HistoryLengthCap)));
                 // Visible range entry is bounded to 0.001 through 100000.
-                context.Add(HmiGraphCommands.ChartVisibleRangeCommand, new NumericTextBoxFactory(NITypes.Double, Range.Create<double>(0.001, 100000.0)));
+                context.Add(HmiGraphCommands.ChartVisibleRangeCommand, new NumericTextBoxFactory(NITypes.Double, Range.Create<double>(HmiGraphCommands.MinimumTimeAxisVisibilityRange, 100000.0)));
             }
         }
 
