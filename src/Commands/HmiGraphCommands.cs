@@ -232,12 +232,12 @@ namespace NationalInstruments.Hmi.Core.Commands
             var models = ShellCommandHelpers.GetSelectedModels<HmiGraphModel>(selection);
             // The box shows checked when any selected graph has highlighting on, not only when all
             // do.
-            bool _plotHighlightingEnabled = models.Any(model => model.PlotHighlightingEnabled);
-            ((CheckableCommandParameter)parameter).IsChecked = _plotHighlightingEnabled;
+            bool plotHighlightingEnabled = models.Any(model => model.PlotHighlightingEnabled);
+            ((CheckableCommandParameter)parameter).IsChecked = plotHighlightingEnabled;
             Control control = (Control)parameter.AssociatedVisual;
             // The warning appears only when highlighting is on for some graph but plot area
             // highlighting is off for all of them; otherwise any earlier warning is cleared.
-            if (_plotHighlightingEnabled && !models.Any(model => model.PlotAreaHighlightingEnabled))
+            if (plotHighlightingEnabled && !models.Any(model => model.PlotAreaHighlightingEnabled))
             {
                 ErrorVisualHelpers.SetErrorMessageAndToolTipOnErrorVisual(control, false, _plotAreaHighlightingDisabledMessage, LocalizedStrings.HmiGraphCommands_PlotAreaHighlightingDisabledWarning);
             }

@@ -55,10 +55,9 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
                 {
                     // The numeric box uses a double type, so fractional values can be entered
                     // whatever type the gauge currently holds.
-                    var type = NITypes.Double;
                     // The warning arc is a fraction from 0.0 to 1 with steps of 0.1, so for
                     // example 0.2 marks the lowest fifth of the gauge.
-                    context.Add(IndustryControlsCommands.BindWarningArcPercentage, new NumericTextBoxFactory(type, Range.Create(0.0, 1), 0.1));
+                    context.Add(IndustryControlsCommands.BindWarningArcPercentage, new NumericTextBoxFactory(NITypes.Double, Range.Create(0.0, 1), 0.1));
                 }
             }
             // The shared industry-control commands are added before the channel commands, so the
