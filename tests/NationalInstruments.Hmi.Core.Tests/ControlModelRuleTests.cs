@@ -43,6 +43,7 @@ namespace NationalInstruments.Hmi.Core.Tests
             collator.AddAction("knob", Make(TagRegistrationType.RegisterTag, "Gear"));
             await Task.Delay(200);
             Assert.Contains("RegisterTag >Gear", completed);
+            await collator.StopAndProcessRemainingChangesAsync();
         }
 
         private class FailingAction : ICondensableAction
