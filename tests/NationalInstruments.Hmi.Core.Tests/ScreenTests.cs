@@ -51,6 +51,17 @@ namespace NationalInstruments.Hmi.Core.Tests
             var unbound = Control<ChannelGaugeModel>(document);
             Assert.Equal(0.0, ChannelOf(unbound).ChannelValue);
             Assert.Empty(Categories(document, unbound));
+            var unboundChannel = (ChannelControlModelImplementation<ChannelGaugeModel>)ChannelOf(unbound);
+            unboundChannel.DefaultChannelValue = 7.5;
+            Assert.Equal(7.5, unboundChannel.ChannelValue);
+        }
+
+        [Fact]
+        public async Task ComposableButtonLeavesItsValueToItsContainer()
+        {
+            var (document, _) = await OpenConnectedAsync("<ComposableButton />");
+
+            Assert.False(Control<ComposableBooleanButtonModel>(document).SerializeValueProperty);
         }
 
         [Fact]

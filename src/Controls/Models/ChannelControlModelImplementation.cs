@@ -265,9 +265,8 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
 
             set
             {
-                // A new value is stored only when it differs and its runtime type differs from the
-                // current default's type. A null value, or a different value of the same type,
-                // leaves the default unchanged.
+                // A value of another runtime type than the current default's is converted; one of
+                // the same type is stored as it is. A null value leaves the default unchanged.
                 if (!Equals(_defaultValue, value))
                 {
                     var currentValueType = _defaultValue;
@@ -277,6 +276,10 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
                         // Converts to the channel's representation type, so ChannelValue falls
                         // back to a value of the type the control expects.
                         _defaultValue = DataServices.ConvertData(value, ChannelRepresentationType);
+                    }
+                    else if (value != null)
+                    {
+                        _defaultValue = value;
                     }
                 }
             }

@@ -176,6 +176,12 @@ namespace NationalInstruments.Hmi.Core.Controls.Models
         public override object DefaultValue(PropertySymbol identifier)
         {
             object value;
+            // The parent container persists Value, so by default the button does not serialize it
+            // itself; the setter accepts only false.
+            if (identifier.Name == ComposableControlModelPropertyNames.SerializeValuePropertyName)
+            {
+                return false;
+            }
             if (_composableControlModelImplementation.GetDefaultValue(identifier, out value))
             {
                 return value;
