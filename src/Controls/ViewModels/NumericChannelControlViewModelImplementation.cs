@@ -305,14 +305,15 @@ namespace NationalInstruments.Hmi.Core.Controls.ViewModels
                     return;
                 }
 
+                _suppressValues = value;
+
                 // When suppression ends, a fresh channel value is requested so the view catches up
-                // with any updates ignored meanwhile; the request is not awaited.
+                // with any updates ignored meanwhile; the request is not awaited, and a value it
+                // delivers at once already reaches the view.
                 if (!value)
                 {
                     AsyncHelpers.IgnoreAwait(Models.ChannelUtilities.GetNumericChannelControlModel(Model).RequestRefreshValueAsync(), "SuppressValueChanges");
                 }
-
-                _suppressValues = value;
             }
         }
     }
